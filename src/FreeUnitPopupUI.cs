@@ -1,0 +1,1133 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using TMPro;
+
+/// <summary>
+/// Popup that gives free units dropped by parachute after a rewarded ad, in normal mode (0) or
+/// upgrade mode (1).
+/// </summary>
+public class FreeUnitPopupUI : IPopup
+{
+    private const int CoinReward = 400;
+
+    [SerializeField]
+    private GameObject parachutePref;
+    [SerializeField]
+    private Hook soldierHook, tankHook;
+    [SerializeField]
+    private Transform spawnPoint;
+
+    [SerializeField]
+    private Sprite[] icons;
+
+    [SerializeField]
+    private GameObject upgradeAd;
+    [SerializeField]
+    private TMP_Text noThanks;
+    [SerializeField]
+    private GameObject[] buttons;
+
+    [SerializeField]
+    private GameObject freeCoinButton;
+
+    private SoldierSpawnInfo[] soldierSpawnInfos;
+
+    /// <summary>	
+    /// 0 normal, 1 upgrading unit
+    /// </summary>
+    private int upgradeType = 0;
+    private List<NPCType> offers;
+
+    private Dictionary<NPCType, Sprite> iconInfo;
+    private List<NPCController> soldiers;
+
+    private Dictionary<int, int> indices = new Dictionary<int, int>();
+    private List<int> chosen = new List<int>();
+
+    private bool waveStarted;
+
+    public void AddSoldiers(SoldierSpawnInfo[] infos)
+    {
+        soldierSpawnInfos = infos;
+    }
+
+    public void AddRetreatingSoldiers(List<NPCController> currentList)
+    {
+        soldiers = currentList;
+    }
+
+    public override void Start()
+    {
+        base.Start();
+
+        // Offers are all NPCType values except the first and the last four, in declaration order;
+        // icons must line up with them index for index.
+        offers = new List<NPCType>(
+            System.Enum.GetValues(typeof(NPCType)).Cast<NPCType>().Skip(1).SkipLast(4));
+
+        iconInfo = new();
+
+        // The icons array must hold at least as many sprites as there are offers, or this loop
+        // throws.
+        for (int i = 0; i < offers.Count; i++)
+            iconInfo.Add(offers[i], icons[i]);
+
+    }
+
+    private void OnEnable()
+    {
+        // Picks a random offer for each button and stores its NPCType value in indices, keyed by
+        // button slot.
+        switch (upgradeType)
+        {
+            case 0: //Normal call
+                // In this mode button 0 is hidden and never gets an indices entry; GiftSoldiers
+                // still reads indices[0], so the key is missing there.
+                if (GLOBALS.IsBoogie)
+                {
+                    buttons[0].SetActive(false);
+
+                    // Removing these from the shared offers list is permanent for this component,
+                    // so they stay gone on later opens.
+                    offers.Remove(NPCType.Bazooka);
+                    offers.Remove(NPCType.Flame);
+
+                    int count = buttons.Length;
+
+                    for (int i = 1; i < count; i++)
+                    {
+                        buttons[i].SetActive(true);
+
+                        var mCtrl = buttons[i].GetComponent<VisualFeedback>();
+
+                        // Picks are made with replacement, so two buttons can show the same unit.
+                        var rnd = Random.Range(0, offers.Count);
+                        var type = offers[rnd];
+
+                        mCtrl.SetInfo(iconInfo[type]);
+
+                        indices[i] = (int)type;
+                    }
+                }
+                else
+                {
+                    int count = buttons.Length;
+
+                    for (int i = 0; i < count; i++)
+                    {
+                        var mCtrl = buttons[i].GetComponent<VisualFeedback>();
+                        buttons[i].SetActive(true);
+
+                        var rnd = Random.Range(0, offers.Count);
+                        var type = offers[rnd];
+
+                        mCtrl.SetInfo(iconInfo[type]);
+
+                        indices[i] = (int)type;
+                    }
+                }
+
+                TrackingController.Instance().Track_Game_Need_Soldiers(GLOBALS.Stage, GLOBALS.Stage - 1, GLOBALS.Wave);
+
+                break;
+            // One random button, the upgrade slot, is marked with the value 10; the others show
+            // distinct icons the player owns.
+            case 1: //upgrade soldier
+                var rand = 0;
+
+                if (GLOBALS.IsBoogie)
+                {
+                    // Button 2 is hidden in this mode, so the upgrade slot is moved off it: a roll
+                    // of 2 is rerolled into 0 or 1.
+                    buttons[2].SetActive(false);
+
+                    rand = Random.Range(0, buttons.Length - 1);
+
+                    if (rand == 2)
+                        rand = Random.Range(0, 2);
+                }
+                else
+                    rand = Random.Range(0, buttons.Length);
+
+
+                for (int i = 0; i < buttons.Length; i++)
+                {
+                    // The drawn slot number goes into chosen so the other buttons skip it.
+                    var rnd = Random.Range(0, PlayerData.Save.solidierIcons.Count);
+                    var a = PlayerData.Save.solidierIcons[rnd];
+
+                    if (i == rand)
+                    {
+                        indices[i] = 10;
+                        // The upgrade slot records its draw too, so no normal button repeats that
+                        // slot.
+                        chosen.Add(rnd);
+
+                        buttons[i].GetComponent<VisualFeedback>().SetInfo(icons[9]);
+                        buttons[i].SetActive(true);
+                    }
+                    else
+                    {
+                        // Rejection sampling until an unused slot turns up; it never ends if
+                        // solidierIcons has fewer entries than there are buttons.
+                        while (chosen.Contains(rnd))
+                        {
+                            rnd = Random.Range(0, PlayerData.Save.solidierIcons.Count);
+                            a = PlayerData.Save.solidierIcons[rnd];
+                        }
+
+                        chosen.Add(rnd);
+
+                        // In this mode indices holds a slot number of solidierIcons, not an
+                        // NPCType value; CallReinforcement reads it that way.
+                        indices[i] = rnd;
+
+                        // Saved icon ids start at 1 while icons starts at 0, hence the minus one;
+                        // id 3, for example, shows icons[2].
+                        buttons[i].GetComponent<VisualFeedback>().SetInfo(icons[a - 1]);
+                        buttons[i].SetActive(true);
+                    }
+                }
+
+                TrackingController.Instance().Track_Upgrade(2, 0);
+
+                break;
+            default:
+                break;
+        }
+
+        GLOBALS.AddMessageListionCallback(SendMsgType.SEND_MSG_FREE_OFFER, MsgSendCallback);
+    }
+
+    private void MsgSendCallback(string arg1, SendMsgType msgType)
+    {
+        // Only the reply "Y" is taken as consent; any other reply does nothing.
+        var isOk = arg1 == "Y";
+
+        if (isOk)
+        {
+            switch (upgradeType)
+            {
+                case 0:
+                    GiftSoldiers();
+                    break;
+                case 1:
+                    CallReinforcement();
+                    break;
+                default:
+                    break;
+            }
+        }
+    }
+
+    private void OnDisable()
+    {
+        switch (upgradeType)
+        {
+            case 0:
+                // The lists are cleared before tracking, so the tracking call gets an empty chosen
+                // list.
+                chosen.Clear();
+                indices.Clear();
+                TrackingController.Instance().Track_Give_Soldiers(GLOBALS.Stage, GLOBALS.Wave, chosen);
+
+                break;
+            case 1:
+                indices.Clear();
+                chosen.Clear();
+                TrackingController.Instance().Track_Game_Need_Soldiers(GLOBALS.Stage, GLOBALS.Stage - 1, 20 + GLOBALS.Wave);
+                var bc = BuildingControl.Instance();
+                var icon = bc.ReinforcementIconBody;
+                if (icon != null)
+                {
+                    bc.DestroyPopIconPrefab(icon);
+                    BuildingControl.Instance().ReinforcementIconBody = null;
+                }
+                // Upgrade mode lasts for one opening only; the next time the popup is enabled it
+                // is back in normal mode.
+                upgradeType = 0;
+
+                break;
+            default:
+                break;
+        }
+
+        GLOBALS.RemoveMessageListionCallback(SendMsgType.SEND_MSG_FREE_OFFER, MsgSendCallback);
+    }
+
+    private void RemoveSoldiers()
+    {
+        // Removes every soldier with hp at or below zero one by one, because RemoveFighter changes
+        // the list.
+        while (soldiers.Any(x => x.hp <= 0))
+        {
+            RemoveFighter(soldiers.FirstOrDefault(x => x.hp <= 0));
+        }
+    }
+
+    private void RemoveFighter(NPCController nPC)
+    {
+        soldiers.Remove(nPC);
+
+        // Before the dead soldier's rocket or flame is dropped, every other fighter is told to
+        // destroy it.
+        switch (nPC.npcType)
+        {
+            case NPCType.Bazooka:
+                {
+                    if (nPC is FighterController fC)
+                        foreach (var soldier in soldiers)
+                        {
+                            if (soldier is FighterController f)
+                                f.FireCtrl.DestroyBazooka(fC.FireCtrl.Rocket);
+                        }
+                }
+                break;
+            case NPCType.Flame:
+                {
+                    if (nPC is FighterController fC)
+                        foreach (var soldier in soldiers)
+                        {
+                            if (soldier is FighterController f)
+                                f.FireCtrl.DestroyFlame(fC.FireCtrl.Flame);
+                        }
+                }
+                break;
+            default:
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Parachute death handler for infantry: plays the death sound and clears the fighter's shared
+    /// effects from the others.
+    /// </summary>
+    private void RemoveSoldiers(NPCController nPC)
+    {
+        soldiers.Remove(nPC);
+
+        var mGameScene = GameController.Instance();
+
+        mGameScene.TheSFXController.PlayingCharacterDeath();
+
+        switch (nPC.npcType)
+        {
+            case NPCType.Bazooka:
+                {
+                    if (nPC is FighterController fC)
+                        foreach (var soldier in soldiers)
+                        {
+                            if (soldier is FighterController f)
+                                f.FireCtrl.DestroyBazooka(fC.FireCtrl.Rocket);
+                        }
+                }
+                break;
+            case NPCType.Flame:
+                {
+                    if (nPC is FighterController fC)
+                        foreach (var soldier in soldiers)
+                        {
+                            if (soldier is FighterController f)
+                                f.FireCtrl.DestroyFlame(fC.FireCtrl.Flame);
+                        }
+                }
+                break;
+            default:
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Parachute death handler for vehicles, which have no rocket or flame to clean up.
+    /// </summary>
+    private void RemoveTanks(NPCController nPC)
+    {
+        soldiers.Remove(nPC);
+
+        var mGameScene = GameController.Instance();
+
+        mGameScene.TheSFXController.PlayingCharacterDeath();
+    }
+
+
+    /// <summary>
+    /// Editor test button that shows the reinforcement icon without waiting for the normal trigger.
+    /// </summary>
+    [Button("TestFreeUnitPopup")]
+    private void ShowFreeUnitPopup()
+    {
+        var bc = BuildingControl.Instance();
+        bc.UpdatePopupButtonIcon(PopupButtonType.FreeUnit, true);
+
+        bc.ReinforcementIconBody = bc.ShowUpgradeIcon(PopupButtonType.FreeUnit, 20 + GLOBALS.Wave);
+    }
+
+    public override void OnPopupOpen()
+    {
+        base.OnPopupOpen();
+
+        switch (upgradeType)
+        {
+            case 0:
+                // The bottom banner is shown only in normal mode; OnPopupClose hides it whichever
+                // mode was used.
+                upgradeAd.SetActive(true);
+
+                var p = GameController.Instance().ADController.AdPosition[AdPosition.PopUpBtm];
+
+                p.gameObject.SetActive(true);
+
+                p.Show();
+                break;
+            case 1:
+                upgradeAd.SetActive(false);
+                break;
+            default:
+                break;
+        }
+
+        doingEvent = false;
+        Debug.Log("FREEUNIT");
+    }
+
+    public void OnTakeRewardPressed()
+    {
+        GameController.Instance().ADController.ShowRewardAd(RewardType.ReinforcementPopUp);
+    }
+
+    public void OnNoThanksPressed()
+    {
+        OnPopupClose();
+    }
+
+    public override void OnPopupClose()
+    {
+        base.OnPopupClose();
+
+        TrackingController.Instance().Track_AD_Close(25);
+
+        var p = GameController.Instance().ADController.AdPosition[AdPosition.PopUpBtm];
+
+        p.gameObject.SetActive(false);
+
+    }
+
+    /// <summary>
+    /// Parachutes one unit per visible button, using the NPCType values stored in indices by
+    /// OnEnable.
+    /// </summary>
+    private void GiftSoldiers()
+    {
+        foreach (var obj in buttons)
+            obj.SetActive(false);
+
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            var index = indices[i];
+
+            // Skips the upgrade-slot marker.
+            if (index == 10)
+                continue;
+
+            var rndGiftType = (NPCType)index;
+
+            var go = Instantiate(parachutePref, null);
+
+            go.transform.localScale = Vector3.one * 0.5f;
+
+            // This is the shared spawn Transform itself, not a copy, so each drop moves the spawn
+            // point for every later drop.
+            var spawnPos = spawnPoint;
+            // X is a new random value each time, while Z moves 2 back per unit; three drops end 6
+            // units back from where they started.
+            spawnPos.position = new Vector3(Random.Range(-1.75f, 2.0f),
+                                            spawnPoint.position.y,
+                                            spawnPoint.position.z - 2f);
+
+            NPCController npc;
+            Parachute chute;
+
+            switch (rndGiftType)
+            {
+                case NPCType.Military:
+                    {
+                        npc = GameController.Instance().SpawnOneSolder(rndGiftType, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        // The chute is parented to the unit so it moves with it during the fall.
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position);
+
+                        // The hook is assigned only when the chute callback runs, so the unit gets
+                        // its target after landing.
+                        chute.AddCallback(soldierHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            Utility.TKDebug.Log("TEST");
+                            n.GetComponent<MilitaryController>().SetHookInfo(soldierHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Medic:
+                    {
+                        npc = GameController.Instance().SpawnOneSolder(rndGiftType, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position);
+
+                        chute.AddCallback(soldierHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<MedicController>().SetHookInfo(soldierHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Bazooka:
+                    {
+                        npc = GameController.Instance().SpawnOneSolder(NPCType.Bazooka, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveSoldiers(npc));
+
+                        chute.AddCallback(soldierHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<FighterController>().SetHookInfo(soldierHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Flame:
+                    {
+                        npc = GameController.Instance().SpawnOneSolder(NPCType.Flame, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveSoldiers(npc));
+
+                        chute.AddCallback(soldierHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<FighterController>().SetHookInfo(soldierHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Lancer:
+                    {
+                        npc = GameController.Instance().SpawnOneSolder(rndGiftType, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position);
+
+                        chute.AddCallback(soldierHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<LancerController>().SetHookInfo(soldierHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Tank:
+                    {
+                        npc = GameController.Instance().SpawnTankSolder(NPCType.Tank, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveTanks(npc));
+
+                        chute.AddCallback(tankHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<TankController>().SetHookInfo(tankHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.AntiAir:
+                    {
+                        // Air-dropped vehicles spawn as the package variant of their type, while
+                        // the hook is looked up on the real controller.
+                        npc = GameController.Instance().SpawnTankSolder(NPCType.Package_AntiAir, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveTanks(npc));
+
+                        chute.AddCallback(tankHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<T_AAController>().SetHookInfo(tankHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Nuke:
+                    {
+                        npc = GameController.Instance().SpawnTankSolder(NPCType.Package_Nuke, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveTanks(npc));
+
+                        chute.AddCallback(tankHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<T_NukeController>().SetHookInfo(tankHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                default:
+                    break;
+            }
+
+            go.SetActive(true);
+        }
+
+        TrackingController.Instance().Track_Give_Soldiers(GLOBALS.Stage, GLOBALS.Wave, chosen);
+        // Reported as the NoAD item even though it is a rewarded gift.
+        TrackingController.Instance().Track_IAP(IAPItem.NoAD);
+
+        OnPopupClose();
+    }
+
+    /// <summary>
+    /// Upgrade mode: turns each stored slot number into a unit type, spawns it and advances the
+    /// saved pistolit index.
+    /// </summary>
+    private void CallReinforcement()
+    {
+        foreach (var obj in buttons)
+            obj.SetActive(false);
+
+        // The saved pistolit index chooses which unit the special slot number 2 becomes; it goes
+        // up by one after each call.
+        var pType = PlayerData.Save.pistolitIndex;
+
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            var index = indices[i];
+
+            var pistolit = false;
+
+            var rndGiftType = NPCType.Military;
+
+            // Indices here are the solidierIcons slot numbers saved in OnEnable, case 1, and not
+            // NPCType values.
+            switch (index)
+            {
+                case 1:
+                    {
+                        rndGiftType = NPCType.Medic;
+                    }
+                    break;
+                case 2:
+                    {
+                        switch (pType)
+                        {
+                            case 0:
+                                {
+                                    rndGiftType = NPCType.Medic;
+                                    // A pistolit drop ends the loop once it has spawned, so the
+                                    // remaining buttons give nothing.
+                                    pistolit = true;
+                                }
+                                break;
+                            case 1:
+                                {
+                                    rndGiftType = NPCType.Bazooka;
+                                    pistolit = true;
+                                }
+                                break;
+                            case 2:
+                                {
+                                    rndGiftType = NPCType.Flame;
+                                    pistolit = true;
+                                }
+                                break;
+                            case 3:
+                                {
+                                    rndGiftType = NPCType.Lancer;
+                                    pistolit = true;
+                                }
+                                break;
+                            case 4:
+                                {
+                                    rndGiftType = NPCType.Tank;
+                                    pistolit = true;
+                                }
+                                break;
+                            case 5:
+                                {
+                                    rndGiftType = NPCType.AntiAir;
+                                    pistolit = true;
+                                }
+                                break;
+                            case 6:
+                                {
+                                    rndGiftType = NPCType.Nuke;
+                                    pistolit = true;
+                                }
+                                break;
+                        }
+                    }
+                    break;
+                case 3:
+                    {
+                        rndGiftType = NPCType.Bazooka;
+                    }
+                    break;
+                case 4:
+                    {
+                        rndGiftType = NPCType.Flame;
+                    }
+                    break;
+                case 5:
+                    {
+                        rndGiftType = NPCType.Lancer;
+                    }
+                    break;
+                case 6:
+                    {
+                        rndGiftType = NPCType.Tank;
+                    }
+                    break;
+                case 7:
+                    {
+                        rndGiftType = NPCType.AntiAir;
+                    }
+                    break;
+                case 8:
+                    {
+                        rndGiftType = NPCType.Nuke;
+                    }
+                    break;
+                // The upgrade slot rerolls among owned units until it finds a type absent from
+                // this wave's soldier prefabs; if every owned type is already there, the loop
+                // never ends.
+                case 10:
+                    {
+                        var gmCtrl = GameController.Instance();
+
+                        var spawner = gmCtrl.SoldierSpawnManager;
+
+                        var soldiers = spawner.SoldierPrefabs[GLOBALS.WaveIndex];
+
+                        while (soldiers.Select(x => x.npcType)
+                            .Intersect(new HashSet<NPCType> { rndGiftType }).Any())
+                        {
+                            var rndIndex = Random.Range(0, PlayerData.Save.solidierIcons.Count);
+                            var a = (PlayerData.SoliderNames)PlayerData.Save.solidierIcons[rndIndex];
+
+                            switch (a)
+                            {
+                                case PlayerData.SoliderNames.Soldier:
+                                    {
+                                        rndGiftType = NPCType.Military;
+                                    }
+                                    break;
+                                case PlayerData.SoliderNames.Medic:
+                                    {
+                                        rndGiftType = NPCType.Medic;
+                                    }
+                                    break;
+                                case PlayerData.SoliderNames.Bazooka:
+                                    {
+                                        rndGiftType = NPCType.Bazooka;
+                                    }
+                                    break;
+                                case PlayerData.SoliderNames.FlameTower:
+                                    {
+                                        rndGiftType = NPCType.Flame;
+                                    }
+                                    break;
+                                case PlayerData.SoliderNames.Lancer:
+                                    {
+                                        rndGiftType = NPCType.Lancer;
+                                    }
+                                    break;
+                                case PlayerData.SoliderNames.Tank:
+                                    {
+                                        rndGiftType = NPCType.Tank;
+                                    }
+                                    break;
+                                case PlayerData.SoliderNames.T_AA:
+                                    {
+                                        rndGiftType = NPCType.AntiAir;
+                                    }
+                                    break;
+                                case PlayerData.SoliderNames.T_Nuke:
+                                    {
+                                        rndGiftType = NPCType.Nuke; ;
+                                    }
+                                    break;
+                            }
+
+                            Debug.Log($"{soldiers.Count}, {rndGiftType}");
+                        }
+                    }
+                    break;
+                default:
+                    break;
+            }
+
+            var go = Instantiate(parachutePref, null);
+
+            go.transform.localScale = Vector3.one * 0.5f;
+
+            // Same shared spawn point as in GiftSoldiers: each drop moves it 2 further back.
+            var spawnPos = spawnPoint;
+            spawnPos.position = new Vector3(Random.Range(-1.75f, 2.0f),
+                                            spawnPoint.position.y,
+                                            spawnPoint.position.z - 2f);
+
+            NPCController npc;
+            Parachute chute;
+
+            switch (rndGiftType)
+            {
+                case NPCType.Bazooka:
+                    {
+                        npc = GameController.Instance().SpawnOneSolder(NPCType.Bazooka, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveSoldiers(npc));
+
+                        chute.AddCallback(soldierHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<FighterController>().SetHookInfo(soldierHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Flame:
+                    {
+                        npc = GameController.Instance().SpawnOneSolder(NPCType.Flame, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveSoldiers(npc));
+
+                        chute.AddCallback(soldierHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<FighterController>().SetHookInfo(soldierHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Tank:
+                    {
+                        npc = GameController.Instance().SpawnTankSolder(NPCType.Tank, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        // Vehicles here get the infantry death handler, which also plays the death
+                        // sound; GiftSoldiers uses RemoveTanks instead.
+                        chute.Init(npc, npc.transform.position, () => RemoveSoldiers(npc));
+
+                        chute.AddCallback(tankHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<TankController>().SetHookInfo(tankHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.AntiAir:
+                    {
+                        npc = GameController.Instance().SpawnTankSolder(NPCType.Package_AntiAir, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveSoldiers(npc));
+
+                        chute.AddCallback(tankHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<T_AAController>().SetHookInfo(tankHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                case NPCType.Nuke:
+                    {
+                        npc = GameController.Instance().SpawnTankSolder(NPCType.Package_Nuke, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position, () => RemoveSoldiers(npc));
+
+                        chute.AddCallback(tankHook.transform,
+                        (npc) =>
+                        {
+                            var n = (NPCController)npc;
+
+                            n.GetComponent<T_NukeController>().SetHookInfo(tankHook);
+                        },
+                        null);
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+                // Military and Medic both come here; only the hook controller differs.
+                default:
+                    {
+                        npc = GameController.Instance().SpawnOneSolder(rndGiftType, spawnPoint.position);
+
+                        chute = go.GetComponent<Parachute>();
+
+                        go.transform.parent = npc.transform;
+
+                        chute.Init(npc, npc.transform.position);
+
+                        if (rndGiftType == NPCType.Medic)
+                        {
+                            chute.AddCallback(soldierHook.transform,
+                            (npc) =>
+                            {
+                                var n = (NPCController)npc;
+
+                                n.GetComponent<MedicController>().SetHookInfo(soldierHook);
+                            },
+                            null);
+                        }
+                        else
+                        {
+                            chute.AddCallback(soldierHook.transform,
+                            (npc) =>
+                            {
+                                var n = (NPCController)npc;
+
+                                n.GetComponent<MilitaryController>().SetHookInfo(soldierHook);
+                            },
+                            null);
+                        }
+
+                        var bc = BuildingControl.Instance();
+                        var icon = bc.ReinforcementIconBody;
+                        if (icon != null)
+                        {
+                            bc.DestroyPopIconPrefab(icon);
+                            BuildingControl.Instance().ReinforcementIconBody = null;
+                        }
+                    }
+                    break;
+            }
+
+            go.SetActive(true);
+
+            if (pistolit)
+                break;
+        }
+
+        TrackingController.Instance().Track_IAP(IAPItem.ReinforcementCall);
+
+        // The index moves on after every call, even when no pistolit drop was made, and it has no
+        // upper limit; values above 6 match no case.
+        PlayerData.Save.pistolitIndex = pType + 1;
+        PlayerData.Save.dataChanged = true;
+
+        var bCtrl = BuildingControl.Instance();
+
+        bCtrl.UpdatePopupButtonIcon(PopupButtonType.FreeUnit, false);
+
+        var icon1 = bCtrl.ReinforcementIconBody;
+
+        if (icon1 != null)
+        {
+            bCtrl.DestroyPopIconPrefab(icon1);
+            BuildingControl.Instance().ReinforcementIconBody = null;
+        }
+
+        OnPopupClose();
+    }
+
+    /// <summary>
+    /// Reinforcement notices show the ad without a callback; any other message grants units only
+    /// when the ad reports state 1.
+    /// </summary>
+    public override void DoUpgrade(int index)
+    {
+        var type = (MsgType)index;
+
+        switch (type)
+        {
+            case MsgType.NOTICE_FREE_REINFORCEMENT:
+                GameController.Instance().ADController.ShowRewardAd(RewardType.ReinforcementPopUp);
+                break;
+            default:
+                GameController.Instance().ADController.ShowRewardAd(RewardType.ReinforcementPopUp,
+                (state) =>
+                {
+                    if (state == 1)
+                        CallReinforcement();
+                    else
+                        return;
+                });
+                break;
+        }
+    }
+}

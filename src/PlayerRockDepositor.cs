@@ -1,0 +1,164 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Keeps a stack of brick objects in rows of three that grows on deposit and shrinks on use.
+/// </summary>
+public class PlayerRockDepositor : MonoBehaviour
+{
+    [SerializeField] private GameObject[] bricks;
+    [SerializeField] private Vector3 size;
+    [SerializeField] private Vector3 offset;
+    [SerializeField] private Transform shadowCast;
+    /// <summary>
+    /// index is the stack height; bricks are inserted at index and taken from index - 1.
+    /// </summary>
+    private List<GameObject> brickList;
+    [SerializeField] private int index;
+    private float delay;
+    private int _counter;
+    private float highestPeakBrick;
+
+    private void Awake()
+    {
+        // The list starts empty, but EnableBricks reads brickList[0] right away.
+        brickList = new List<GameObject>(15);
+    }
+
+    private void Start()
+    {
+        EnableBricks(3);
+        PlayerTools.instance.onRockDeposit.AddListener(BulkDepositRockCallback);
+        PlayerTools.instance.onRockUse.AddListener(UseRockCallback);
+        PlayerTools.instance.onRockBulkUse.AddListener(BulkUseRockEvent);
+        delay = 0.3f;
+    }
+
+    private void OnEnable()
+    {
+        // The object is tagged Player only while enabled.
+        tag = "Player";
+    }
+
+    private void OnDisable()
+    {
+        tag = "Untagged";
+    }
+    public void SetDepositor(bool enable)
+    {
+        shadowCast.gameObject.SetActive(enable);
+    }
+
+
+    // Show Bricks Based on the Player Satchel position
+    private void EnableBricks(int length)
+    {
+        // The animation gets shorter on higher rows: with 3 bricks the row is 1 and delay is 0.25
+        // seconds.
+        var currentRow = length / 3;
+        delay = 0.3f - (0.05f * currentRow);
+
+        // used to position depositors elements
+        var index = 2;
+        var start = transform.localPosition.x + offset.x;
+        var startY = transform.localPosition.y;
+
+        for (int i = 0; i < bricks.Length; i++)
+        {
+            var pos = bricks[index].transform.localPosition;
+            bricks[index].transform.DOLocalMove(pos + new Vector3(start, startY), delay);
+            bricks[index].transform.DOScale(1, delay).OnComplete(() =>
+            {
+                bricks[2].SetActive(false);
+
+            });
+        }
+
+        for (int i = 0; i < length; i++)
+        {
+            var row = i / 3;
+            // Column i % 3 - 1 gives -1, 0 or 1 widths of size.x; the row lifts by size.y.
+            offset = new Vector3((i % 3 - 1) * size.x, row * size.y, 0);
+            var element = Instantiate(bricks[0], brickList[0].transform.position, brickList[0].transform.rotation);
+            element.transform.parent = transform;
+            element.transform.DOLocalMove(new Vector3(start, startY) + offset, delay + 0.1f);
+            element.transform.DOScale(1, delay);
+            brickList.Insert(0, element);
+
+        }
+    }
+
+    private void BulkDepositRockCallback(int amount)
+    {
+        // A new call replaces _counter; the running coroutine copies it and sets it back to zero.
+        _counter = amount;
+        StartCoroutine(DepositRock());
+    }
+
+    private void BulkUseRockEvent(int amount)
+    {
+        _counter = amount;
+        StartCoroutine(UseRock());
+    }
+
+    private void UseRockCallback()
+    {
+    }
+
+    IEnumerator DepositRock()
+    {
+        float scaleDuration = (0.3f / 2) - 0.05f;
+        var length = _counter;
+        _counter = 0;
+
+
+        for (int i = 0; i < length; i++)
+        {
+            // Brick 4 goes to row 1, column 0, which is offset (0, size.y).
+            var row = index / 3;
+            offset = new Vector3((index % 3 - 1) * size.x, row * size.y, 0);
+            var element = Instantiate(bricks[0], transform.localPosition, Quaternion.identity);
+            element.transform.parent = transform;
+            element.transform.DOLocalMove(offset, delay);
+            element.transform.DOScale(1, scaleDuration);
+
+            brickList.Insert(index, element);
+            index++;
+
+            // Waits 0.3 seconds on row 0 and 0.2 on row 1; from row 3 on the wait is zero or less.
+            yield return new WaitForSecondsRealtime(0.3f - (float)row * 0.1f);
+
+        }
+    }
+
+    IEnumerator UseRock()
+    {
+        var length = _counter;
+        _counter = 0;
+
+        for (int i = 0; i < length; i++)
+        {
+            // Nothing is removed on an empty stack, but each step still waits 0.2 seconds.
+            if(index - 1 >= 0)
+            {
+                var brick = brickList[index - 1];
+                index--;
+
+                // Scale jumps to zero after 0.15 seconds, since the tween has zero duration.
+                brick.transform.DOScale(Vector3.zero, 0).SetDelay(0.1f + 0.05f).SetEase(Ease.InOutCubic);
+                brick.transform.DOLocalMove(Vector3.zero, 0.3f).SetDelay(0.05f).SetEase(Ease.InOutCubic).OnComplete(() =>
+                {
+                    // The brick leaves the list only after its move ends, while index has already
+                    // gone down.
+                    brickList.Remove(brick);
+                    Destroy(brick);
+                });
+            }
+
+            yield return new WaitForSecondsRealtime(0.2f);
+
+        }
+    }
+}

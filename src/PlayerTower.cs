@@ -1,0 +1,120 @@
+using rvgclone.Game.Scripts;
+using UnityEngine;
+using UnityEngine.AI;
+
+[SelectionBase]
+public class PlayerTower : ALife
+{
+    private NPCController nPCController;
+
+    [SerializeField] private ParticleSystem fallParticle;
+    private NavMeshObstacle navMeshObstacle;
+    private BaseController baseController;
+    private UIHealth uIHealth;
+
+    #region Base Methods
+    private void Awake()
+    {
+        navMeshObstacle = GetComponent<NavMeshObstacle>();
+        baseController = GetComponent<BaseController>();
+
+        
+        if (TryGetComponent(out UIHealth uiHealth))
+        {
+            uIHealth = uiHealth;
+        }
+    }
+
+    private void OnEnable()
+    {
+        // Health is set up again every time the tower is enabled.
+        SetupHealth();
+
+        EventController.OnLevelUp += OnLevelUp;
+        EventController.OnBaseCreate += OnBaseCreate;
+        TownTower.OnHomeReach += OnHomeReach;
+    }
+    
+    private void OnLevelUp()
+    {
+        var igPerLevel = PlayerPrefConstant.IgPerLevel;
+        maxHealth += igPerLevel;
+        
+        // This changes the shared TownHealth value, the same as the main hall's level-up does.
+        var newHealth = PlayerPrefConstant.TownHealth + igPerLevel;
+        PlayerPrefConstant.TownHealth = newHealth;
+        ResetHealth();
+    }
+    
+    private void OnDisable()
+    {
+        EventController.OnLevelUp -= OnLevelUp;
+        EventController.OnBaseCreate -= OnBaseCreate;
+        TownTower.OnHomeReach -= OnHomeReach;
+    }
+
+    /// <summary>
+    /// Any base creation resets this tower's health, whatever the index.
+    /// </summary>
+    private void OnBaseCreate(int index)
+    {
+        ResetInfo();
+    }
+
+    #endregion
+
+    public void ResetInfo()
+    {
+        ResetHealth();
+
+        if (uIHealth != null)
+        {
+            uIHealth.ResetInfo();
+        }
+    }
+    
+    private void OnHomeReach()
+    {
+        if (nPCController != null)
+        {
+            nPCController.IsRunning = false;
+        }
+    }
+    
+    private void Start()
+    {
+        // nPCController is null on towers that have no NPCController; the home-reach handler
+        // depends on this.
+        TryGetComponent(out nPCController);
+    }
+    
+    public override void OnHealthChange()
+    {
+        // There is no fallen flag here, so each hit at or below zero calls Collapse again.
+        if (health <= 0f)
+        {
+            Collapse();
+        }
+    }
+    
+    private void Collapse()
+    {
+        // A tower with an NPC dies as a character: the collider is turned off and the death
+        // animation plays. A plain tower plays particles and drops its obstacles.
+        if (TryGetComponent(out nPCController))
+        {
+            EventController.TownTowerFallen();
+            IsDead = true;
+
+            var collider = GetComponent<Collider>();
+            collider.enabled = false;
+            GetComponent<NPCController>().ExecuteAnim(PlayerAnimation.Dead);
+        }
+        
+        else
+        {
+            fallParticle.Play();
+            baseController.DisableObstacles();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class SkinChanger : MonoBehaviour
+{
+    [SerializeField]public Animator animator;
+
+    [SerializeField] public Transform leftHand;
+    [SerializeField] public Transform rightHand;
+    /// <summary>
+    /// These are private but serialized, so they must be assigned in the Inspector, not from other
+    /// classes.
+    /// </summary>
+    [SerializeField]
+    private MirrorTransform jackHammer;
+    [SerializeField]
+    private MirrorTransform gunPoint;
+
+    private PlayerController playerController;
+
+    private void Awake() {
+
+    }
+
+    public void SetThisSkin() {
+
+    }
+}

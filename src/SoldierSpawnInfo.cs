@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using UnityEngine;
+using EasyButtons;
+using _Project.Scripts;
+
+/// <summary>
+/// Awake and Start are virtual so subclasses can replace the setup. isEnemy and eliteCount are
+/// protected for the same reason.
+/// </summary>
+public class SoldierSpawnInfo : MonoBehaviour
+{
+    [SerializeField] protected bool isEnemy;
+    public float spawnTime;
+    [SerializeField] private int initSpawnCount;
+    public NPCType npcType;
+    public GameObject prefab;
+    public GameObject elitePrefab;
+    public Transform spawnPoint;
+    [SerializeField] private RadialTimerUI radialTimerUI;
+
+    /// <summary>
+    /// Space only adds a gap in the Inspector layout before the two lines.
+    /// </summary>
+    [Space(10)]
+    public Transform defendLine;
+    public Transform attackLine;
+
+    /// <summary>
+    /// It stays public for other scripts but is hidden in the Inspector.
+    /// </summary>
+    [HideInInspector]public List<NPCController> list;
+    /// <summary>
+    /// Unity does not serialize a HashSet, so this field stays null until code creates it.
+    /// </summary>
+    public HashSet<int> indices;
+
+    protected int eliteCount;
+    public virtual void Awake()
+    {
+    }
+
+    public virtual void Start()
+    {
+    }
+
+    public void FirstSpawn() {
+    }
+
+    private void OnEnable() {
+    }
+
+    private void AttackStartCallback(string msg, SendMsgType msgType) {
+    }
+
+    private void OnDisable() {
+    }
+
+    public void ReturnIndex(int index) {
+    }
+
+    public virtual void SpawnNPC(int count,int totalCount)
+    {
+    }
+
+    public NPCController SpawnReinforcement(Vector3 pos) {
+        return null;
+    }
+
+}

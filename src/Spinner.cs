@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+public class Spinner : MonoBehaviour
+{
+    [SerializeField] private Spin[] spins;
+    [SerializeField] private NavMeshAgent agent;
+    [SerializeField] private bool isVelocity;
+
+    #region Base Methods
+    /// <summary>
+    /// Each Spin entry adds its own rotation every frame.
+    /// </summary>
+    private void Update()
+    {
+        for (var i = 0; i < spins.Length; i++)
+        {
+            // Velocity scaling applies only when isVelocity is set and an agent is present; a
+            // stopped agent then does not spin.
+            var speed = agent == null || !isVelocity ? 
+                spins[i].Speed : 
+                spins[i].Speed * agent.velocity.magnitude;
+
+            transform.Rotate(spins[i].Axis * (speed * Time.deltaTime));
+        }
+    }
+    #endregion
+}
