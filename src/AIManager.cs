@@ -162,9 +162,9 @@ public class AIManager : MonoBehaviour
             WaveSystem.Instance.EnableIdle = true;
         }
 
-        EventManager.OnTownhallFallPlayer += OnEnemyTowerFall;
-        EventManager.OnTownhallFallEnemy += OnPlayerTowerFall;
-        EventManager.OnHomeReach += OnHomeReach;
+        EventsController.OnEnemyTowerFallEvent += OnEnemyTowerFall;
+        EventsController.OnPlayerTowerFallEvent += OnPlayerTowerFall;
+        EventsController.OnReachHomeEvent += OnHomeReach;
 
         // Without a GameManager the flow is allowed to return automatically.
         if (GameManager.Instance == null)

@@ -10,4 +10,5 @@ internal class AINeededInfo
     public List<NPCController> opponentList;
     public ALife opponentTownHall;
     public PathCreator retreatPath;
+    public bool UpperHand;
 }

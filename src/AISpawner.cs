@@ -9,6 +9,13 @@ public class AISpawner : MonoBehaviour
     int[] lastNPCCount;
     int[] lastEnemyCount;
 
+    public BufferZone bufferZone;
+
+    public AISpawner(ALife[] bases)
+    {
+        bufferZone = new BufferZone(bases);
+    }
+
     private void Start()
     {
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using DG.Tweening;
 using UnityEngine;
@@ -30,6 +31,16 @@ public class AudioManager : Singleton<AudioManager>
 	[SerializeField] private AudioSource canonHit;
 	[SerializeField] private AudioSource playerGun;
 
+	private readonly List<AudioSource> createdSources = new List<AudioSource>();
+	private AudioSource oneShotSource;
+	private Tween musicFade;
+	private float musicVolume;
+	private bool soundsMuted;
+
+	// The on-off switches are the ToggleButton PlayerPrefs keys; a missing key reads as off.
+	public static bool IsMusicOn => PlayerPrefs.GetInt(ToggleType.IsMusic.ToString()) != 0;
+	public static bool IsSoundOn => PlayerPrefs.GetInt(ToggleType.IsSound.ToString()) != 0;
+
 	/// <summary>
 	/// The pistol and SMG arrays are replaced by whatever clips sit in these Resources folders, so
 	/// inspector values for them are overwritten at start.
@@ -39,6 +50,7 @@ public class AudioManager : Singleton<AudioManager>
 		playerPistolClip = Resources.LoadAll<AudioClip>("Sounds/Tower/Pistol");
 		playerSMGClip = Resources.LoadAll<AudioClip>("Sounds/Tower/SMG");
 		bgMusic.mute = !GameManager.Instance.GetMusicStatus();
+		MuteSounds(!IsSoundOn);
 	}
 
 	/// <summary>
@@ -110,4 +122,88 @@ public class AudioManager : Singleton<AudioManager>
 	/// Only flips the mute flag; music keeps playing silently.
 	/// </summary>
 	public void ToggleMusic() => bgMusic.mute = !bgMusic.mute;
+
+	public void PlayMusic()
+	{
+		StopFade();
+		bgMusic.mute = false;
+		if (!bgMusic.isPlaying)
+			bgMusic.Play();
+	}
+
+	public void StopMusic()
+	{
+		StopFade();
+		bgMusic.Stop();
+	}
+
+	/// <summary>
+	/// Fades the music out and stops it; the volume is back for the next PlayMusic.
+	/// </summary>
+	public void FadeOutMusic(float duration)
+	{
+		StopFade();
+		musicVolume = bgMusic.volume;
+		musicFade = DOTween.To(() => bgMusic.volume, v => bgMusic.volume = v, 0f, duration).OnComplete(() =>
+		{
+			musicFade = null;
+			bgMusic.Stop();
+			bgMusic.volume = musicVolume;
+		});
+	}
+
+	private void StopFade()
+	{
+		if (musicFade == null) return;
+		musicFade.Kill();
+		musicFade = null;
+		bgMusic.volume = musicVolume;
+	}
+
+	/// <summary>
+	/// Mutes or unmutes every source except the music.
+	/// </summary>
+	public void MuteSounds(bool mute)
+	{
+		soundsMuted = mute;
+		var sources = new List<AudioSource> { buttonAS, coinCollect, swordAttack, playerAS, baseComplete, baseConstructing, enemyTowerFall, playerTowerFall, upgrade, battleStart, canonHit, playerGun };
+		sources.AddRange(createdSources);
+		foreach (var source in sources)
+		{
+			if (source != null)
+				source.mute = mute;
+		}
+	}
+
+	public AudioClip LoadClip(string group, string name) => Resources.Load<AudioClip>($"Sounds/{group}/{name}");
+
+	/// <summary>
+	/// Sources made at run time sit under this object and follow the sound switch like the
+	/// serialized ones.
+	/// </summary>
+	public AudioSource CreateSfxSource(AudioClip clip)
+	{
+		var source = new GameObject("Sfx").AddComponent<AudioSource>();
+		source.transform.SetParent(transform);
+		source.clip = clip;
+		source.mute = soundsMuted;
+		createdSources.Add(source);
+		return source;
+	}
+
+	/// <summary>
+	/// One shared source plays these one-shots, moved to each position like PlayAudioAt.
+	/// </summary>
+	public void PlayClipAt(AudioClip clip, Vector3 position, float delay = 0.0f, float pitch = 1f)
+	{
+		if (oneShotSource == null)
+			oneShotSource = CreateSfxSource(null);
+
+		DOTween.Sequence().AppendInterval(delay).AppendCallback(() =>
+		{
+			oneShotSource.transform.position = position;
+			oneShotSource.pitch = pitch;
+			oneShotSource.PlayOneShot(clip);
+		}).Play();
+	}
 }

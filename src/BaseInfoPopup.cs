@@ -56,7 +56,7 @@ public class BaseInfoPopup : IPopup
 
         // A main base gets a cannon; any other base type hands completion back to the base spaces
         // controller.
-        if (lastIndex == (int)BaseType.MainBase)
+        if (lastIndex == (int)BaseType.PlayerTownHall)
         {
             gmCtrl.PlayerBase.AddCannon();
         }

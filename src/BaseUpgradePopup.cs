@@ -16,7 +16,7 @@ public class BaseUpgradePopup : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (!other.CompareTag(TagCache.PLAYER)) return;
+        if (!other.CompareTag(BattleLand.Tag.Player)) return;
 
         Player player = other.GetComponent<Player>();
         player.AvailablePopup = this;
@@ -30,7 +30,7 @@ public class BaseUpgradePopup : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag(TagCache.PLAYER))
+        if (other.CompareTag(BattleLand.Tag.Player))
         {
             Player player = other.GetComponent<Player>();
 

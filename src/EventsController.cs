@@ -316,4 +316,59 @@ public class EventsController : MonoBehaviour
 	{
 		OnSkinChangeEvent?.Invoke(id);
 	}
+
+	public static event Action OnLevelUp;
+
+	public static void RaiseLevelUp()
+	{
+		OnLevelUp?.Invoke();
+	}
+
+	public static event Action OnPlayerLevelUpEvent;
+
+	public static void RaisePlayerLevelUpEvent()
+	{
+		OnPlayerLevelUpEvent?.Invoke();
+	}
+
+	public static event Action OnItemUse;
+
+	public static void RaiseItemUse()
+	{
+		OnItemUse?.Invoke();
+	}
+
+	public static event Action OnTownTowerFallenEvent;
+
+	public static void TownTowerFallen()
+	{
+		OnTownTowerFallenEvent?.Invoke();
+	}
+
+	// The player's town hall falling is the player tower fall.
+	public static void HasTownFallen()
+	{
+		RaisePlayerTowerFallEvent();
+	}
+
+	public static event Action OnCurrencyCreateEvent;
+
+	public static void CurrencyCreate()
+	{
+		OnCurrencyCreateEvent?.Invoke();
+	}
+
+	public static event Action<bool> OnOutOfResourceDepositEvent;
+
+	public static void FireOutOfResourceDeposit(bool value)
+	{
+		OnOutOfResourceDepositEvent?.Invoke(value);
+	}
+
+	public static event Action OnRestartAllEvent;
+
+	public static void RestartAll()
+	{
+		OnRestartAllEvent?.Invoke();
+	}
 }

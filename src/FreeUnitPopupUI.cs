@@ -260,9 +260,9 @@ public class FreeUnitPopupUI : IPopup
     {
         // Removes every soldier with hp at or below zero one by one, because RemoveFighter changes
         // the list.
-        while (soldiers.Any(x => x.hp <= 0))
+        while (soldiers.Any(x => x.health <= 0))
         {
-            RemoveFighter(soldiers.FirstOrDefault(x => x.hp <= 0));
+            RemoveFighter(soldiers.FirstOrDefault(x => x.health <= 0));
         }
     }
 

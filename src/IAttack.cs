@@ -26,16 +26,95 @@ public abstract class IAttack : MonoBehaviour
 
 	protected float initStopDistance;
 
+	public enum States
+	{
+		Walking,
+		Attacking
+	}
+
+	[SerializeField]
+	protected GameObject visual;
+
+	// Degrees per second the turret turns; targetAngle counts down at this speed.
+	[SerializeField]
+	protected float turnSpeed = 180f;
+
+	protected ALife alife;
+
+	protected ALife currentTarget;
+
+	protected GameObject currentParticle;
+
+	protected AudioSource offsiveSfx;
+
+	protected States state;
+
+	protected string targetTag;
+
+	protected Vector3 targetPos;
+
+	protected Vector3 attackPosition;
+
+	protected float targetAngle;
+
+	protected int attackCount;
+
+	protected int curAttackGUIDE;
+
+	protected bool isDead;
+
+	protected bool shoot;
+
+	protected GameManager gm
+	{
+		get { return GameManager.Instance; }
+	}
+
 	public abstract void CallTriggerEnter(Collider other);
 
 	public abstract void CallTriggerExit(Collider other);
 
-	public abstract void DoAttack(Vector3 position);
+	public virtual void DoAttack(Vector3 position)
+	{
+	}
 
-	public abstract void DisableAttack();
+	public virtual void DisableAttack()
+	{
+	}
+
+	protected string GetTag()
+	{
+		return alife != null ? alife.tag : tag;
+	}
+
+	// Offensive actions (and their sounds) are only on while this attacker is alive and active.
+	protected bool CheckOffensiveSoundEnable()
+	{
+		if (isDead || !isActiveAndEnabled)
+		{
+			return false;
+		}
+		return alife == null || alife.WState != LifeState.DEAD;
+	}
+
+	// The delay is the pause the caller is about to make; a dead or disabled attacker breaks
+	// instead of making it.
+	protected bool PassDelayAndBreak(float delay)
+	{
+		return !CheckOffensiveSoundEnable();
+	}
 
 	protected virtual void Start()
 	{
+		alife = GetComponentInParent<ALife>();
+	}
+
+	protected virtual void Update()
+	{
+		if (targetAngle > 0f)
+		{
+			targetAngle = Mathf.Max(0f, targetAngle - turnSpeed * Time.deltaTime);
+		}
 	}
 
 	private void OnTriggerEnterFromChild(Collider other)

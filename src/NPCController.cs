@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using PathCreation;
 using UnityEngine;
+using UnityEngine.AI;
+using rvgclone.Game.Scripts;
 
 public class NPCController : MonoBehaviour
 {
@@ -46,8 +49,146 @@ public class NPCController : MonoBehaviour
 	/// </summary>
 	private static readonly float[] points;
 
+	[HideInInspector]
+	public NavMeshAgent agent;
+
+	[HideInInspector]
+	public List<Vector3> pathPoints = new List<Vector3>();
+
+	private int pathIndex;
+
+	private bool isRunning;
+
+	public float health
+	{
+		get { return life != null ? life.health : 0f; }
+	}
+
+	public bool IsRunning
+	{
+		get { return isRunning; }
+		set
+		{
+			isRunning = value;
+			if (agent != null && agent.isActiveAndEnabled)
+			{
+				agent.isStopped = !value;
+			}
+		}
+	}
+
 	public virtual void Awake()
 	{
+		life = GetComponent<ALife>();
+		agent = GetComponent<NavMeshAgent>();
+	}
+
+	private void Update()
+	{
+		// Walks the path: on reaching a point the agent heads for the next one.
+		if (agent == null || pathIndex >= pathPoints.Count)
+		{
+			return;
+		}
+		if (Vector3.Distance(transform.position, pathPoints[pathIndex]) <= agent.stoppingDistance + 0.1f)
+		{
+			pathIndex++;
+			if (pathIndex < pathPoints.Count)
+			{
+				SetDestination(pathPoints[pathIndex]);
+			}
+			else
+			{
+				IsRunning = false;
+			}
+		}
+	}
+
+	public void MoveToPoint(List<Vector3> points)
+	{
+		pathPoints = points;
+		pathIndex = 0;
+		if (pathPoints.Count > 0)
+		{
+			IsRunning = true;
+			SetDestination(pathPoints[0]);
+		}
+	}
+
+	/// <summary>
+	/// fromStart walks the whole path; otherwise the walk starts at the point nearest the NPC.
+	/// overrideAttack stops a running attack first.
+	/// </summary>
+	public void MoveToPoint(List<Transform> points, bool fromStart, NPCState newState, bool overrideAttack)
+	{
+		if (overrideAttack)
+		{
+			DisableAllAttack();
+		}
+		lastState = state;
+		state = newState;
+		List<Vector3> positions = new List<Vector3>();
+		foreach (Transform point in points)
+		{
+			if (point != null)
+			{
+				positions.Add(point.position);
+			}
+		}
+		if (!fromStart && positions.Count > 0)
+		{
+			int nearest = 0;
+			for (int i = 1; i < positions.Count; i++)
+			{
+				if (Vector3.Distance(transform.position, positions[i]) < Vector3.Distance(transform.position, positions[nearest]))
+				{
+					nearest = i;
+				}
+			}
+			positions.RemoveRange(0, nearest);
+		}
+		MoveToPoint(positions);
+	}
+
+	/// <summary>
+	/// Hit by an attacker: the damage is the attacker's attack power.
+	/// </summary>
+	public void TakeDamage(Transform attacker)
+	{
+		ALife attackerLife = attacker.GetComponent<ALife>();
+		if (life != null && attackerLife != null)
+		{
+			life.Hit(attackerLife.Attributes.AttackPower);
+		}
+	}
+
+	/// <summary>
+	/// Sends the NPC to movePos: to attack when its side has the upper hand, else to hold it.
+	/// </summary>
+	public void UnitTriggers(bool upperHand, Transform movePos)
+	{
+		lastState = state;
+		state = upperHand ? NPCState.Attacking : NPCState.Ready;
+		pathPoints = new List<Vector3>();
+		IsRunning = true;
+		SetDestination(movePos.position);
+	}
+
+	public void ExecuteAnim(PlayerAnimation anim)
+	{
+		if (animator != null)
+		{
+			animator.SetTrigger(anim.ToString());
+		}
+	}
+
+	/// <summary>
+	/// The hook is where a dropped unit goes once it has landed.
+	/// </summary>
+	public void SetHookInfo(Hook hook)
+	{
+		IsRunning = true;
+		SetDestination(hook.transform.position);
 	}
 
 	public virtual void Start()
@@ -99,6 +240,10 @@ public class NPCController : MonoBehaviour
 
 	public void SetDestination(Vector3 position)
 	{
+		if (agent != null && agent.isActiveAndEnabled)
+		{
+			agent.SetDestination(position);
+		}
 	}
 
 	public void SetNavAgent(bool value)

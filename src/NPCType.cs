@@ -13,5 +13,14 @@ public enum NPCType
     Spy,
     Helicopter,
     MissileTruck,
-    MammothTank
+    MammothTank,
+    Military,
+    Medic,
+    Bazooka,
+    Flame,
+    Lancer,
+    AntiAir,
+    Nuke,
+    Package_AntiAir,
+    Package_Nuke
 }

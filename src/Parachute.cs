@@ -1,3 +1,4 @@
+using System;
 using DG.Tweening;
 using UnityEngine;
 
@@ -11,6 +12,70 @@ public class Parachute : MonoBehaviour
     [SerializeField] private MeshRenderer packModel;
 
     int i = 0;
+
+    [SerializeField] private float fallSpeed = 4f;
+
+    // A dropped unit: it sinks at fallSpeed down to its hook's height, then the landed callback
+    // gets the unit; onDeath runs once if the unit's health runs out.
+    private NPCController npc;
+    private Action onDeath;
+    private Action<object> onLanded;
+    private Action<object> onFailed;
+    private float groundHeight;
+    private bool landed;
+    private bool seenAlive;
+    private bool deathReported;
+
+    public void Init(NPCController npc, Vector3 pos, Action onDeath = null)
+    {
+        this.npc = npc;
+        this.onDeath = onDeath;
+        npc.transform.position = pos;
+        groundHeight = pos.y;
+        landed = false;
+        seenAlive = false;
+        deathReported = false;
+    }
+
+    // The unit lands at the hook's height; onFailed gets the unit when it dies before it lands.
+    public void AddCallback(Transform hook, Action<object> onLanded, Action<object> onFailed)
+    {
+        this.onLanded = onLanded;
+        this.onFailed = onFailed;
+        if (hook != null)
+            groundHeight = hook.position.y;
+    }
+
+    private void Update()
+    {
+        if (npc == null || deathReported) return;
+
+        // A unit whose health is not set up yet is not dead: only a fall from alive counts.
+        if (npc.health > 0)
+            seenAlive = true;
+        else if (seenAlive)
+        {
+            deathReported = true;
+            if (!landed)
+                onFailed?.Invoke(npc);
+            onDeath?.Invoke();
+            return;
+        }
+
+        if (landed) return;
+
+        var pos = npc.transform.position;
+        pos.y = Mathf.Max(groundHeight, pos.y - fallSpeed * Time.deltaTime);
+        npc.transform.position = pos;
+
+        if (pos.y <= groundHeight)
+        {
+            landed = true;
+            if (packModel != null)
+                packModel.enabled = false;
+            onLanded?.Invoke(npc);
+        }
+    }
 
     public void DropParachute()
     {

@@ -14,6 +14,11 @@ public class Pistol : BaseGun
         SetBullet();
     }
 
+    protected override Vector3 FirePosition
+    {
+        get { return spawnPoint != null ? spawnPoint.position : base.FirePosition; }
+    }
+
     public override void Fire(Vector3 dir, float damage = -1)
     {
         // When canFire is false, no muzzle and no shot.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using _Project.Scripts.GamePlay.Services;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.AI;
@@ -24,6 +25,25 @@ public class PlayerController : MonoBehaviour
 	
 	private ALife hitTarget;
 	
+	public Camera MainCamera
+	{
+		get
+		{
+			if (CameraManager.Instance != null && CameraManager.Instance.CurrentCamera != null)
+				return CameraManager.Instance.CurrentCamera;
+			return Camera.main;
+		}
+	}
+
+	// enemyTarget is the player's aim point: it is put back on the weapon's muzzle.
+	public void ResetGunLine()
+	{
+		if (enemyTarget == null || playerWeapon == null || playerWeapon.GunPoint == null)
+			return;
+		enemyTarget.position = playerWeapon.GunPoint.position;
+		enemyTarget.rotation = playerWeapon.GunPoint.rotation;
+	}
+
 	internal void UpdateAnimator(Animator newAnimator)
 	{
 		animator = newAnimator;
@@ -31,6 +51,8 @@ public class PlayerController : MonoBehaviour
 
 	void Awake()
 	{
+		// ReturnHomeMarker finds the player (and its camera) through the container.
+		Ioc.BindToInstance(this);
 		playerHealthParticle.Stop();
 		playerWalkParticle.Stop();
 		
@@ -226,10 +248,10 @@ public class PlayerController : MonoBehaviour
 			},0.8f);
 			GM.shared.CallMessage("ArmorLevelUp",TypeID.PlayerArmor);
 			GM.shared.ArmorLevelUp(2);
-			SingleTon.Instance.OnPlayerLevelUpEvent += PlayerLevelUpEvent;
-			SingleTon.Instance.OnPlayerReviveEvent += PlayerReviveEvent;
-			SingleTon.Instance.OnPlayerTowerFallEvent += PlayerTowerFall;
-			SingleTon.Instance.OnPlayerHealEvent += PlayerHealEvent;
+			EventsController.OnPlayerLevelUpEvent += PlayerLevelUpEvent;
+			EventsController.OnPlayerReviveEvent += PlayerReviveEvent;
+			EventsController.OnPlayerTowerFallEvent += PlayerTowerFall;
+			EventsController.OnPlayerHealEvent += PlayerHealEvent;
 			
 			SpawnAutoGun.LocalSpawnAutoGun.OnShowWeapon = null;
 			SpawnAutoGun.LocalSpawnAutoGun.OnShowWeapon = ShowWeapon;
@@ -253,11 +275,16 @@ public class PlayerController : MonoBehaviour
 					GameLoopControllerScript.instance.Reset ();
 			}
 			disabled = true;
-			SingleTon.Instance.OnPlayerLevelUpEvent -= PlayerLevelUpEvent;
-			SingleTon.Instance.OnPlayerReviveEvent -= PlayerReviveEvent;
-			SingleTon.Instance.OnPlayerTowerFallEvent -= PlayerTowerFall;
-			SingleTon.Instance.OnPlayerHealEvent -= PlayerHealEvent;
+			EventsController.OnPlayerLevelUpEvent -= PlayerLevelUpEvent;
+			EventsController.OnPlayerReviveEvent -= PlayerReviveEvent;
+			EventsController.OnPlayerTowerFallEvent -= PlayerTowerFall;
+			EventsController.OnPlayerHealEvent -= PlayerHealEvent;
 		}
+	}
+
+	private void OnDestroy()
+	{
+		Ioc.Unbind<PlayerController>();
 	}
 
 	public void DoTeleport(Vector3 position)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,6 +22,13 @@ public class PlayerRockDepositor : MonoBehaviour
     private int _counter;
     private float highestPeakBrick;
 
+    public event Action OnUseRock;
+    // True while bricks are being deposited or used, false once the last transfer ends.
+    public event Action<bool> OnDisableInput;
+
+    private readonly List<Collider> touchingRocks = new List<Collider>();
+    private int runningTransfers;
+
     private void Awake()
     {
         // The list starts empty, but EnableBricks reads brickList[0] right away.
@@ -30,10 +38,17 @@ public class PlayerRockDepositor : MonoBehaviour
     private void Start()
     {
         EnableBricks(3);
-        PlayerTools.instance.onRockDeposit.AddListener(BulkDepositRockCallback);
-        PlayerTools.instance.onRockUse.AddListener(UseRockCallback);
-        PlayerTools.instance.onRockBulkUse.AddListener(BulkUseRockEvent);
+        EventsController.OnBulkDepositRockEvent += BulkDepositRockCallback;
+        EventsController.OnUseRockEvent += UseRockCallback;
+        EventsController.OnBulkUseRockEvent += BulkUseRockEvent;
         delay = 0.3f;
+    }
+
+    private void OnDestroy()
+    {
+        EventsController.OnBulkDepositRockEvent -= BulkDepositRockCallback;
+        EventsController.OnUseRockEvent -= UseRockCallback;
+        EventsController.OnBulkUseRockEvent -= BulkUseRockEvent;
     }
 
     private void OnEnable()
@@ -45,10 +60,47 @@ public class PlayerRockDepositor : MonoBehaviour
     private void OnDisable()
     {
         tag = "Untagged";
+        // Deactivation stops the transfer coroutines, so input is handed back here.
+        if (runningTransfers > 0)
+        {
+            runningTransfers = 0;
+            OnDisableInput?.Invoke(false);
+        }
     }
     public void SetDepositor(bool enable)
     {
         shadowCast.gameObject.SetActive(enable);
+    }
+
+    public bool IsCollideRock()
+    {
+        touchingRocks.RemoveAll(rock => rock == null || !rock.enabled || !rock.gameObject.activeInHierarchy);
+        return touchingRocks.Count > 0;
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.GetComponent<RockController>() != null && !touchingRocks.Contains(other))
+            touchingRocks.Add(other);
+    }
+
+    private void OnTriggerExit(Collider other)
+    {
+        touchingRocks.Remove(other);
+    }
+
+    private void BeginTransfer()
+    {
+        runningTransfers++;
+        if (runningTransfers == 1)
+            OnDisableInput?.Invoke(true);
+    }
+
+    private void EndTransfer()
+    {
+        runningTransfers--;
+        if (runningTransfers == 0)
+            OnDisableInput?.Invoke(false);
     }
 
 
@@ -105,6 +157,7 @@ public class PlayerRockDepositor : MonoBehaviour
 
     private void UseRockCallback()
     {
+        OnUseRock?.Invoke();
     }
 
     IEnumerator DepositRock()
@@ -112,6 +165,7 @@ public class PlayerRockDepositor : MonoBehaviour
         float scaleDuration = (0.3f / 2) - 0.05f;
         var length = _counter;
         _counter = 0;
+        BeginTransfer();
 
 
         for (int i = 0; i < length; i++)
@@ -131,12 +185,14 @@ public class PlayerRockDepositor : MonoBehaviour
             yield return new WaitForSecondsRealtime(0.3f - (float)row * 0.1f);
 
         }
+        EndTransfer();
     }
 
     IEnumerator UseRock()
     {
         var length = _counter;
         _counter = 0;
+        BeginTransfer();
 
         for (int i = 0; i < length; i++)
         {
@@ -160,5 +216,6 @@ public class PlayerRockDepositor : MonoBehaviour
             yield return new WaitForSecondsRealtime(0.2f);
 
         }
+        EndTransfer();
     }
 }

@@ -30,9 +30,9 @@ public class PlayerTower : ALife
         // Health is set up again every time the tower is enabled.
         SetupHealth();
 
-        EventController.OnLevelUp += OnLevelUp;
-        EventController.OnBaseCreate += OnBaseCreate;
-        TownTower.OnHomeReach += OnHomeReach;
+        EventsController.OnLevelUp += OnLevelUp;
+        EventsController.OnBaseCreateEvent += OnBaseCreate;
+        EventsController.OnReachHomeEvent += OnHomeReach;
     }
     
     private void OnLevelUp()
@@ -48,9 +48,9 @@ public class PlayerTower : ALife
     
     private void OnDisable()
     {
-        EventController.OnLevelUp -= OnLevelUp;
-        EventController.OnBaseCreate -= OnBaseCreate;
-        TownTower.OnHomeReach -= OnHomeReach;
+        EventsController.OnLevelUp -= OnLevelUp;
+        EventsController.OnBaseCreateEvent -= OnBaseCreate;
+        EventsController.OnReachHomeEvent -= OnHomeReach;
     }
 
     /// <summary>
@@ -103,7 +103,7 @@ public class PlayerTower : ALife
         // animation plays. A plain tower plays particles and drops its obstacles.
         if (TryGetComponent(out nPCController))
         {
-            EventController.TownTowerFallen();
+            EventsController.TownTowerFallen();
             IsDead = true;
 
             var collider = GetComponent<Collider>();

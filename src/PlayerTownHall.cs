@@ -35,9 +35,9 @@ public class PlayerTownHall : ALife
             }
         }
         
-        EventController.OnBaseCreate += EnableHealthBar;
-        EventController.OnLevelUp += OnLevelUp;
-        EventController.OnPlayerRevive += OnPlayerRevive;
+        EventsController.OnBaseCreateEvent += EnableHealthBar;
+        EventsController.OnLevelUp += OnLevelUp;
+        EventsController.OnPlayerReviveEvent += OnPlayerRevive;
     }
     
     private void OnDisable()
@@ -47,9 +47,9 @@ public class PlayerTownHall : ALife
             child.gameObject.SetActive(false);
         }
         
-        EventController.OnBaseCreate -= EnableHealthBar;
-        EventController.OnLevelUp -= OnLevelUp;
-        EventController.OnPlayerRevive -= OnPlayerRevive;
+        EventsController.OnBaseCreateEvent -= EnableHealthBar;
+        EventsController.OnLevelUp -= OnLevelUp;
+        EventsController.OnPlayerReviveEvent -= OnPlayerRevive;
     }
     
     private void EnableHealthBar(int index)
@@ -86,12 +86,12 @@ public class PlayerTownHall : ALife
             {
                 hasFallen = true;
                 Collapse();
-                EventController.HasTownFallen();
+                EventsController.HasTownFallen();
                 
                 // On a fall the currency count is set to this run's earnings and then announced
                 // through CurrencyCreate.
                 PlayerPrefConstant.IronGoldCount = PlayerPrefConstant.IgPerRun;
-                EventController.CurrencyCreate();
+                EventsController.CurrencyCreate();
             }
         }
     }

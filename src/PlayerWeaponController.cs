@@ -13,6 +13,7 @@ public class PlayerWeaponController : MonoBehaviour
 	public event Action<bool> OnShowWeapon;
 	
 	public Transform JackHammer { get { return jackHammer; } private set { jackHammer = value; } }
+	public Transform GunPoint { get { return gunPoint; } }
 	[SerializeField] Transform gunPoint;
 	[SerializeField] private Transform jackHammer;
 
@@ -43,7 +44,7 @@ public class PlayerWeaponController : MonoBehaviour
 	}
 	void OnEnable()
 	{
-		GameLoopControllerScript.instance.OnAutoGunStateExit += EventsController_OnAutoGunStateExit;
+		EventsController.OnAutoGunStateExit += EventsController_OnAutoGunStateExit;
 		InputManager.OnStopFire += StopFireWeapon;
 		InputManager.OnFireWeapon += FireWeapon;
 		checkGunParticle.gameObject.SetActive(false);
@@ -62,7 +63,7 @@ public class PlayerWeaponController : MonoBehaviour
 	
 	void OnDisable()
 	{
-		GameLoopControllerScript.instance.OnAutoGunStateExit -= EventsController_OnAutoGunStateExit;
+		EventsController.OnAutoGunStateExit -= EventsController_OnAutoGunStateExit;
 		InputManager.OnStopFire -= StopFireWeapon;
 		InputManager.OnFireWeapon -= FireWeapon;
 		frontCollider.OnTriggerEnterFromFront -= OnTriggerEnterFromChild;
@@ -86,7 +87,7 @@ public class PlayerWeaponController : MonoBehaviour
 		// While the last help panel of the journey screen is shown and no rock is touched,
 		// hammering is forced on even when input is disabled.
 		if (obj && !rockDepositor.IsCollideRock() &&
-		    (UIManager.shared.Exists(TypeID.HelpJourneyScreen) && UIScreenJourney.instance.isHelpLastPanelShown))
+		    (UIManager.Instance.Exists(TypeID.HelpJourneyScreen) && UIScreenJourney.instance.isHelpLastPanelShown))
 		{
 			if(checkGunParticle != null)
 				checkGunParticle.Play();
@@ -149,6 +150,11 @@ public class PlayerWeaponController : MonoBehaviour
 	void Upgrade()
 	{
 		DamageLevelUp();
+	}
+
+	public void SetLocalMuzzlePos(Vector3 pos)
+	{
+		gunPoint.localPosition = pos;
 	}
 
 	public void StopFireWeapon()

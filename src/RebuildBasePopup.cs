@@ -1,9 +1,8 @@
 using _Project.Scripts.GamePlay.FallenBase;
 using _Project.Scripts.GamePlay.Services;
-using _Project.Scripts.UI.ShareBonus;
 using _Project.Scripts.UI.Upgrade;
-using Gameplay;
 using _Project.Scripts.Audio;
+using _Project.Scripts.Constants;
 using TMPro;
 using UnityEngine;
 
@@ -30,7 +29,7 @@ public class RebuildBasePopup : IPopup
         fallenBaseCount = FindObjectsByType<FallenBaseUI>(FindObjectsSortMode.None).Length;
         // With no fallen bases there is nothing to count down, so the handler is never attached.
         if (fallenBaseCount == 0) return;
-        PlayerBase.OnBaseFall += PlayerBaseFallCallback;
+        EventsController.OnPlayerBaseFallEvent += PlayerBaseFallCallback;
     }
 
     private void PlayerBaseFallCallback()
@@ -40,13 +39,13 @@ public class RebuildBasePopup : IPopup
         // Each fall lowers the count by one; at zero the handler is detached before showing, so
         // the popup opens only once.
         if (fallenBaseCount > 0) return;
-        PlayerBase.OnBaseFall -= PlayerBaseFallCallback;
+        EventsController.OnPlayerBaseFallEvent -= PlayerBaseFallCallback;
         ShowRebuildPopup();
     }
 
     private void OnDisable()
     {
-        PlayerBase.OnBaseFall -= PlayerBaseFallCallback;
+        EventsController.OnPlayerBaseFallEvent -= PlayerBaseFallCallback;
     }
 
     [Button]

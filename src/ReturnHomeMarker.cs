@@ -1,6 +1,7 @@
 using _Project.Scripts.GamePlay;
 using _Project.Scripts.GamePlay.Services;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 
@@ -17,6 +18,8 @@ public class ReturnHomeMarker : MonoBehaviour
     private Camera mainCamera;
     private bool isActive;
     private Image home;
+    public UnityEvent onReachedHome = new UnityEvent();
+    public UnityEvent<bool> onTargetStateChanged = new UnityEvent<bool>();
     
     private void Awake()
     {
@@ -46,6 +49,14 @@ public class ReturnHomeMarker : MonoBehaviour
         gameObject.SetActive(isActive);
     }
 
+    // Shows or hides the marker and tells listeners when it gains or loses its target.
+    public void SetReturnHomeMarker(bool enable)
+    {
+        if (isActive == enable) return;
+        SetMarkerTo(enable);
+        onTargetStateChanged.Invoke(enable);
+    }
+
     private void LateUpdate()
     {
         if (!isActive) return;
@@ -63,6 +74,7 @@ public class ReturnHomeMarker : MonoBehaviour
             {
                 arrow.gameObject.SetActive(false);
                 homeIcon.gameObject.SetActive(true);
+                onReachedHome.Invoke();
                 return;
             }
             // The marker sits at horizontal centre, 12% up the screen; e.g. 1080x1920 gives (540,

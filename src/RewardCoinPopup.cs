@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using _Project.Scripts.GamePlay;
 using _Project.Scripts.GamePlay.Services;
 using _Project.Scripts.Level;
-using _Project.Scripts.Upgrade;
 using _ADS.Scripts;
 using _Project.Scripts.Audio;
 using _Project.Scripts.Constants;
 using _Project.Scripts.UI.Guide;
 using _Project.Scripts.UI.Reward;
-using _Project.Scripts.UI.Reward.EnumType;
 using _Project.Scripts.UI.Upgrade;
 using UnityEngine;
 
@@ -54,7 +52,7 @@ public class RewardCoinPopup : IPopup
             rewardMultiplierSelector.OnTransitionEnded.AddListener(SaveMultiplier);
         }
 
-        PlayerBase.OnBaseReach += HomeReach;
+        EventsController.OnReachHomeEvent += HomeReach;
         var levelData = LevelManager.Instance.GetCurrentLevelData();
         
         var luckyCoin = IpConfig.FetchLuckyReward();
@@ -69,7 +67,7 @@ public class RewardCoinPopup : IPopup
 
     private void OnDisable()
     {
-        PlayerBase.OnBaseReach -= HomeReach;
+        EventsController.OnReachHomeEvent -= HomeReach;
 
         if (rewardMultiplierManager != null && rewardMultiplierSelector)
         {

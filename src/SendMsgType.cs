@@ -5,5 +5,7 @@ public enum SendMsgType
 {
     PlayerTownHallDestroyed = -1,
     AttackStarted = 0,
-    EnemyTownhallDestroyed = 1
+    EnemyTownhallDestroyed = 1,
+    SEND_MSG_COMMON,
+    SEND_MSG_FREE_OFFER
 }

@@ -2,9 +2,9 @@ using _Project.Scripts.UI.Upgrade;
 using System;
 using _Project.Scripts.Boost;
 using _Project.Scripts.Constants;
+using _Project.Scripts.GamePlay.Services;
 using UnityEngine;
 using UnityEngine.UI;
-using _Project.Scripts.IAP;
 
 /// <summary>
 /// Shop popup for boosts and skins, including the remove-ads purchase button.
@@ -18,6 +18,7 @@ public class ShopUI : IPopup
     [SerializeField] private Sprite[] icons;
     [SerializeField] private GameObject shopButton;
     [SerializeField] private CanvasGroup removeAdButton;
+    public PlayerHero PlayerHero;
 
     public const string LastSelectSkin = "last_select_skin";
 
@@ -69,7 +70,7 @@ public class ShopUI : IPopup
     {
         shopButton.SetActive(false);
         // Remove-ads stays clickable only until the purchase is owned.
-        removeAdButton.interactable = NativeController.IsRemoveAds == false;
+        removeAdButton.interactable = Store.isRemoveAd == false;
         UpdateWheel();
         CameraController.Instance.SetZoomInPriority();
         GameManager.Instance.OnGameBreak();
@@ -89,23 +90,23 @@ public class ShopUI : IPopup
     public void RemoveAds()
     {
         AnalyticsController.LogAllButton(AnalyticNames.button_remove_ads);
-        IAPController.Instance.RemoveAds();
+        Store.BuyRemoveAd();
     }
 
     private void OnEnable()
     {
-        IAPController.Instance.OnPurchaseComplete += OnPurchaseComplete;
+        Store.OnPurchaseComplete += OnPurchaseComplete;
     }
 
     private void OnDisable()
     {
-        IAPController.Instance.OnPurchaseComplete -= OnPurchaseComplete;
+        Store.OnPurchaseComplete -= OnPurchaseComplete;
     }
 
     private void OnPurchaseComplete(string id, bool isComplete)
     {
         // Only the remove-ads pack updates the button; other purchase ids are ignored.
-        if (id == IAPConst.PACK_REMOVE_AD) removeAdButton.interactable = IAPController.Instance.IsRemoveAds.Equals(false);
+        if (id == Store.DEFAULT_REMOVE_AD) removeAdButton.interactable = Store.isRemoveAd.Equals(false);
     }
 
     public override void DoUpgrade(int index)

@@ -13,5 +13,6 @@ using UnityEngine;
 
         public void Awake()
         {
+            instance = this as T;
         }
     }

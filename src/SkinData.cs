@@ -17,4 +17,6 @@ public class SkinInfo
     public Transform gunPoint;
     public Transform jackHammer;
     public Transform armorPoint;
+    public Vector3 ModelDimension;
+    public SkinMaterial SkinMat;
 }

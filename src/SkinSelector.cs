@@ -44,14 +44,15 @@ public partial class SkinSelector : MonoBehaviour
         playerWeaponController.SetLocalMuzzlePos(new Vector3(feature.HandPos.x, 0f, -5f));
     }
     
-    private void OnEnable() => EventController.OnItemUse += HandlePlayerController;
-    private void OnDisable() => EventController.OnItemUse -= HandlePlayerController;
+    private void OnEnable() => EventsController.OnItemUse += HandlePlayerController;
+    private void OnDisable() => EventsController.OnItemUse -= HandlePlayerController;
     #endregion
 
     public void ChangeSkin(int id)
     {
         // An id past the last index is ignored; a negative id is not checked here.
         if (skinInfos.Length - 1 < id) return;
+        skinIndex = id;
         
         var info = skinInfos[id];
         var mat = info.SkinMat;
@@ -76,5 +77,22 @@ public partial class SkinSelector : MonoBehaviour
         playerController.ResetGunLine();
         
         HandlePlayerController();
+    }
+
+    // Hands the current skin's animator to the player and its weapon, and shows only that skin.
+    private void HandlePlayerController()
+    {
+        if (skinInfos.Length == 0) return;
+
+        var info = skinInfos[skinIndex];
+
+        for (int i = 0; i < skinInfos.Length; i++)
+        {
+            if (skinInfos[i].animator != null)
+                skinInfos[i].animator.gameObject.SetActive(i == skinIndex);
+        }
+
+        playerController.UpdateAnimator(info.animator);
+        playerWeaponController.animator = info.animator;
     }
 }

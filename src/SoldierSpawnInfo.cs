@@ -35,6 +35,11 @@ public class SoldierSpawnInfo : MonoBehaviour
     public HashSet<int> indices;
 
     protected int eliteCount;
+
+    // The AI spawns soldiers from prefab at spawnPoint under these names.
+    public GameObject soldierPrefab => prefab;
+    public Transform pathPoint => spawnPoint;
+
     public virtual void Awake()
     {
     }

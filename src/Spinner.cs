@@ -18,10 +18,10 @@ public class Spinner : MonoBehaviour
             // Velocity scaling applies only when isVelocity is set and an agent is present; a
             // stopped agent then does not spin.
             var speed = agent == null || !isVelocity ? 
-                spins[i].Speed : 
-                spins[i].Speed * agent.velocity.magnitude;
+                spins[i].speed : 
+                spins[i].speed * agent.velocity.magnitude;
 
-            transform.Rotate(spins[i].Axis * (speed * Time.deltaTime));
+            transform.Rotate(spins[i].up * (speed * Time.deltaTime));
         }
     }
     #endregion

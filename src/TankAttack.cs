@@ -128,6 +128,21 @@ public class TankAttack : IAttack
         }
     }
 
+    // Full maxDamage at the impact point, falling off linearly to 0 at damageRadius.
+    private int CalculateDamage(Vector3 impact, Vector3 target)
+    {
+        if (damageRadius <= 0f)
+            return maxDamage;
+        float falloff = 1f - Vector3.Distance(impact, target) / damageRadius;
+        return Mathf.RoundToInt(maxDamage * Mathf.Clamp01(falloff));
+    }
+
+    private void DeathExplosion()
+    {
+        deathExplosion.gameObject.SetActive(true);
+        deathExplosion.Play();
+    }
+
     /// <summary>
     /// The tank's attack does not react to trigger enter or exit.
     /// </summary>

@@ -25,7 +25,7 @@ public class ToggleButton : MonoBehaviour
 
         switch (toggleType)
         {
-            case ToggleType.Music:
+            case ToggleType.IsMusic:
                 // Applying the loaded state writes it back and raises OnToggle before any click.
                 ChangeToggleState();
                 button.onClick.AddListener(() =>
@@ -41,7 +41,7 @@ public class ToggleButton : MonoBehaviour
                 });
                 break;
 
-            case ToggleType.SFX:
+            case ToggleType.IsSound:
                 ChangeToggleState();
                 button.onClick.AddListener(() =>
                 {

@@ -38,6 +38,15 @@ public partial class TutorialManager : MonoBehaviour
 
     int tutorialState = 0;
 
+    [Header("Hints")]
+    [SerializeField] TMP_Text tutorialText;
+    [SerializeField] Transform cameraFocus;
+    [SerializeField] float cameraMoveTime = 1f;
+    [SerializeField] float cameraHoldTime = 1.5f;
+
+    // The key of the arrow marker the tutorial currently points with.
+    int iMark;
+
 
     public void AddToBaseList(BaseController baseController)
     {
@@ -526,6 +535,29 @@ public partial class TutorialManager : MonoBehaviour
 
     }
 
+
+    void UpdateTutorialText(string text)
+    {
+        tutorialText.text = text;
+    }
+
+    // Flies the camera to cameraFocus and, unless it should stay there, back to where it was.
+    IEnumerator MoveCameraIE(bool stayAtFocus)
+    {
+        var cam = CameraManager.Instance != null && CameraManager.Instance.CurrentCamera != null
+            ? CameraManager.Instance.CurrentCamera
+            : Camera.main;
+        if (cam == null || cameraFocus == null) yield break;
+
+        var start = cam.transform.position;
+        cam.transform.DOMove(cameraFocus.position, cameraMoveTime);
+        yield return new WaitForSeconds(cameraMoveTime + cameraHoldTime);
+
+        if (stayAtFocus) yield break;
+
+        cam.transform.DOMove(start, cameraMoveTime);
+        yield return new WaitForSeconds(cameraMoveTime);
+    }
 
     public void GotoNextLevel()
     {

@@ -25,8 +25,8 @@ namespace _Project.Scripts.UI.Reward
             currentMultiplierValue = multiplierItem;
 
             // With a multiplier of 3 the label reads "x3".
-            multiplierText.text = "x" + currentMultiplierValue.multiplier.ToString();
-            multiplierImage.color = currentMultiplierValue.color;
+            multiplierText.text = "x" + currentMultiplierValue.multiplierValue.ToString();
+            multiplierImage.color = currentMultiplierValue.multiplierColor;
         }
 
         public MultiplierItem GetMultiplierValues() => currentMultiplierValue;

@@ -36,6 +36,8 @@ namespace _Project.Scripts.UI.Reward
 
         [Space]
         public Tween selectorTween;
+
+        public MultiplierSelectedEvent OnMultiplierSelected = new MultiplierSelectedEvent();
         
         private void Start()
         {
@@ -50,6 +52,26 @@ namespace _Project.Scripts.UI.Reward
             {
                 rewardMultiplierItems[i].SetRewardMultiplier(multiplierValues[i]);
             }
+        }
+
+        public void SetOptions(List<int> options)
+        {
+            // The options fill the tiles in order; each tile keeps its serialized colour.
+            for (int i = 0; i < multiplierValues.Count && i < options.Count; i++)
+            {
+                multiplierValues[i].multiplierValue = options[i];
+            }
+
+            SetMultipliers();
+        }
+
+        /// <summary>
+        /// The tap that stops the arrow (wired to a button in the scene): the tile the arrow last
+        /// touched is the chosen multiplier.
+        /// </summary>
+        public void SelectMultiplier()
+        {
+            OnMultiplierSelected.Invoke(arrowSelector.GetComponentInChildren<RewardMultiplierSelector>(true).GetMultiplier());
         }
 
         public void StartMoving()

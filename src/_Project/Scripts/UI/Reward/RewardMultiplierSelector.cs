@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace _Project.Scripts.UI.Reward
 {
@@ -11,6 +12,30 @@ namespace _Project.Scripts.UI.Reward
         [Space]
         [SerializeField]
         private MultiplierItem multiplierItem;
+
+        [Space]
+        [SerializeField]
+        private RewardMultiplierManager rewardMultiplierManager;
+
+        [Space]
+        [SerializeField]
+        private RectTransform arrowTransform;
+
+        [Space]
+        [SerializeField]
+        private float minPositionX = -1250f;
+
+        [Space]
+        [SerializeField]
+        private float maxPositionX = 1250f;
+
+        [Space]
+        [SerializeField]
+        private float juicyOffset = 50f;
+
+        public UnityEvent OnTransitionEnded = new UnityEvent();
+
+        private bool inTransition;
 
         private void OnEnable()
         {
@@ -47,13 +72,52 @@ namespace _Project.Scripts.UI.Reward
             DisAbleRewardSelectorCollision();
         }
 
+        public void ClampPosition()
+        {
+            var position = arrowTransform.anchoredPosition;
+            position.x = Mathf.Clamp(position.x, minPositionX, maxPositionX);
+            arrowTransform.anchoredPosition = position;
+        }
+
+        /// <summary>
+        /// A small random nudge, so each run starts from a slightly different spot on the row.
+        /// </summary>
+        public void JuicyPosition()
+        {
+            var position = arrowTransform.anchoredPosition;
+            position.x += Random.Range(-juicyOffset, juicyOffset);
+            arrowTransform.anchoredPosition = position;
+            ClampPosition();
+        }
+
+        public void StartTransition()
+        {
+            inTransition = true;
+            // Activating the arrow enables tile collisions again (OnEnable).
+            gameObject.SetActive(true);
+            EnableRewardSelectorCollision();
+            rewardMultiplierManager.StartMoving();
+        }
+
+        /// <summary>
+        /// Stops the arrow and keeps the tile it last touched; the end is raised once per transition.
+        /// </summary>
+        public void StopTransition()
+        {
+            if (!inTransition) return;
+            inTransition = false;
+            DisAbleRewardSelectorCollision();
+            rewardMultiplierManager.StopRewardMultiplierSelector();
+            OnTransitionEnded.Invoke();
+        }
+
         /// <summary>
         /// Returns the last stored value, which can be the serialized default if the arrow never
         /// touched a tile.
         /// </summary>
         public int GetMultiplier()
         {
-            return multiplierItem.multiplier;
+            return multiplierItem.multiplierValue;
         }
     }
 }

@@ -1,0 +1,11 @@
+using System;
+
+public static class AIEvents
+{
+    public static event Action OnPlayerSoldierAllDied;
+
+    public static void RaisePlayerSoldierAllDied()
+    {
+        OnPlayerSoldierAllDied?.Invoke();
+    }
+}

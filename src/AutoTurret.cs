@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Build times (seconds) of the auto miner's bricks and turret; upgrades change the turret time.
+/// </summary>
+[Serializable]
+public class AutoTurret
+{
+    public int timeToCompleteBrick;
+    public int timeToCompleteTurret;
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// A full-screen blocker that stops UI input while it is enabled.
+/// </summary>
+public class BlockInput : MonoBehaviour
+{
+    public static BlockInput Instance;
+
+    [SerializeField] private GameObject blocker;
+
+    public bool IsBlocked => blocker != null && blocker.activeSelf;
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    public void EnableBlock()
+    {
+        if (blocker != null)
+            blocker.SetActive(true);
+    }
+}

@@ -1,0 +1,5 @@
+public enum BreadType
+{
+    Damagerable,
+    Undamagerable
+}

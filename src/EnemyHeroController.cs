@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// The enemy base's hero.
+/// </summary>
+public class EnemyHeroController : MonoBehaviour
+{
+    private ALife life;
+
+    private void Awake()
+    {
+        life = GetComponent<ALife>();
+    }
+
+    /// <summary>
+    /// Hit by an attacker: the damage is the attacker's attack power.
+    /// </summary>
+    public void TakeDamage(Transform attacker)
+    {
+        ALife attackerLife = attacker.GetComponent<ALife>();
+        if (life != null && attackerLife != null)
+            life.Hit(attackerLife.Attributes.AttackPower);
+    }
+}

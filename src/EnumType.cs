@@ -1,0 +1,7 @@
+public static class EnumType
+{
+    public enum ThreeTiersMapTarget
+    {
+        None
+    }
+}

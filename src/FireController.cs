@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// A fighter's weapon effects. The Destroy calls remove another fighter's rocket or flame, never
+/// this fighter's own.
+/// </summary>
+public class FireController : MonoBehaviour
+{
+    public GameObject Rocket;
+    public GameObject Flame;
+
+    public void DestroyBazooka(GameObject rocket)
+    {
+        if (rocket != null && rocket != Rocket)
+            Destroy(rocket);
+    }
+
+    public void DestroyFlame(GameObject flame)
+    {
+        if (flame != null && flame != Flame)
+            Destroy(flame);
+    }
+}

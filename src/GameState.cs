@@ -1,0 +1,8 @@
+public enum GameState
+{
+    Idle,
+    MainMenu,
+    GetReward,
+    MAreaTwo,
+    Win
+}

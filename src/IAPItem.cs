@@ -1,0 +1,5 @@
+public enum IAPItem
+{
+    NoAD,
+    ReinforcementCall
+}

@@ -1,0 +1,4 @@
+public interface IAdd<T>
+{
+    void Add(T item);
+}

@@ -1,0 +1,6 @@
+public interface IDamagerable
+{
+    BreadType BreadType { get; }
+
+    void OnDamage(float damage);
+}

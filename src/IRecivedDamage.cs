@@ -1,0 +1,4 @@
+public interface IRecivedDamage
+{
+    ALife GetLife();
+}

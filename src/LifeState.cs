@@ -1,0 +1,5 @@
+public enum LifeState
+{
+    ALIVE,
+    DEAD
+}

@@ -1,0 +1,9 @@
+public enum PopupType
+{
+    None,
+    Base,
+    REBUILD,
+    SHOP,
+    REWARD_COIN,
+    UPGRADE
+}

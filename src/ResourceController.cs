@@ -1,0 +1,24 @@
+/// <summary>
+/// Grants resources; coins go to PPController's coin count.
+/// </summary>
+public class ResourceController
+{
+    private static ResourceController instance;
+
+    public static ResourceController Instance()
+    {
+        if (instance == null)
+            instance = new ResourceController();
+        return instance;
+    }
+
+    public void APlusOne(int amount)
+    {
+        PPController.AddCoin(amount);
+    }
+
+    public void FallenRebuild()
+    {
+        EventsController.RaiseRebuildAllBaseEvent();
+    }
+}

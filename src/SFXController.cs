@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class SFXController
+{
+    public void PlayingCharacterDeath()
+    {
+        if (AudioManager.Instance != null)
+            AudioManager.Instance.PlayDeadAudio();
+    }
+}

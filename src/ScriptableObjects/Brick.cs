@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ScriptableObjects
+{
+    public class Brick : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,25 @@
+using _Project.Scripts.GamePlay.Services;
+using UnityEngine;
+
+/// <summary>
+/// The spot that shows the shop button; a click anywhere else hides the button.
+/// </summary>
+public class ShopButtonPoint : MonoBehaviour
+{
+    [SerializeField] private GameObject shopButton;
+
+    private void Awake()
+    {
+        Ioc.BindToInstance(this);
+    }
+
+    public void onClickOutside()
+    {
+        shopButton.SetActive(false);
+    }
+
+    private void OnDestroy()
+    {
+        Ioc.Unbind<ShopButtonPoint>();
+    }
+}

@@ -1,0 +1,10 @@
+public enum TypeID
+{
+    HelpJourneyScreen,
+    PlayerArmor,
+    PlayerHealEvent,
+    PlayerRevive,
+    PlayerTowerFall,
+    RARE_AI_APPLIED,
+    SpawnTreasure
+}

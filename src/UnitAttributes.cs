@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class UnitAttributes
+{
+    public float AttackPower;
+    public float Reach;
+}

@@ -1,0 +1,7 @@
+namespace _Project.Scripts.Audio
+{
+    public enum SoundState
+    {
+        MUSIC
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace _Project.Scripts.Boost
+{
+    public class BoostManager
+    {
+        private static BoostManager instance;
+
+        public static BoostManager Instance => instance ?? (instance = new BoostManager());
+
+        /// <summary>
+        /// Kept under the shop's last-selected key; the first boost until one is chosen.
+        /// </summary>
+        public BoostType SelectedBoostType
+        {
+            get { return (BoostType) PlayerPrefs.GetInt(ShopUI.LastSelectSkin, (int) BoostType.DOUBLE_IMPACT); }
+            set { PlayerPrefs.SetInt(ShopUI.LastSelectSkin, (int) value); }
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System.Collections;
+using UnityEngine;
+
+namespace _Project.Scripts.UI.Upgrade
+{
+    /// <summary>
+    /// Notification offering the upgrade popup, through a rewarded video while WatchVideo is set.
+    /// It hides itself when its timer runs out.
+    /// </summary>
+    public class UpgradeAd : MonoBehaviour
+    {
+        [SerializeField] private GameObject notification;
+        [SerializeField] private float notificationTime = 10f;
+
+        public bool WatchVideo = true;
+
+        private Coroutine timer;
+
+        public void ShowNotification()
+        {
+            // Each notification offers the video unless the caller turns it off afterwards.
+            WatchVideo = true;
+            notification.SetActive(true);
+            StopTimer();
+            timer = StartCoroutine(HideAfterTime());
+        }
+
+        public void StopTimer()
+        {
+            if (timer == null) return;
+            StopCoroutine(timer);
+            timer = null;
+        }
+
+        /// <summary>
+        /// The notification's button.
+        /// </summary>
+        public void OnNotificationPressed()
+        {
+            StopTimer();
+            notification.SetActive(false);
+            if (WatchVideo)
+                Ads.ShowVideo(OpenUpgrade, null, "upgrade");
+            else
+                OpenUpgrade();
+        }
+
+        private void OpenUpgrade()
+        {
+            UIManager.Instance.ShowPopup(PopupType.UPGRADE);
+        }
+
+        private IEnumerator HideAfterTime()
+        {
+            yield return new WaitForSeconds(notificationTime);
+            timer = null;
+            notification.SetActive(false);
+        }
+    }
+}

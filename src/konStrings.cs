@@ -1,0 +1,4 @@
+public static class konStrings
+{
+    public const string OnHomeReachFail = "OnHomeReachFail";
+}

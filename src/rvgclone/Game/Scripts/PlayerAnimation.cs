@@ -1,0 +1,7 @@
+namespace rvgclone.Game.Scripts
+{
+    public enum PlayerAnimation
+    {
+        Dead
+    }
+}

@@ -1,0 +1,107 @@
+// Stand-in for the rendering side of Unity's core module: renderers, materials, sprites and textures as named
+// objects, cameras with a plain projection, the screen size and Resources (there is no asset folder). Nothing is drawn.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        private Material()
+        {
+        }
+    }
+
+    public sealed class Sprite : Object
+    {
+        private Sprite()
+        {
+        }
+    }
+
+    public class Texture2D : Object
+    {
+        private Texture2D()
+        {
+        }
+    }
+
+    public class Renderer : Component
+    {
+        private bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set { m_Enabled = value; }
+        }
+
+        public Material material { get; set; }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class Camera : Behaviour
+    {
+        private float m_FieldOfView = 60f;
+
+        // The first active and enabled camera tagged "MainCamera".
+        public static Camera main
+        {
+            get
+            {
+                return FindObjectsByType<Camera>(FindObjectsSortMode.None)
+                    .FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
+            }
+        }
+
+        // Vertical field of view in degrees.
+        public float fieldOfView
+        {
+            get { return m_FieldOfView; }
+            set { m_FieldOfView = value; }
+        }
+
+        // A pinhole perspective projection from this camera's transform onto the Screen: x and y in pixels from
+        // the bottom-left corner, z the distance in front of the camera (negative behind it). Good enough to tell
+        // on-screen from off-screen; no lens or viewport settings.
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float halfWidth = Screen.width * 0.5f;
+            float halfHeight = Screen.height * 0.5f;
+            float focal = halfHeight / (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            float depth = Math.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
+            return new Vector3(halfWidth + local.x / depth * focal, halfHeight + local.y / depth * focal, local.z);
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width
+        {
+            get { return 1080; }
+        }
+
+        public static int height
+        {
+            get { return 1920; }
+        }
+    }
+
+    public static class Resources
+    {
+        // There is no Resources folder, so nothing is found.
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            return Array.Empty<T>();
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return null;
+        }
+    }
+}
