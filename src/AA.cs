@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Audio asset access: RE makes a source for the named clip of a group (e.g. "Sfx"). The source
-/// belongs to the AudioManager, so it follows the sound switch.
-/// </summary>
+// Audio asset access: RE makes a source for the named clip of a group (e.g. "Sfx"). The source
+// belongs to the AudioManager, so it follows the sound switch.
 public class AA
 {
     private static AA instance;

@@ -22,11 +22,14 @@ public class ADController : MonoBehaviour
         Ads.ShowInterWithCloseAction(null, "interstitial");
     }
 
-    /// <summary>
-    /// onResult gets 1 when the video was watched and 0 when none was ready.
-    /// </summary>
+    // onResult gets 1 when the video was watched and 0 when none was ready; without onResult a
+    // watched video answers "Y" on the free-offer channel (FreeUnitPopupUI listens there).
     public void ShowRewardAd(RewardType type, Action<int> onResult = null)
     {
-        Ads.ShowVideo(() => onResult?.Invoke(1), () => onResult?.Invoke(0), type.ToString());
+        Ads.ShowVideo(() =>
+        {
+            if (onResult != null) onResult(1);
+            else EventsController.RaiseSendMsgEvent("Y", SendMsgType.SEND_MSG_FREE_OFFER);
+        }, () => onResult?.Invoke(0), type.ToString());
     }
 }

@@ -194,6 +194,10 @@ public class AIManager : MonoBehaviour
         PlayerHero.Instance.OnRevive -= PlayerRevive;
         PlayerHero.Instance.OnTownHallAttack -= PlayerAttackTownhall;
         PlayerHero.Instance.OnTownhallFall -= PlayerTownhallFall;
+        EventsController.OnEnemyTowerFallEvent -= OnEnemyTowerFall;
+        EventsController.OnPlayerTowerFallEvent -= OnPlayerTowerFall;
+        EventsController.OnReachHomeEvent -= OnHomeReach;
+        AIEvents.OnPlayerSoldierAllDied -= StartAttackIn;
     }
 
     #endregion

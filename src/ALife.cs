@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-/// <summary>
-/// Health of a unit or building. Every hit goes through ApplyDamage, which calls OnHealthChange,
-/// onHealthChange and the healthController events.
-/// </summary>
+// Health of a unit or building. Every hit goes through ApplyDamage, which calls OnHealthChange,
+// onHealthChange and the healthController events.
 public abstract class ALife : MonoBehaviour, IRecivedDamage, IDamagerable
 {
     public enum Team

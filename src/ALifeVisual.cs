@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Model side of a unit: its missile launch points and its damage explosion.
-/// </summary>
+// Model side of a unit: its missile launch points and its damage explosion.
 public class ALifeVisual : MonoBehaviour
 {
     public GameObject launchPoint1;

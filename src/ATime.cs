@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// The one-click timer: seconds left until the one-click offer (continue) ends; it counts down
-/// each frame.
-/// </summary>
+// The one-click timer: seconds left until the one-click offer (continue) ends; it counts down
+// each frame.
 public class ATime : MonoBehaviour
 {
     public static ATime Instance;

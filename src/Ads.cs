@@ -27,9 +27,7 @@ public static class Ads
         }
     }
 
-    /// <summary>
-    /// The int is the ad state passed on success: 1 means watched.
-    /// </summary>
+    // The int is the ad state passed on success: 1 means watched.
     public static void ShowVideo(Action<int> onSuccess, Action onFail, string placement)
     {
         ShowVideo(onSuccess == null ? (Action) null : () => onSuccess(1), onFail, placement);

@@ -4,6 +4,7 @@ public class AnimationEvents : MonoBehaviour
 {
     void JackHammerAnimEvent()
     {
+        SendMessageUpwards("JackHammerAnimCallback", null, SendMessageOptions.DontRequireReceiver);
     }
 
     void SwordAttackEvent()
@@ -20,9 +21,11 @@ public class AnimationEvents : MonoBehaviour
 
     void ChestOpenEvent()
     {
+        SendMessageUpwards("ChestOpenCallback", null, SendMessageOptions.DontRequireReceiver);
     }
 
     void FireBulletEvent()
     {
+        SendMessageUpwards("FireBulletCallback", null, SendMessageOptions.DontRequireReceiver);
     }
 }

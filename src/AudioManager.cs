@@ -137,9 +137,7 @@ public class AudioManager : Singleton<AudioManager>
 		bgMusic.Stop();
 	}
 
-	/// <summary>
-	/// Fades the music out and stops it; the volume is back for the next PlayMusic.
-	/// </summary>
+	// Fades the music out and stops it; the volume is back for the next PlayMusic.
 	public void FadeOutMusic(float duration)
 	{
 		StopFade();
@@ -160,9 +158,7 @@ public class AudioManager : Singleton<AudioManager>
 		bgMusic.volume = musicVolume;
 	}
 
-	/// <summary>
-	/// Mutes or unmutes every source except the music.
-	/// </summary>
+	// Mutes or unmutes every source except the music.
 	public void MuteSounds(bool mute)
 	{
 		soundsMuted = mute;
@@ -177,10 +173,8 @@ public class AudioManager : Singleton<AudioManager>
 
 	public AudioClip LoadClip(string group, string name) => Resources.Load<AudioClip>($"Sounds/{group}/{name}");
 
-	/// <summary>
-	/// Sources made at run time sit under this object and follow the sound switch like the
-	/// serialized ones.
-	/// </summary>
+	// Sources made at run time sit under this object and follow the sound switch like the
+	// serialized ones.
 	public AudioSource CreateSfxSource(AudioClip clip)
 	{
 		var source = new GameObject("Sfx").AddComponent<AudioSource>();
@@ -191,9 +185,7 @@ public class AudioManager : Singleton<AudioManager>
 		return source;
 	}
 
-	/// <summary>
-	/// One shared source plays these one-shots, moved to each position like PlayAudioAt.
-	/// </summary>
+	// One shared source plays these one-shots, moved to each position like PlayAudioAt.
 	public void PlayClipAt(AudioClip clip, Vector3 position, float delay = 0.0f, float pitch = 1f)
 	{
 		if (oneShotSource == null)

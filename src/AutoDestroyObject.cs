@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Removes its object lifeTime seconds after the component is enabled.
-/// </summary>
+// Removes its object lifeTime seconds after the component is enabled.
 public class AutoDestroyObject : MonoBehaviour
 {
     [SerializeField] private float lifeTime = 2f;

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// A minigun: once enabled it turns to targetPos, fires a burst and reports it with onFireBulletDone.
-/// </summary>
+// A minigun: once enabled it turns to targetPos, fires a burst and reports it with onFireBulletDone.
 public class AutoGun : MonoBehaviour
 {
     public event Action onFireBulletDone;

@@ -137,7 +137,7 @@ public class AutoMiner : MonoBehaviour
         yield return null;
     }
 
-    int cyclesUsed = 0;
+    float cyclesUsed = 0;
 
     // Update is called once per frame
     void Update()
@@ -146,22 +146,21 @@ public class AutoMiner : MonoBehaviour
         if (currentBrickCount >= storeBricksRoot.childCount)
             return;
 
-        // No new bricks while the trolley still holds slot children.
-        if (trolleyBricksRoot.childCount > 0)
+        // No new bricks while the trolley is still being emptied.
+        if (brickId == 0 && trolleyBricksRoot.childCount > 0)
             return;
 
-        // Accumulates whole brick cycles for this frame; with a 0.2 s delay and a 0.016 s frame
-        // the cast yields 0.
-        cyclesUsed += (int) (Time.deltaTime / delay);
-        while (cyclesUsed > 0)
+        // Accumulates brick cycles over frames, so frames shorter than the delay add up.
+        cyclesUsed += Time.deltaTime / delay;
+        while (cyclesUsed >= 1)
         {
             cyclesUsed--;
 
             var brick = PoolManager.Instance.GetPooledObject(ItemType.Brick);
             var brickTransform = brick.transform;
-            // Takes the next trolley slot by reparenting it under the pooled brick, so brickId
-            // indexes the remaining children.
-            trolleyBricksRoot.GetChild(brickId++).SetParent(brickTransform);
+            // Puts the brick in the next trolley slot, at the position cached in Awake.
+            brickTransform.SetParent(trolleyBricksRoot);
+            brickTransform.localPosition = trolleyBrickPos[brickId++];
             brick.GetComponent<Brick>().enabled = false;
             brick.SetActive(true);
 
@@ -171,7 +170,7 @@ public class AutoMiner : MonoBehaviour
                     .SetLoops(-1, LoopType.Incremental));
 
             // After the last slot is used the trolley is emptied and the index restarts at zero.
-            if (brickId == trolleyBricksRoot.childCount)
+            if (brickId == trolleyBrickPos.Length)
             {
                 StartCoroutine(MakeTrolleyEmpty());
                 brickId = 0;
@@ -202,7 +201,6 @@ public class AutoMiner : MonoBehaviour
 
             _brick.transform.DOLocalJump(_transform.position, 2, 1, .5f).SetEase(Ease.Flash).OnComplete(() =>
             {
-                _brick.transform.SetParent(_transform.parent);
                 _brick.transform.localPosition = _transform.localPosition;
                 _transform.gameObject.SetActive(true);
                 _brick.SetActive(false);

@@ -1,8 +1,6 @@
 using System;
 
-/// <summary>
-/// Build times (seconds) of the auto miner's bricks and turret; upgrades change the turret time.
-/// </summary>
+// Build times (seconds) of the auto miner's bricks and turret; upgrades change the turret time.
 [Serializable]
 public class AutoTurret
 {

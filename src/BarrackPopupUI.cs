@@ -23,17 +23,35 @@ public class BarrackPopupUI : IPopup
     /// </summary>
     [SerializeField] private int incAdPlus = 5;
     public override void OnPopupOpen() {
+        base.OnPopupOpen();
+        UpdateInfo();
     }
 
     private void UpdateInfo() {
+        title.text = npcType.ToString().ToUpper();
+        counterText.text = $"{PPController.GetSoldierCount(npcType)}";
+        priceText.text = $"{basePrice}";
+        plusCoin.text = "+1";
+        plusAd.text = $"+{incAdPlus}";
     }
 
     public void OnButtonPressed() {
+        SendMessageWithType(MsgType.NOTICE_BUY_SOLDIER, SendMsgType.SEND_MSG_COMMON);
     }
 
     public void OnAdButtonPressed() {
+        Ads.ShowVideo(() =>
+        {
+            PPController.AddSoldierCount(npcType, incAdPlus);
+            UpdateInfo();
+        }, null, "barrack");
     }
 
     public override void DoUpgrade(int index) {
+        if (!PlayerData.UseCoin(basePrice))
+            return;
+
+        PPController.AddSoldierCount(npcType);
+        UpdateInfo();
     }
 }

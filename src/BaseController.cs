@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// One base of the map (index, level, the parts it can enable). The first one created is
-/// Instance, the player's home base.
-/// </summary>
+// One base of the map (index, level, the parts it can enable). The first one created is
+// Instance, the player's home base.
 public class BaseController : MonoBehaviour
 {
     public static BaseController Instance;

@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// The building spaces of the player's base; a base that finished building is counted in
-/// PPController's completed-base count.
-/// </summary>
+// The building spaces of the player's base; a base that finished building is counted in
+// PPController's completed-base count.
 public class BaseSpacesController : MonoBehaviour
 {
     public event Action OnBaseCreated;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A full-screen blocker that stops UI input while it is enabled.
-/// </summary>
+// A full-screen blocker that stops UI input while it is enabled.
 public class BlockInput : MonoBehaviour
 {
     public static BlockInput Instance;

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// The ground area around a set of bases: a circle on x/z around their centre that reaches the
-/// farthest base.
-/// </summary>
+// The ground area around a set of bases: a circle on x/z around their centre that reaches the
+// farthest base.
 public class BufferZone
 {
     private readonly Vector3 center;

@@ -1,9 +1,7 @@
 using TMPro;
 using UnityEngine;
 
-/// <summary>
-/// The popup buttons and pop-up icons above buildings.
-/// </summary>
+// The popup buttons and pop-up icons above buildings.
 public class BuildingControl : MonoBehaviour
 {
     private static BuildingControl instance;

@@ -2,10 +2,8 @@ using System.Collections;
 using TMPro;
 using UnityEngine;
 
-/// <summary>
-/// The HUD coin counter. AnimationCoin lets coins fly in from a screen point and then shows the
-/// coin count PPController holds.
-/// </summary>
+// The HUD coin counter. AnimationCoin lets coins fly in from a screen point and then shows the
+// coin count PPController holds.
 public class CoinView : MonoBehaviour
 {
     [SerializeField] private Resource coinResource;

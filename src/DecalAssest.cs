@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Leaves decals at offsets from this object; DisableStickyAssest hides every decal it left.
-/// </summary>
+// Leaves decals at offsets from this object; DisableStickyAssest hides every decal it left.
 public class DecalAssest : MonoBehaviour, IAdd<Vector3>
 {
     [SerializeField] private GameObject decalPrefab;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A pod that rocks are dropped into; dropCount is how many it holds.
-/// </summary>
+// A pod that rocks are dropped into; dropCount is how many it holds.
 public class DropPod : MonoBehaviour
 {
     public int dropCount;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The enemy base's hero.
-/// </summary>
+// The enemy base's hero.
 public class EnemyHeroController : MonoBehaviour
 {
     private ALife life;
@@ -12,9 +10,7 @@ public class EnemyHeroController : MonoBehaviour
         life = GetComponent<ALife>();
     }
 
-    /// <summary>
-    /// Hit by an attacker: the damage is the attacker's attack power.
-    /// </summary>
+    // Hit by an attacker: the damage is the attacker's attack power.
     public void TakeDamage(Transform attacker)
     {
         ALife attackerLife = attacker.GetComponent<ALife>();

@@ -18,18 +18,18 @@ public class Factory : MonoBehaviour
 
 	private void Awake()
 	{
+		Instance = this;
 	}
 
-	/// <summary>
-	/// Currently returns null; callers must handle a null particle.
-	/// </summary>
 	public ParticleSystem GetBuildStepParticle(Vector3 pos)
 	{
-		return null;
+		buildStepParticle.transform.position = pos;
+		return buildStepParticle;
 	}
 
 	public ParticleSystem GetBuildCompleteParticle(Vector3 pos)
 	{
-		return null;
+		buildCompleteParticle.transform.position = pos;
+		return buildCompleteParticle;
 	}
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Plays its particle once and removes the object when the particle has played out.
-/// </summary>
+// Plays its particle once and removes the object when the particle has played out.
 public class FadeParticle : MonoBehaviour
 {
     public void SetParticle()

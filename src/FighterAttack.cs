@@ -1,4 +1,5 @@
 using System.Collections;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -59,6 +60,9 @@ public class FighterAttack : IAttack
 
 	public override void DoAttack(Vector3 position)
 	{
+		base.DoAttack(position);
+		this.count++;
+		this.StartCoroutine(this.DoRocketAttack(position));
 	}
 
 	/// <summary>
@@ -71,10 +75,17 @@ public class FighterAttack : IAttack
 
 	private void HealthChange()
 	{
+		if (this.life.CurrentHealth <= 0f)
+		{
+			this.onDeathEvent.Invoke();
+		}
 	}
 
 	protected override void Start()
 	{
+		base.Start();
+		this.life = base.GetComponent<ALife>();
+		this.life.onHealthChange.AddListener(this.HealthChange);
 	}
 
 	/// <summary>
@@ -82,11 +93,19 @@ public class FighterAttack : IAttack
 	/// </summary>
 	private IEnumerator DoRocketAttack(Vector3 pos)
 	{
-		return null;
+		// Odd volleys drop from launchPoint1, even ones from launchPoint2.
+		Transform point = this.count % 2 != 0 ? this.launchPoint1 : this.launchPoint2;
+		GameObject bomb = UnityEngine.Object.Instantiate<GameObject>(this.bombPrefab, point.position, point.rotation);
+		bomb.SetActive(true);
+		yield return bomb.transform.DOMove(pos, 1f).SetEase(Ease.Linear).WaitForCompletion();
+		this.OnExplode(pos, bomb, this.explosion);
 	}
 
 	private void OnExplode(Vector3 pos, GameObject go, ParticleSystem particle)
 	{
+		int num;
+		this.gm.aoeDamage(particle, pos, this.damageRadius, out num, false, null, base.gameObject, (float)this.maxDamage, true, false, 0, true, EnumType.ThreeTiersMapTarget.None);
+		UnityEngine.Object.Destroy(go);
 	}
 
 	public FighterAttack()

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// An infantry fighter (bazooka or flame); FireCtrl holds its weapon effects.
-/// </summary>
+// An infantry fighter (bazooka or flame); FireCtrl holds its weapon effects.
 public class FighterController : NPCController
 {
     public FireController FireCtrl;

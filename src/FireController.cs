@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// A fighter's weapon effects. The Destroy calls remove another fighter's rocket or flame, never
-/// this fighter's own.
-/// </summary>
+// A fighter's weapon effects. The Destroy calls remove another fighter's rocket or flame, never
+// this fighter's own.
 public class FireController : MonoBehaviour
 {
     public GameObject Rocket;

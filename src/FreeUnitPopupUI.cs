@@ -57,9 +57,9 @@ public class FreeUnitPopupUI : IPopup
         soldiers = currentList;
     }
 
-    public override void Start()
+    public override void Awake()
     {
-        base.Start();
+        base.Awake();
 
         // Offers are all NPCType values except the first and the last four, in declaration order;
         // icons must line up with them index for index.

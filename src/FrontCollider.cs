@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Trigger in front of the player: keeps the living damage receivers inside it and the nearest one.
-/// </summary>
+// Trigger in front of the player: keeps the living damage receivers inside it and the nearest one.
 public class FrontCollider : MonoBehaviour
 {
     public event Action<Collider> OnTriggerEnterFromFront;

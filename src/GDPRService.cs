@@ -10,11 +10,12 @@ public class GDPRService : MonoBehaviour
 
     private void Awake()
     {
+        Instance = this;
     }
 
     public bool IsShown()
     {
-        return false;
+        return privacyPolicyUI.isOpen;
     }
 
     void Start()
@@ -23,17 +24,23 @@ public class GDPRService : MonoBehaviour
 
     void OnEnable()
     {
+        MaxSdkCallbacks.OnSdkInitializedEvent += OnMaxSdkInitialised;
     }
 
     void OnDisable()
     {
+        MaxSdkCallbacks.OnSdkInitializedEvent -= OnMaxSdkInitialised;
     }
 
     private void OnMaxSdkInitialised(MaxSdkBase.SdkConfiguration sdkConfiguration)
     {
+        CheckToOpen();
     }
 
     private void CheckToOpen()
     {
+        if (isConsentDialogShown) return;
+        isConsentDialogShown = true;
+        privacyPolicyUI.OpenPrivacyPolicyPopUP();
     }
 }

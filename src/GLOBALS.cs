@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Game-wide values and the two callback registries: named int callbacks (Add/Remove/CallCallback)
-/// and message listeners per SendMsgType channel, fed by EventsController.OnSendMsgEvent.
-/// </summary>
+// Game-wide values and the two callback registries: named int callbacks (Add/Remove/CallCallback)
+// and message listeners per SendMsgType channel, fed by EventsController.OnSendMsgEvent.
 public static class GLOBALS
 {
     public static bool IsBoogie;
@@ -44,9 +42,7 @@ public static class GLOBALS
             callbacks[key] = current - cb;
     }
 
-    /// <summary>
-    /// arg is the int handed to the callbacks; anything else (null) hands on 0.
-    /// </summary>
+    // arg is the int handed to the callbacks; anything else (null) hands on 0.
     public static void CallCallback(string key, object arg)
     {
         if (callbacks.TryGetValue(key, out var current))
@@ -76,9 +72,7 @@ public static class GLOBALS
         return (BaseType)index;
     }
 
-    /// <summary>
-    /// The description written on the PopupInfo of that base type in the scene.
-    /// </summary>
+    // The description written on the PopupInfo of that base type in the scene.
     public static string GetBaseInfoTextByType(int index)
     {
         var type = GetBaseIndexByType(index);
@@ -92,9 +86,7 @@ public static class GLOBALS
         return string.Empty;
     }
 
-    /// <summary>
-    /// Price of the next hospital level; -1 at Const.MAX_HOSPITAL.
-    /// </summary>
+    // Price of the next hospital level; -1 at Const.MAX_HOSPITAL.
     public static int GetHospitalPriceByLevel(int level)
     {
         if (level >= Const.MAX_HOSPITAL)

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Holds the player's objects for the rest of the game and hands on messages by TypeID.
-/// </summary>
+// Holds the player's objects for the rest of the game and hands on messages by TypeID.
 public class GM : MonoBehaviour
 {
     public static GM shared;

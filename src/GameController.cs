@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Battle scene controller: holds the scene's base, ads and spawn helpers and spawns units by type.
-/// </summary>
+// Battle scene controller: holds the scene's base, ads and spawn helpers and spawns units by type.
 public class GameController : MonoBehaviour
 {
     private static GameController instance;

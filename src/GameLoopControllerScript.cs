@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Battle loop state: whether the attack phase runs (from the AttackStarted / town hall destroyed
-/// messages), which mine is current and who claimed it.
-/// </summary>
+// Battle loop state: whether the attack phase runs (from the AttackStarted / town hall destroyed
+// messages), which mine is current and who claimed it.
 public class GameLoopControllerScript : MonoBehaviour
 {
     public static GameLoopControllerScript instance;

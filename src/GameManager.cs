@@ -55,9 +55,7 @@ public class GameManager : MonoBehaviour
         Info.baseUpgradeCount++;
     }
 
-    /// <summary>
-    /// Nearest rock (AIController) to this manager within range; null when none is in range.
-    /// </summary>
+    // Nearest rock (AIController) to this manager within range; null when none is in range.
     public AIController FindSuitableRock(int range, out Vector3 target)
     {
         AIController best = null;
@@ -121,13 +119,11 @@ public class GameManager : MonoBehaviour
         return chosen.transform.position + chosen.Center;
     }
 
-    /// <summary>
-    /// Area damage around pos (around ps when usePos is off). Every living ALife in radius but the
-    /// source and ignore takes the source's attack power plus bonusDamage, shared among the hits
-    /// when splitDamage is on; the source's own team is spared unless hitOwnTeam. maxHits 0 means
-    /// no limit (nearest first); playEffect plays ps at the centre; mapTarget None hits every
-    /// unit. hits gives how many were hit.
-    /// </summary>
+    // Area damage around pos (around ps when usePos is off). Every living ALife in radius but the
+    // source and ignore takes the source's attack power plus bonusDamage, shared among the hits
+    // when splitDamage is on; the source's own team is spared unless hitOwnTeam. maxHits 0 means
+    // no limit (nearest first); playEffect plays ps at the centre; mapTarget None hits every
+    // unit. hits gives how many were hit.
     public void aoeDamage(ParticleSystem ps, Vector3 pos, float radius, out int hits, bool hitOwnTeam, ALife ignore, GameObject source, float bonusDamage, bool usePos, bool splitDamage, int maxHits, bool playEffect, EnumType.ThreeTiersMapTarget mapTarget)
     {
         Vector3 center = usePos || ps == null ? pos : ps.transform.position;
@@ -160,11 +156,9 @@ public class GameManager : MonoBehaviour
             life.Hit(damage);
     }
 
-    /// <summary>
-    /// Damages the living units tagged tag (a leading '/' is dropped) within radius of pos:
-    /// damage at the centre falling off to minDamage at the edge, nearest first, at most maxHits
-    /// units (0: no limit).
-    /// </summary>
+    // Damages the living units tagged tag (a leading '/' is dropped) within radius of pos:
+    // damage at the centre falling off to minDamage at the edge, nearest first, at most maxHits
+    // units (0: no limit).
     public void DoDamage(Vector3 pos, string tag, int damage, int radius, int maxHits, int minDamage)
     {
         string targetTag = tag.TrimStart('/');

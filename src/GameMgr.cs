@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Scene-level manager of the chest/final battle flow; its gameState is GameManager's.
-/// </summary>
+// Scene-level manager of the chest/final battle flow; its gameState is GameManager's.
 public class GameMgr : MonoBehaviour
 {
     public static GameMgr Instance;

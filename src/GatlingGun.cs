@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The jeep's gatling: its fire particle runs while the gun is enabled.
-/// </summary>
+// The jeep's gatling: its fire particle runs while the gun is enabled.
 public class GatlingGun : MonoBehaviour
 {
     public bool hadSoCare;

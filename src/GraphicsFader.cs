@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Fades a CanvasGroup (the HUD) out over fadeTime seconds.
-/// </summary>
+// Fades a CanvasGroup (the HUD) out over fadeTime seconds.
 public class GraphicsFader : MonoBehaviour
 {
     [SerializeField] private CanvasGroup canvasGroup;

@@ -17,14 +17,17 @@ public class HapticManager : MonoBehaviour
 
 	public static void Light()
 	{
+		if (PlayerPrefs.GetInt(IsHaptic) != 0) Handheld.Vibrate();
 	}
 
 	public static void Medium()
 	{
+		if (PlayerPrefs.GetInt(IsHaptic) != 0) Handheld.Vibrate();
 	}
 
 	public static void Heavy()
 	{
+		if (PlayerPrefs.GetInt(IsHaptic) != 0) Handheld.Vibrate();
 	}
 
 	/// <summary>
@@ -32,5 +35,6 @@ public class HapticManager : MonoBehaviour
 	/// </summary>
 	static HapticManager()
 	{
+		IsHaptic = ToggleType.IsHaptic.ToString();
 	}
 }

@@ -1,8 +1,6 @@
 using System;
 
-/// <summary>
-/// Health events of one ALife; the health itself stays on the ALife.
-/// </summary>
+// Health events of one ALife; the health itself stays on the ALife.
 public class HealthController
 {
     public event Action OnHealthChange;

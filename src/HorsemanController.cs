@@ -15,6 +15,7 @@ public class HorsemanController : MonoBehaviour
 
 	private void Awake()
 	{
+		life = GetComponent<ALife>();
 	}
 
 	/// <summary>
@@ -23,14 +24,17 @@ public class HorsemanController : MonoBehaviour
 	[Button]
 	public void SetDestination()
 	{
+		agent.SetDestination(target.position);
 	}
 
 	private void OnEnable()
 	{
+		life.onHealthChange.AddListener(OnHealthChange);
 	}
 
 	private void OnDisable()
 	{
+		life.onHealthChange.RemoveListener(OnHealthChange);
 	}
 
 	/// <summary>
@@ -38,9 +42,20 @@ public class HorsemanController : MonoBehaviour
 	/// </summary>
 	private void OnHealthChange()
 	{
+		// A dead horseman stops where it is and follows no more.
+		if (life.WState == LifeState.DEAD)
+		{
+			agent.isStopped = true;
+			animator.SetTrigger("Dead");
+			enabled = false;
+		}
 	}
 
 	private void Update()
 	{
+		if (target != null)
+		{
+			SetDestination();
+		}
 	}
 }

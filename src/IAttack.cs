@@ -117,11 +117,15 @@ public abstract class IAttack : MonoBehaviour
 		}
 	}
 
+	// The unit that entered the attack zone becomes the target.
 	private void OnTriggerEnterFromChild(Collider other)
 	{
+		currentTarget = other.GetComponentInParent<ALife>();
+		CallTriggerEnter(other);
 	}
 
 	private void OnTriggerExitFromChild(Collider other)
 	{
+		CallTriggerExit(other);
 	}
 }

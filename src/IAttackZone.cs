@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The trigger zone of an attack: hands trigger enter and exit to the IAttack on the same object.
-/// </summary>
+// The trigger zone of an attack: hands trigger enter and exit to the IAttack on the same object.
 public class IAttackZone : MonoBehaviour
 {
     private IAttack attack;

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Base class of every popup (despite the I-prefix). UIManager opens and closes popups by their
-/// popupType; ShowPopup/ClosePopup activate and deactivate the popup's object.
-/// </summary>
+// Base class of every popup (despite the I-prefix). UIManager opens and closes popups by their
+// popupType; ShowPopup/ClosePopup activate and deactivate the popup's object.
 public abstract class IPopup : MonoBehaviour
 {
     public PopupType popupType;
@@ -81,11 +79,9 @@ public abstract class IPopup : MonoBehaviour
     {
     }
 
-    /// <summary>
-    /// Asks for confirmation: the question (the MsgType name) goes out on the channel through
-    /// EventsController.RaiseSendMsgEvent; the answer comes back on the same channel, and "Y"
-    /// runs DoUpgrade((int)type). Any other answer drops the request.
-    /// </summary>
+    // Asks for confirmation: the question (the MsgType name) goes out on the channel through
+    // EventsController.RaiseSendMsgEvent; the answer comes back on the same channel, and "Y"
+    // runs DoUpgrade((int)type). Any other answer drops the request.
     protected void SendMessageWithType(MsgType type, SendMsgType sendType)
     {
         StopWaitingAnswer();

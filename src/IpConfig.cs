@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// Remote-config values; a plain stand-in holding the values locally.
-/// </summary>
+// Remote-config values; a plain stand-in holding the values locally.
 public static class IpConfig
 {
     // Multipliers offered on the reward wheel besides the fixed 5.

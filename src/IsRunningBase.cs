@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The local player's running base (a base being run/built right now), if any.
-/// </summary>
+// The local player's running base (a base being run/built right now), if any.
 public class IsRunningBase : MonoBehaviour
 {
     public static IsRunningBase NetworkMyRunningBase;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Items the player holds; bricks are counted as PPController's rocks.
-/// </summary>
+// Items the player holds; bricks are counted as PPController's rocks.
 public class ItemController : MonoBehaviour
 {
     public static ItemController Instance;

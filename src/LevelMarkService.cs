@@ -1,10 +1,8 @@
 using _Project.Scripts.Level;
 using UnityEngine;
 
-/// <summary>
-/// Marks the level being played as finished (its index under LEVEL_MARKED_FINAL); marking it
-/// again changes nothing.
-/// </summary>
+// Marks the level being played as finished (its index under LEVEL_MARKED_FINAL); marking it
+// again changes nothing.
 public static class LevelMarkService
 {
     private const string MarkKey = "LEVEL_MARKED_FINAL";

@@ -12,14 +12,20 @@ public class LoaderService : MonoBehaviour
 
     private void Awake()
     {
+        Instance = this;
     }
 
     public void Show()
     {
+        loader.SetActive(true);
+        lastTimeOpened = DateTime.Now;
+        isOpen = true;
     }
 
     public void Hide()
     {
+        loader.SetActive(false);
+        isOpen = false;
     }
 
     // Update is called once per frame

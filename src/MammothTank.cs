@@ -1,6 +1,4 @@
-/// <summary>
-/// The mammoth tank's life; its "Shoot" animator state follows the attack.
-/// </summary>
+// The mammoth tank's life; its "Shoot" animator state follows the attack.
 public class MammothTank : ALife
 {
     private void Awake()

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// A coin that flies to its target at the given speed (without a target it stays in place), then
-/// calls back and hides.
-/// </summary>
+// A coin that flies to its target at the given speed (without a target it stays in place), then
+// calls back and hides.
 public class MelonCoin : MonoBehaviour
 {
     [SerializeField] private Transform target;

@@ -1,6 +1,4 @@
-/// <summary>
-/// The missile truck's life; it plays its firing sound when a missile is launched.
-/// </summary>
+// The missile truck's life; it plays its firing sound when a missile is launched.
 public class MissileTruck : ALife
 {
     private void Awake()

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Where a skin's model puts the hands and armour, and the skin's level.
-/// </summary>
+// Where a skin's model puts the hands and armour, and the skin's level.
 [Serializable]
 public class ModelFeature
 {

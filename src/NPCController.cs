@@ -81,6 +81,7 @@ public class NPCController : MonoBehaviour
 	{
 		life = GetComponent<ALife>();
 		agent = GetComponent<NavMeshAgent>();
+		attack = GetComponentInChildren<IAttack>();
 	}
 
 	private void Update()
@@ -115,10 +116,8 @@ public class NPCController : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// fromStart walks the whole path; otherwise the walk starts at the point nearest the NPC.
-	/// overrideAttack stops a running attack first.
-	/// </summary>
+	// fromStart walks the whole path; otherwise the walk starts at the point nearest the NPC.
+	// overrideAttack stops a running attack first.
 	public void MoveToPoint(List<Transform> points, bool fromStart, NPCState newState, bool overrideAttack)
 	{
 		if (overrideAttack)
@@ -150,9 +149,7 @@ public class NPCController : MonoBehaviour
 		MoveToPoint(positions);
 	}
 
-	/// <summary>
-	/// Hit by an attacker: the damage is the attacker's attack power.
-	/// </summary>
+	// Hit by an attacker: the damage is the attacker's attack power.
 	public void TakeDamage(Transform attacker)
 	{
 		ALife attackerLife = attacker.GetComponent<ALife>();
@@ -162,9 +159,7 @@ public class NPCController : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Sends the NPC to movePos: to attack when its side has the upper hand, else to hold it.
-	/// </summary>
+	// Sends the NPC to movePos: to attack when its side has the upper hand, else to hold it.
 	public void UnitTriggers(bool upperHand, Transform movePos)
 	{
 		lastState = state;
@@ -182,9 +177,7 @@ public class NPCController : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The hook is where a dropped unit goes once it has landed.
-	/// </summary>
+	// The hook is where a dropped unit goes once it has landed.
 	public void SetHookInfo(Hook hook)
 	{
 		IsRunning = true;
@@ -197,10 +190,18 @@ public class NPCController : MonoBehaviour
 
 	private void OnEnable()
 	{
+		if (life != null)
+		{
+			life.onHealthChange.AddListener(OnHealthChange);
+		}
 	}
 
 	private void OnDisable()
 	{
+		if (life != null)
+		{
+			life.onHealthChange.RemoveListener(OnHealthChange);
+		}
 	}
 
 	private void PlayerLevelUpEvent()
@@ -209,10 +210,12 @@ public class NPCController : MonoBehaviour
 
 	public void DisableAttack()
 	{
+		attack.DisableAttack();
 	}
 
 	public void DoAttackNPC(Vector3 pos)
 	{
+		attack.DoAttack(pos);
 	}
 
 	public void AttackedByPlayer(Transform player)
@@ -221,6 +224,10 @@ public class NPCController : MonoBehaviour
 
 	public void DisableAllAttack()
 	{
+		if (attack != null)
+		{
+			DisableAttack();
+		}
 	}
 
 	/// <summary>
@@ -234,8 +241,19 @@ public class NPCController : MonoBehaviour
 	{
 	}
 
+	// At no health the NPC dies once: it stops attacking and moving and plays its death.
 	protected virtual void OnHealthChange()
 	{
+		if (life.health > 0f || isDead)
+		{
+			return;
+		}
+		isDead = true;
+		lastState = state;
+		state = NPCState.Dead;
+		DisableAllAttack();
+		DisableMovement();
+		ExecuteAnim(PlayerAnimation.Dead);
 	}
 
 	public void SetDestination(Vector3 position)
@@ -248,10 +266,16 @@ public class NPCController : MonoBehaviour
 
 	public void SetNavAgent(bool value)
 	{
+		if (agent != null)
+		{
+			agent.enabled = value;
+		}
 	}
 
 	public void DisableMovement()
 	{
+		IsRunning = false;
+		SetNavAgent(false);
 	}
 
 	/// <summary>

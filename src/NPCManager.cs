@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Knows the bases of both sides and every NPC in the scene. Runs before AIManager, whose Awake
-/// reads it.
-/// </summary>
+// Knows the bases of both sides and every NPC in the scene. Runs before AIManager, whose Awake
+// reads it.
 [DefaultExecutionOrder(-3)]
 public class NPCManager : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The party set-up before a battle; the battle waits while IsPartyInProgress is on.
-/// </summary>
+// The party set-up before a battle; the battle waits while IsPartyInProgress is on.
 public class PartyCreator : MonoBehaviour
 {
     public static PartyCreator i;

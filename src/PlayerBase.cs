@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The player's main base; building it out adds its cannon.
-/// </summary>
+// The player's main base; building it out adds its cannon.
 public class PlayerBase : MonoBehaviour
 {
     [SerializeField] private GameObject cannon;

@@ -114,6 +114,9 @@ public class PlayerController : MonoBehaviour
 			hitTarget = null;
 		}
 		
+		if (GameLoopControllerScript.instance.IsAttackState && hitTarget == null && playerWeapon.NearestEnemy != null)
+			hitTarget = playerWeapon.NearestEnemy.GetLife();
+		
 		if (GameLoopControllerScript.instance.IsAttackState && hitTarget != null)
 		{
 			var gunPoint = enemyTarget;

@@ -1,7 +1,5 @@
-/// <summary>
-/// The player's save object (tower and hospital levels, owned soldiers...) and the coin spending
-/// that goes through PPController's coin count.
-/// </summary>
+// The player's save object (tower and hospital levels, owned soldiers...) and the coin spending
+// that goes through PPController's coin count.
 public static class PlayerData
 {
     // Saved soldier ids start at 1.
@@ -57,9 +55,7 @@ public static class PlayerData
         Save.dataChanged = true;
     }
 
-    /// <summary>
-    /// How many popup opens and closes of this type come between two interstitials.
-    /// </summary>
+    // How many popup opens and closes of this type come between two interstitials.
     public static int GetADCountByPopupUpgradeType(int type)
     {
         switch ((PopupUpgradeType)type)

@@ -3,10 +3,8 @@ using UnityEngine;
 using UnityEngine.AI;
 using _Project.Scripts.UI;
 
-/// <summary>
-/// The player's hero in battle. Its events are the EventsController ones (revive, town hall attack,
-/// town hall fall). Runs before AIManager, which subscribes in OnEnable.
-/// </summary>
+// The player's hero in battle. Its events are the EventsController ones (revive, town hall attack,
+// town hall fall). Runs before AIManager, which subscribes in OnEnable.
 [DefaultExecutionOrder(-3)]
 public class PlayerHero : MonoBehaviour
 {
@@ -47,9 +45,7 @@ public class PlayerHero : MonoBehaviour
         agent = GetComponent<NavMeshAgent>();
     }
 
-    /// <summary>
-    /// Hit by an enemy: the damage is the enemy's attack power.
-    /// </summary>
+    // Hit by an enemy: the damage is the enemy's attack power.
     public void GetHiti(Transform enemy)
     {
         ALife enemyLife = enemy.GetComponent<ALife>();
@@ -59,9 +55,7 @@ public class PlayerHero : MonoBehaviour
         _animator.SetTrigger("Hit");
     }
 
-    /// <summary>
-    /// Sends the hero along its route: to the first attack point, or without one to the exit.
-    /// </summary>
+    // Sends the hero along its route: to the first attack point, or without one to the exit.
     public void GetPathPoint(AttackPoint[] attackPoints, Transform[] defendSpawnPoints, Transform exitPoint)
     {
         if (agent == null || !agent.isActiveAndEnabled)
@@ -81,9 +75,7 @@ public class PlayerHero : MonoBehaviour
             agent.SetDestination(exitPoint.position);
     }
 
-    /// <summary>
-    /// Shows the model of the stored hero skin, with the transition effect when asked.
-    /// </summary>
+    // Shows the model of the stored hero skin, with the transition effect when asked.
     public void ChangeHeroWithTransition(bool withTransition)
     {
         int skin = PlayerPrefs.GetInt(SkinSelectPopup.HeroSkin, 0);

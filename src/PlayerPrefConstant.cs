@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>
-/// Values kept in PlayerPrefs under their own names: town health, iron-gold per level and per run,
-/// the iron-gold count and the unlocked skins (a comma list of skin ids).
-/// </summary>
+// Values kept in PlayerPrefs under their own names: town health, iron-gold per level and per run,
+// the iron-gold count and the unlocked skins (a comma list of skin ids).
 public static class PlayerPrefConstant
 {
     private const int DefaultTownHealth = 100;

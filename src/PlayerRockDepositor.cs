@@ -31,7 +31,6 @@ public class PlayerRockDepositor : MonoBehaviour
 
     private void Awake()
     {
-        // The list starts empty, but EnableBricks reads brickList[0] right away.
         brickList = new List<GameObject>(15);
     }
 
@@ -133,7 +132,7 @@ public class PlayerRockDepositor : MonoBehaviour
             var row = i / 3;
             // Column i % 3 - 1 gives -1, 0 or 1 widths of size.x; the row lifts by size.y.
             offset = new Vector3((i % 3 - 1) * size.x, row * size.y, 0);
-            var element = Instantiate(bricks[0], brickList[0].transform.position, brickList[0].transform.rotation);
+            var element = Instantiate(bricks[0], bricks[0].transform.position, bricks[0].transform.rotation);
             element.transform.parent = transform;
             element.transform.DOLocalMove(new Vector3(start, startY) + offset, delay + 0.1f);
             element.transform.DOScale(1, delay);
@@ -157,6 +156,7 @@ public class PlayerRockDepositor : MonoBehaviour
 
     private void UseRockCallback()
     {
+        BulkUseRockEvent(1);
         OnUseRock?.Invoke();
     }
 

@@ -14,6 +14,7 @@ public class PlayerWeaponController : MonoBehaviour
 	
 	public Transform JackHammer { get { return jackHammer; } private set { jackHammer = value; } }
 	public Transform GunPoint { get { return gunPoint; } }
+	public IRecivedDamage NearestEnemy { get { return frontCollider.nearestEnemy; } }
 	[SerializeField] Transform gunPoint;
 	[SerializeField] private Transform jackHammer;
 

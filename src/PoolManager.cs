@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Pools of item objects: a free (inactive) object is reused, otherwise a new one is made from
-/// the item's prefab. Objects are handed out inactive.
-/// </summary>
+// Pools of item objects: a free (inactive) object is reused, otherwise a new one is made from
+// the item's prefab. Objects are handed out inactive.
 public class PoolManager : MonoBehaviour
 {
     [Serializable]

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Opens popups by object name; the popups themselves are UIManager's.
-/// </summary>
+// Opens popups by object name; the popups themselves are UIManager's.
 public class Popup_Manager : MonoBehaviour
 {
     public static Popup_Manager instance;

@@ -28,14 +28,21 @@ public class PrivacyPolicyUI : MonoBehaviour
 
     void Start()
     {
+        SelectCorrectPopup();
+        canvas.SetActive(isOpen);
     }
 
     private void SelectCorrectPopup()
     {
+        testPopup.SetActive(!isRelease);
+        releasePopup.SetActive(isRelease);
     }
 
     public void OpenPrivacyPolicyPopUP()
     {
+        SelectCorrectPopup();
+        canvas.SetActive(true);
+        isOpen = true;
     }
 
     private void OnValidate()
@@ -44,13 +51,17 @@ public class PrivacyPolicyUI : MonoBehaviour
 
     public void ClosePrivacyPolicyPopUP()
     {
+        canvas.SetActive(false);
+        isOpen = false;
     }
 
     public void GOTOPrivacyPolicyLink()
     {
+        Application.OpenURL(PRIVACY_POLICY);
     }
 
     public void GoToTermsOfService()
     {
+        Application.OpenURL(TERMS_OF_SERVICE);
     }
 }

@@ -1,6 +1,4 @@
-/// <summary>
-/// Grants resources; coins go to PPController's coin count.
-/// </summary>
+// Grants resources; coins go to PPController's coin count.
 public class ResourceController
 {
     private static ResourceController instance;

@@ -24,6 +24,7 @@ public class ReturnHomeMarker : MonoBehaviour
     private void Awake()
     {
         Ioc.BindToInstance(this);
+        home = homeIcon.GetComponent<Image>();
         arrow.gameObject.SetActive(false);
         homeIcon.gameObject.SetActive(false);
     }

@@ -82,11 +82,11 @@ public class RewardCoinPopup : IPopup
     {
     }
 
-    private void ShowRewardCoinPopup()
+    private void ShowRewardCoinPopup(int multiplier)
     {
         UIManager.Instance.ShowPopup(PopupType.REWARD_COIN);
-        // Multiplies the stored amount again; UpdateInfo has already applied CoinMultiplier once.
-        moneyEarnedInLevel = moneyEarnedInLevel * CoinMultiplier;
+        // UpdateInfo applied CoinMultiplier (not yet the chosen one): swap it for the chosen one.
+        moneyEarnedInLevel = moneyEarnedInLevel / CoinMultiplier * multiplier;
     }
 
     private void HomeReach()

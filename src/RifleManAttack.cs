@@ -16,13 +16,11 @@ public class RifleManAttack : IAttack
         rifle.onFireEvent.AddListener(FireBulletCallback);
     }
 
-    /// <summary>
-    /// Runs on every rifle shot and stops the current particle, so it assumes currentParticle is
-    /// set before the rifle can fire.
-    /// </summary>
+    // Each shot stops the particle of the shot before (there is none before the first).
     private void FireBulletCallback()
     {
-        currentParticle.GetComponent<ParticleSystem>().Stop();
+        if (currentParticle != null)
+            currentParticle.GetComponent<ParticleSystem>().Stop();
     }
 
     public override void DisableAttack()
@@ -51,6 +49,7 @@ public class RifleManAttack : IAttack
             c.Add(currentTarget.transform);
         }
         obj.GetComponent<FadeParticle>().SetParticle();
+        currentParticle = obj;
     }
 
     public override void DoAttack(Vector3 position)

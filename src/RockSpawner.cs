@@ -8,6 +8,7 @@ public class RockSpawner : MonoBehaviour
 
     void Awake()
     {
+        Instance = this;
     }
 
     public void SpawnRock(Vector3 pos, Quaternion rot)

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The game's scene bookkeeping (not UnityEngine.SceneManagement): the active scene's name and
-/// the scenes loaded on top of it.
-/// </summary>
+// The game's scene bookkeeping (not UnityEngine.SceneManagement): the active scene's name and
+// the scenes loaded on top of it.
 public class SceneManager : MonoBehaviour
 {
     public static SceneManager Instance;

@@ -3,17 +3,14 @@ using UnityEngine;
 
 public class SendTriggerEventUpward3D : MonoBehaviour
 {
-    /// <summary>
-    /// Both trigger callbacks have empty bodies, so entering or leaving a trigger has no effect
-    /// here.
-    /// </summary>
+    // Hands the child's trigger enter and exit to the parent's OnTriggerEnterFromChild/Exit.
     private void OnTriggerEnter(Collider other)
     {
-		
+		transform.parent.SendMessage("OnTriggerEnterFromChild", other, SendMessageOptions.DontRequireReceiver);
     }
   
 	private void OnTriggerExit(Collider other)
     {
-		
+		transform.parent.SendMessage("OnTriggerExitFromChild", other, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -9,14 +9,24 @@ public class SettingsUI : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        
+        Show();
     }
 
     public void OpenPrivacy()
     {
+        FindObjectsByType<PrivacyPolicyUI>(FindObjectsSortMode.None)[0].OpenPrivacyPolicyPopUP();
     }
 
     public void ToggleSettings(Button button)
     {
+        on = !on;
+        Show();
+    }
+
+    void Show()
+    {
+        canvasGroup.alpha = on ? 1 : 0;
+        canvasGroup.interactable = on;
+        canvasGroup.blocksRaycasts = on;
     }
 }

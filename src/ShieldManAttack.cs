@@ -15,13 +15,11 @@ public class ShieldManAttack : IAttack
         base.Start();
         pistol.onFireEvent.AddListener(FireBulletCallback);
     }
-    /// <summary>
-    /// Stops the current particle on each pistol shot; currentParticle must already be set when the
-    /// pistol fires.
-    /// </summary>
+    // Each shot stops the particle of the shot before (there is none before the first).
     private void FireBulletCallback()
     {
-        currentParticle.GetComponent<ParticleSystem>().Stop();
+        if (currentParticle != null)
+            currentParticle.GetComponent<ParticleSystem>().Stop();
     }
 
     // End
@@ -52,6 +50,7 @@ public class ShieldManAttack : IAttack
             c.Add(currentTarget.transform);
         }
         obj.GetComponent<FadeParticle>().SetParticle();
+        currentParticle = obj;
 
     }
 

@@ -1,9 +1,7 @@
 using _Project.Scripts.GamePlay.Services;
 using UnityEngine;
 
-/// <summary>
-/// The spot that shows the shop button; a click anywhere else hides the button.
-/// </summary>
+// The spot that shows the shop button; a click anywhere else hides the button.
 public class ShopButtonPoint : MonoBehaviour
 {
     [SerializeField] private GameObject shopButton;

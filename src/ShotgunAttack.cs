@@ -16,13 +16,11 @@ public class ShotgunAttack : IAttack
         shotgun.onFireEvent.AddListener(FireBulletCallback);
     }
 
-    /// <summary>
-    /// Each shotgun shot stops the current particle; it needs currentParticle assigned before the
-    /// first shot.
-    /// </summary>
+    // Each shot stops the particle of the shot before (there is none before the first).
     private void FireBulletCallback()
     {
-        currentParticle.GetComponent<ParticleSystem>().Stop();
+        if (currentParticle != null)
+            currentParticle.GetComponent<ParticleSystem>().Stop();
     }
 
     // End
@@ -52,6 +50,7 @@ public class ShotgunAttack : IAttack
                 c.Add(currentTarget.transform);
             }
             obj.GetComponent<FadeParticle>().SetParticle();
+            currentParticle = obj;
 
     }
 

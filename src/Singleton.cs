@@ -7,7 +7,6 @@ using UnityEngine;
 
         public static T Instance
         {
-            // Awake never assigns the backing field, so this stays null unless a subclass sets it.
             get { return instance; }
         }
 

@@ -18,10 +18,14 @@ public class SkinChanger : MonoBehaviour
     private PlayerController playerController;
 
     private void Awake() {
-
+        playerController = GetComponentInParent<PlayerController>();
     }
 
+    // The player animates with this skin's animator; the gun point rides in its right hand and the
+    // jackhammer in its left.
     public void SetThisSkin() {
-
+        playerController.UpdateAnimator(animator);
+        gunPoint.transform.SetParent(rightHand, false);
+        jackHammer.transform.SetParent(leftHand, false);
     }
 }

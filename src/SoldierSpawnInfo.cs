@@ -42,13 +42,16 @@ public class SoldierSpawnInfo : MonoBehaviour
 
     public virtual void Awake()
     {
+        list = new List<NPCController>();
     }
 
     public virtual void Start()
     {
+        FirstSpawn();
     }
 
     public void FirstSpawn() {
+        SpawnNPC(initSpawnCount, initSpawnCount);
     }
 
     private void OnEnable() {
@@ -63,12 +66,28 @@ public class SoldierSpawnInfo : MonoBehaviour
     public void ReturnIndex(int index) {
     }
 
+    // The first eliteCount units are elite.
     public virtual void SpawnNPC(int count,int totalCount)
     {
+        for (int i = 0; i < count; i++)
+        {
+            Spawn(i < eliteCount ? elitePrefab : prefab, spawnPoint.position);
+        }
     }
 
     public NPCController SpawnReinforcement(Vector3 pos) {
-        return null;
+        return Spawn(prefab, pos);
+    }
+
+    // Enemies head for the attack line, the player's units hold the defend line.
+    private NPCController Spawn(GameObject original, Vector3 pos)
+    {
+        NPCController npc = Instantiate(original, pos, Quaternion.identity).GetComponent<NPCController>();
+        npc.gameObject.SetActive(true);
+        npc.spawnInfo = this;
+        list.Add(npc);
+        npc.MoveToPoint(new List<Transform> { isEnemy ? attackLine : defendLine }, true, NPCState.Ready, false);
+        return npc;
     }
 
 }

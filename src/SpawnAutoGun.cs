@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// The player's auto gun. OnShowWeapon passes on the weapon controller's show-weapon calls.
-/// </summary>
+// The player's auto gun. OnShowWeapon passes on the weapon controller's show-weapon calls.
 public class SpawnAutoGun : MonoBehaviour
 {
     public static SpawnAutoGun LocalSpawnAutoGun;

@@ -21,7 +21,7 @@ public class Spinner : MonoBehaviour
                 spins[i].speed : 
                 spins[i].speed * agent.velocity.magnitude;
 
-            transform.Rotate(spins[i].up * (speed * Time.deltaTime));
+            spins[i].part.Rotate(spins[i].up * (speed * Time.deltaTime));
         }
     }
     #endregion

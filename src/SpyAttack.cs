@@ -14,12 +14,11 @@ public class SpyAttack : IAttack
         pistol.onFireEvent.AddListener(FireBulletCallback);
     }
 
-    /// <summary>
-    /// Stops the current particle whenever the pistol fires; currentParticle must be set by then.
-    /// </summary>
+    // Each shot stops the particle of the shot before (there is none before the first).
     private void FireBulletCallback()
     {
-        currentParticle.GetComponent<ParticleSystem>().Stop();
+        if (currentParticle != null)
+            currentParticle.GetComponent<ParticleSystem>().Stop();
     }
 
     public override void DisableAttack()
@@ -46,6 +45,7 @@ public class SpyAttack : IAttack
             c.Add(currentTarget.transform);
         }
         obj.GetComponent<FadeParticle>().SetParticle();
+        currentParticle = obj;
     }
 
     public override void DoAttack(Vector3 position)

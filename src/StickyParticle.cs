@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A particle stuck to a target: it follows the target and is removed once the target dies or goes.
-/// </summary>
+// A particle stuck to a target: it follows the target and is removed once the target dies or goes.
 public class StickyParticle : MonoBehaviour, IAdd<Transform>
 {
     private Transform target;

@@ -145,9 +145,7 @@ public class Store : MonoBehaviour, IStoreListener
         m_StoreController.InitiatePurchase(productId);
     }
 
-    /// <summary>
-    /// The purchase starts once the store has initialised, or fails with it.
-    /// </summary>
+    // The purchase starts once the store has initialised, or fails with it.
     private void WaitforToFinishInitialization(string productId)
     {
         waitProductIdToBuy = productId;

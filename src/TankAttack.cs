@@ -73,6 +73,7 @@ public class TankAttack : IAttack
         // create explosion
         var go = Instantiate(explosion.gameObject, pos, Quaternion.identity);
         var particle = go.GetComponent<ParticleSystem>();
+        currentParticle = go;
 
         particle.Play();
         var time = particle.main.duration;

@@ -68,6 +68,9 @@ public class ToggleButton : MonoBehaviour
         var color = image.color;
         var sprite = state ? toggleOn : toggleOff;
         var alpha = state ? 1f : toggleOffAlpha;
+        image.sprite = sprite;
+        color.a = alpha;
+        image.color = color;
         // Jumps the toggle animation to its midpoint for on and its start for off.
         button.GetComponent<Animation>()["Setting_ToggleBtn"].time = state ? 0.5f : 0f;
         Debug.LogError(alpha);

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Blacksmith prices. A price is for going from the given level to the next one; -1 means the
-/// level is the maximum. Without an argument the current saved level is used.
-/// </summary>
+// Blacksmith prices. A price is for going from the given level to the next one; -1 means the
+// level is the maximum. Without an argument the current saved level is used.
 public class TowerInfo
 {
     private readonly int[] damagePrices = { 100, 250, 500, 1000 };

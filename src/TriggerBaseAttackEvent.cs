@@ -9,5 +9,9 @@ public class TriggerBaseAttackEvent : MonoBehaviour
     /// two has a Rigidbody.
     /// </summary>
     private void OnTriggerEnter(Collider other) {
+        if (other.gameObject.layer == attackLayer)
+        {
+            EventsController.RaisePlayerAttackTownhallEvent(other.transform);
+        }
     }
 }

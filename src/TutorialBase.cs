@@ -1,9 +1,7 @@
 using System;
 
-/// <summary>
-/// Actions of the base tutorial step: tutorial actions run when the step is done
-/// (DoTutorialBaseAction); end actions are kept for the end of the tutorial.
-/// </summary>
+// Actions of the base tutorial step: tutorial actions run when the step is done
+// (DoTutorialBaseAction); end actions are kept for the end of the tutorial.
 public class TutorialBase
 {
     private Action tutorialActions;

@@ -95,6 +95,7 @@ public partial class TutorialManager : MonoBehaviour
 
     private void Start()
     {
+        tutorialState = PlayerPrefs.GetInt("tutorialState", tutorialState);
     }
 
     IEnumerator SwitchToNearestRock()
@@ -123,6 +124,10 @@ public partial class TutorialManager : MonoBehaviour
         EventsController.OnPlayerGetCoinEvent += EventsController_OnPlayerGetCoinEvent;
         EventsController.OnBulkDepositRockEvent += EventsController_OnBulkDepositRockEvent;
         EventsController.OnAutoMinerFullEvent += EventsController_OnAutoMinerFullEvent;
+        EventsController.OnReachHomeEvent += ReachHome;
+        EventsController.OnWaveTimerStartEvent += OnWaveTimerStart;
+        EventsController.OnSendMsgEvent += ShowEnemyBaseMarker;
+        EventsController.OnEnemyTowerFallEvent += EnemyTowerFall;
     }
 
     private void EventsController_OnAutoMinerFullEvent()
@@ -209,6 +214,10 @@ public partial class TutorialManager : MonoBehaviour
         EventsController.OnBulkDepositRockEvent -= EventsController_OnBulkDepositRockEvent;
         EventsController.OnPlayerGetCoinEvent -= EventsController_OnPlayerGetCoinEvent;
         EventsController.OnAutoMinerFullEvent -= EventsController_OnAutoMinerFullEvent;
+        EventsController.OnReachHomeEvent -= ReachHome;
+        EventsController.OnWaveTimerStartEvent -= OnWaveTimerStart;
+        EventsController.OnSendMsgEvent -= ShowEnemyBaseMarker;
+        EventsController.OnEnemyTowerFallEvent -= EnemyTowerFall;
     }
 
     void ReachHome()
@@ -248,30 +257,49 @@ public partial class TutorialManager : MonoBehaviour
 
     void SetEnemyBase()
     {
+        enemyBaseMarker.target = enemyBaseCollider;
+        enemyBaseMarker.SetReturnHomeMarker(true);
     }
 
     void OnWaveTimerStart()
     {
+        enemyBaseMarker.SetReturnHomeMarker(false);
     }
 
     void ShowEnemyBaseMarker(string msg, SendMsgType eventType)
     {
+        if (eventType == SendMsgType.AttackStarted)
+            enemyBaseMarker.SetReturnHomeMarker(true);
     }
 
     void BaseCreatedTest()
     {
     }
 
+    // The enemy base is down: its marker goes and the chest marker points at the reward.
     void EnemyTowerFall()
     {
+        enemyBaseMarker.SetReturnHomeMarker(false);
+        chestMarker.target = chestTarget;
+        chestMarker.SetReturnHomeMarker(true);
     }
 
     void ShowArrow(int index)
     {
+        ShowArrowAt(index, interstIcon);
     }
 
+    // A copy of the tutorial marker, kept under index; without a location it keeps the tutorial
+    // marker's target.
     void ShowArrowAt(int index, Sprite icon, [Optional] Transform location, float zDist = 1000)
     {
+        var marker = Instantiate(tutorialMarker, tutorialMarker.transform.parent);
+        marker.gameObject.AddComponent<Marker>();
+        if (location != null) marker.target = location;
+        marker.zDistance = zDist;
+        marker.SetHomeIcon(icon);
+        marker.SetMarkerTo(true);
+        arrowMarker[index] = marker.gameObject;
     }
 
     void BaseCompleted(int index, bool removeMarker = true)
@@ -290,6 +318,8 @@ public partial class TutorialManager : MonoBehaviour
 
     void SetAllMarker(bool enable)
     {
+        foreach (var marker in arrowMarker.Values)
+            if (marker) marker.SetActive(enable);
     }
 
     public void RemoveMarker(int index)
@@ -488,9 +518,7 @@ public partial class TutorialManager : MonoBehaviour
         {
             blacksmithUI.GetComponentInChildren<Button>().interactable = false;
 
-            // Setting 10 again from inside step 10 calls BackToHomeByArrow a second time before
-            // this one finishes, so iMark goes up by 15 twice.
-            SetTutorialState(10);
+            QuestProgression.SetTutorialState(10);
             iMark += 15;
 
             ShowArrow(iMark);

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Health bar: the fill transform is scaled on x to the health percentage of the ALife it shows.
-/// </summary>
+// Health bar: the fill transform is scaled on x to the health percentage of the ALife it shows.
 public class UIHealth : MonoBehaviour
 {
     public float currentPower;

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Keeps the registered popups and opens/closes them by PopupType; also knows which UI screens
-/// (by TypeID) are currently shown.
-/// </summary>
+// Keeps the registered popups and opens/closes them by PopupType; also knows which UI screens
+// (by TypeID) are currently shown.
 public class UIManager : MonoBehaviour
 {
     public static UIManager Instance;

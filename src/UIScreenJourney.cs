@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The journey help screen; while enabled UIManager lists it as TypeID.HelpJourneyScreen.
-/// </summary>
+// The journey help screen; while enabled UIManager lists it as TypeID.HelpJourneyScreen.
 public class UIScreenJourney : MonoBehaviour
 {
     public static UIScreenJourney instance;

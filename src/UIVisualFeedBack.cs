@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Screen-edge red vignette shown for a moment when the player takes damage.
-/// </summary>
+// Screen-edge red vignette shown for a moment when the player takes damage.
 public class UIVisualFeedBack : MonoBehaviour
 {
     [SerializeField] private CanvasGroup damageVignette;

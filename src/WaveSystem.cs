@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Enemy waves grouped in stages (stage counts from 1). While not idle, a new wave begins when
-/// nextLevelIn has counted down to zero, and OnLevelChange is raised.
-/// </summary>
+// Enemy waves grouped in stages (stage counts from 1). While not idle, a new wave begins when
+// nextLevelIn has counted down to zero, and OnLevelChange is raised.
 public class WaveSystem : MonoBehaviour
 {
     public static WaveSystem Instance;

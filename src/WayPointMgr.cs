@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>
-/// Markers that guide the player to a target; when the player gets within reachDistance of a
-/// marker's target the marker goes and its onReach runs.
-/// </summary>
+// Markers that guide the player to a target; when the player gets within reachDistance of a
+// marker's target the marker goes and its onReach runs.
 public class WayPointMgr : MonoBehaviour
 {
     public static WayPointMgr Instance;

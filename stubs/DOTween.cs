@@ -588,6 +588,17 @@ namespace DG.Tweening
                 target.anchoredPosition = position;
             });
         }
+
+        public static Tweener DOFade(this UnityEngine.UI.Graphic target, float endValue, float duration)
+        {
+            float start = 0f;
+            return new Tweener(target, duration, () => start = target.color.a, p =>
+            {
+                Color color = target.color;
+                color.a = start + (endValue - start) * p;
+                target.color = color;
+            });
+        }
     }
 
     public static class TweenSettingsExtensions

@@ -20,6 +20,11 @@ namespace UnityEngine
             floats[name] = value;
         }
 
+        // A trigger reads as true once set, as a bool parameter.
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) ? value : triggers.Contains(name);
+
+        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
+
         // The trigger stays set: there is no state machine to consume it.
         public void SetTrigger(string name)
         {

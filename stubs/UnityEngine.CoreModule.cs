@@ -576,6 +576,8 @@ namespace UnityEngine
     public static class Application
     {
         public static void OpenURL(string url) => Debug.Log($"[device] open URL {url}");
+
+        public static string identifier { get; set; } = "com.studio.game";
     }
 
     public static class Handheld
@@ -684,6 +686,8 @@ namespace UnityEngine
             Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             PlayerPrefs.DeleteAll();
+            DG.Tweening.TweenManager.Clear();
+            UnityEngine.Purchasing.StandInStore.Clear();
         }
 
         // Builds a scene as Unity loads one: the objects made and wired inside `build` get Awake and OnEnable only
@@ -733,7 +737,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.GetValue(target) != null || !(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.IsNotSerialized)
+                    if (field.GetValue(target) != null || !(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.IsDefined(typeof(NonSerializedAttribute)))
                         continue;
                     var placeholder = Placeholder(field.FieldType, field.Name, (target as Component)?.transform);
                     if (placeholder != null)
@@ -749,6 +753,9 @@ namespace UnityEngine
             if (type.IsArray)
                 return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return Activator.CreateInstance(type);
+            // A serialized UnityEvent is never null in a scene.
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type) && !type.IsAbstract)
                 return Activator.CreateInstance(type);
             if (type.Assembly != typeof(Object).Assembly || type.IsAbstract || type.IsInterface)
                 return null;
@@ -773,18 +780,11 @@ namespace UnityEngine
             return null;
         }
 
-        // Finds an object by its path from a root ("Canvas/Shop"), inactive ones too, as a scene editor sees them.
-        public static GameObject Find(string path)
-        {
-            var parts = path.Split('/');
-            foreach (var root in objects.Where(g => g.transform.parent == null && g.name == parts[0]))
-            {
-                var found = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
-                if (found != null)
-                    return found.gameObject;
-            }
-            return null;
-        }
+        // Finds an object by its path ("Canvas/Shop", or the end of one: "Shop"), inactive ones too, as a scene
+        // editor sees them; the shallowest match wins.
+        public static GameObject Find(string path) =>
+            objects.Where(g => !g.destroyed && ("/" + PathOf(g.transform)).EndsWith("/" + path))
+                .OrderBy(g => PathOf(g.transform).Count(ch => ch == '/')).FirstOrDefault();
 
         public static string PathOf(Transform t) => t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name;
 
@@ -892,7 +892,7 @@ namespace UnityEngine
         internal static void ActiveChanged(GameObject go, bool active)
         {
             var behaviours = new List<MonoBehaviour>();
-            Gather(go, behaviours);
+            Gather(go, behaviours, true);
             if (active)
             {
                 foreach (var b in behaviours)
@@ -919,9 +919,10 @@ namespace UnityEngine
             }
         }
 
-        private static void Gather(GameObject go, List<MonoBehaviour> found)
+        // The root is gathered even when it was just deactivated itself (its OnDisable is still due).
+        private static void Gather(GameObject go, List<MonoBehaviour> found, bool root = false)
         {
-            if (!go.activeSelfValue || go.destroyed)
+            if ((!go.activeSelfValue && !root) || go.destroyed)
                 return;
             found.AddRange(go.components.OfType<MonoBehaviour>().Where(b => !b.destroyed));
             foreach (var child in go.transform.children.ToList())
@@ -950,6 +951,9 @@ namespace UnityEngine
                 obj = t.gameObject;
             if (obj is GameObject go)
             {
+                // As in Unity, the whole hierarchy gets OnDisable before any of it is destroyed.
+                if (go.activeInHierarchy)
+                    ActiveChanged(go, false);
                 foreach (var child in go.transform.children.ToList())
                     DestroyNow(child.gameObject);
                 foreach (var c in go.components.ToList())
@@ -996,7 +1000,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e) when (e.InnerException != null)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                // As in Unity, an exception in a message is logged and the frame goes on.
+                Print($"Exception: {e.InnerException.GetType().Name}: {e.InnerException.Message} (in {target.GetType().Name}.{methodName})");
             }
             return true;
         }
@@ -1075,7 +1080,17 @@ namespace UnityEngine
             while (c.stack.Count > 0)
             {
                 var top = c.stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Print($"Exception: {e.GetType().Name}: {e.Message} (in a coroutine of {c.owner.GetType().Name})");
+                    break;
+                }
+                if (!more)
                 {
                     c.stack.Pop();
                     continue;

@@ -70,60 +70,94 @@ public class Rate : MonoBehaviour
 
 	private void Awake()
 	{
+		m_RateButton.onClick.AddListener(DoRate);
+		m_CancleButton.onClick.AddListener(() => DoClose());
+		m_CloseButton.onClick.AddListener(() => DoClose(1));
+		m_Canvas.enabled = false;
+		if (!PlayerPrefs.HasKey(DAILY_RATE_TIME)) SaveCurrentTime(DAILY_RATE_TIME);
 	}
 
+	// Called once per finished level; the level count wins over the daily wait.
 	public bool CheckForRating()
 	{
-		return false;
+		if (IsAlreadyRated() || isOpen) return false;
+		RATE_SHOW_COUNT++;
+		isLevelRateShowing = RATE_SHOW_COUNT >= m_AfterNumOfLevelShowRateUs;
+		if (!isLevelRateShowing && !IsToShowDailyRating()) return false;
+		if (isLevelRateShowing) RATE_SHOW_COUNT = 0;
+		Debug.Log("Rate popup: " + (isLevelRateShowing ? ANALYTICS_RATE_REASON_LEVEL : ANALYTICS_RATE_REASON_DAILY));
+		ShowRatePopUp();
+		return true;
 	}
 
 	private bool IsToShowDailyRating()
 	{
-		return false;
+		var wait = debug ? MAX_SECONDS_TO_SHOW_DAILY_RATE_DEBUG : MAX_SECONDS_TO_SHOW_DAILY_RATE;
+		return (DateTime.Now - GetTime(PlayerPrefs.GetString(DAILY_RATE_TIME))).TotalSeconds >= wait;
 	}
 
 	public void ShowRatePopUp()
 	{
+		if (isOpen) return;
+		isOpen = true;
+		SaveCurrentTime(DAILY_RATE_TIME);
+		StartCoroutine(IE_Open());
 	}
 
 	private IEnumerator IE_Open()
 	{
-		return null;
+		m_Canvas.enabled = true;
+		m_PopUpBox.localScale = Vector3.zero;
+		FadePanel(0.7f);
+		yield return m_PopUpBox.DOScale(1f, 0.3f).WaitForCompletion();
 	}
 
 	private IEnumerator IE_Close()
 	{
-		return null;
+		FadePanel(0f);
+		yield return m_PopUpBox.DOScale(0f, 0.3f).WaitForCompletion();
+		m_Canvas.enabled = false;
+		OnRatePopupCloseEvent?.Invoke();
 	}
 
 	private void FadePanel(float alpha)
 	{
+		m_Panel.DOFade(alpha, 0.3f);
 	}
 
 	private void DoRate()
 	{
+		SetFlagToRate();
+		RateAction();
+		DoClose();
 	}
 
 	private void DoClose(int value = 0)
 	{
+		if (!isOpen) return;
+		isOpen = false;
+		StartCoroutine(IE_Close());
 	}
 
 	public bool IsAlreadyRated()
 	{
-		return false;
+		return PlayerPrefs.GetInt(ALREADY_RATED) == 1;
 	}
 
 	public static void SetFlagToRate()
 	{
+		PlayerPrefs.SetInt(ALREADY_RATED, 1);
 	}
 
+	// A missing or unreadable time counts as now.
 	private DateTime GetTime(string timeString)
 	{
-		return default(DateTime);
+		return long.TryParse(timeString, out var binary) ? DateTime.FromBinary(binary) : DateTime.Now;
 	}
 
 	private static void SaveCurrentTime(string key = "DAILY_OFFER_TIME")
 	{
+		PlayerPrefs.SetString(key, DateTime.Now.ToBinary().ToString());
 	}
 
 	public static void RequestReviewForiOS()
@@ -132,10 +166,11 @@ public class Rate : MonoBehaviour
 
 	private static void RateAction()
 	{
+		Application.OpenURL(GetURL());
 	}
 
 	private static string GetURL()
 	{
-		return null;
+		return "https://play.google.com/store/apps/details?id=" + Application.identifier;
 	}
 }

@@ -1,8 +1,6 @@
 namespace _Project.Scripts.Audio
 {
-    /// <summary>
-    /// Music and sound switches; everything plays through the AudioManager, which owns the sources.
-    /// </summary>
+    // Music and sound switches; everything plays through the AudioManager, which owns the sources.
     public class SoundController
     {
         private static SoundController instance;
@@ -29,9 +27,7 @@ namespace _Project.Scripts.Audio
             AudioManager.Instance.MuteSounds(mute);
         }
 
-        /// <summary>
-        /// MUSIC brings the game music back (after a fade-out) when the music switch is on.
-        /// </summary>
+        // MUSIC brings the game music back (after a fade-out) when the music switch is on.
         public void SetMusicFrom(SoundState state)
         {
             if (state == SoundState.MUSIC && AudioManager.IsMusicOn)

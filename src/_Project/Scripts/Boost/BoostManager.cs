@@ -8,9 +8,7 @@ namespace _Project.Scripts.Boost
 
         public static BoostManager Instance => instance ?? (instance = new BoostManager());
 
-        /// <summary>
-        /// Kept under the shop's last-selected key; the first boost until one is chosen.
-        /// </summary>
+        // Kept under the shop's last-selected key; the first boost until one is chosen.
         public BoostType SelectedBoostType
         {
             get { return (BoostType) PlayerPrefs.GetInt(ShopUI.LastSelectSkin, (int) BoostType.DOUBLE_IMPACT); }

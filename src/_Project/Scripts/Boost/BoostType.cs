@@ -1,8 +1,6 @@
 namespace _Project.Scripts.Boost
 {
-    /// <summary>
-    /// NONE is the slot below the first shop button: button index = value - 1.
-    /// </summary>
+    // NONE is the slot below the first shop button: button index = value - 1.
     public enum BoostType
     {
         NONE,

@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace _Project.Scripts.Data
 {
-    /// <summary>
-    /// Reads typed values from PlayerPrefs (bool is stored as int 0/1).
-    /// </summary>
+    // Reads typed values from PlayerPrefs (bool is stored as int 0/1).
     public static class Save
     {
         public static T Load<T>(string key, T defaultValue)

@@ -3,9 +3,7 @@ using UnityEngine;
 
 namespace _Project.Scripts.Level
 {
-    /// <summary>
-    /// Level table; the current level index is PPController's saved LevelNo.
-    /// </summary>
+    // Level table; the current level index is PPController's saved LevelNo.
     public class LevelManager : MonoBehaviour
     {
         public static LevelManager Instance;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 namespace _Project.Scripts.GamePlay.Services
 {
-    /// <summary>
-    /// Service locator: a service binds itself (usually in its Awake) and others resolve it by type.
-    /// </summary>
+    // Service locator: a service binds itself (usually in its Awake) and others resolve it by type.
     public static class Ioc
     {
         private static readonly Dictionary<Type, object> instances = new Dictionary<Type, object>();

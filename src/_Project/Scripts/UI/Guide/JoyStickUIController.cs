@@ -12,9 +12,7 @@ namespace _Project.Scripts.UI.Guide
             Ioc.BindToInstance(this);
         }
 
-        /// <summary>
-        /// Hides the stick, so it gives no input and the player stands idle until SetActive(true).
-        /// </summary>
+        // Hides the stick, so it gives no input and the player stands idle until SetActive(true).
         public void SetIdle()
         {
             joystick.SetActive(false);

@@ -3,10 +3,8 @@ using UnityEngine.Events;
 
 namespace _Project.Scripts.UI.Reward
 {
-    /// <summary>
-    /// Takes listeners with and without the chosen multiplier; all of them run in the order they
-    /// were added.
-    /// </summary>
+    // Takes listeners with and without the chosen multiplier; all of them run in the order they
+    // were added.
     [Serializable]
     public class MultiplierSelectedEvent : UnityEventBase
     {

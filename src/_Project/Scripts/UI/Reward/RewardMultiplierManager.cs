@@ -65,10 +65,8 @@ namespace _Project.Scripts.UI.Reward
             SetMultipliers();
         }
 
-        /// <summary>
-        /// The tap that stops the arrow (wired to a button in the scene): the tile the arrow last
-        /// touched is the chosen multiplier.
-        /// </summary>
+        // The tap that stops the arrow (wired to a button in the scene): the tile the arrow last
+        // touched is the chosen multiplier.
         public void SelectMultiplier()
         {
             OnMultiplierSelected.Invoke(arrowSelector.GetComponentInChildren<RewardMultiplierSelector>(true).GetMultiplier());

@@ -79,9 +79,7 @@ namespace _Project.Scripts.UI.Reward
             arrowTransform.anchoredPosition = position;
         }
 
-        /// <summary>
-        /// A small random nudge, so each run starts from a slightly different spot on the row.
-        /// </summary>
+        // A small random nudge, so each run starts from a slightly different spot on the row.
         public void JuicyPosition()
         {
             var position = arrowTransform.anchoredPosition;
@@ -99,9 +97,7 @@ namespace _Project.Scripts.UI.Reward
             rewardMultiplierManager.StartMoving();
         }
 
-        /// <summary>
-        /// Stops the arrow and keeps the tile it last touched; the end is raised once per transition.
-        /// </summary>
+        // Stops the arrow and keeps the tile it last touched; the end is raised once per transition.
         public void StopTransition()
         {
             if (!inTransition) return;

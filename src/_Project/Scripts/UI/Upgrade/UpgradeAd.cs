@@ -3,10 +3,8 @@ using UnityEngine;
 
 namespace _Project.Scripts.UI.Upgrade
 {
-    /// <summary>
-    /// Notification offering the upgrade popup, through a rewarded video while WatchVideo is set.
-    /// It hides itself when its timer runs out.
-    /// </summary>
+    // Notification offering the upgrade popup, through a rewarded video while WatchVideo is set.
+    // It hides itself when its timer runs out.
     public class UpgradeAd : MonoBehaviour
     {
         [SerializeField] private GameObject notification;
@@ -32,9 +30,7 @@ namespace _Project.Scripts.UI.Upgrade
             timer = null;
         }
 
-        /// <summary>
-        /// The notification's button.
-        /// </summary>
+        // The notification's button.
         public void OnNotificationPressed()
         {
             StopTimer();

@@ -1,0 +1,422 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Security.Tests
+{
+    public class BattleTests : SceneTest
+    {
+        private static FieldInfo F(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        private static void Set(object o, string name, object value) => F(o, name).SetValue(o, value);
+        private static T Get<T>(object o, string name) => (T)F(o, name).GetValue(o);
+        private static bool Playing(object o, string name) => Get<ParticleSystem>(o, name).isPlaying;
+
+        // A unit of one side with a collider and an agent; its hits flash the vignette, so the UI is there too.
+        private static NPCLife Unit(string name, float x, float z, bool enemy, float power = 10)
+        {
+            if (UIManager.Instance == null)
+                Host.Create<UIManager>("UI").visualFeedBack = Host.Create<UIVisualFeedBack>("Vignette");
+            var go = new GameObject(name, typeof(BoxCollider), typeof(NavMeshAgent));
+            go.tag = enemy ? BattleLand.Tag.Enemy : BattleLand.Tag.Player;
+            go.layer = enemy ? BattleLand.Layer.Enemy : BattleLand.Layer.Player;
+            go.transform.position = new Vector3(x, 0, z);
+            var life = go.AddComponent<NPCLife>();
+            life.team = enemy ? ALife.Team.Bad : ALife.Team.Good;
+            life.Attributes.AttackPower = power;
+            return life;
+        }
+
+        private static T Add<T>(Component on, Type type = null) where T : Component
+        {
+            var c = on.gameObject.AddComponent(type ?? typeof(T));
+            Host.Fill(c);
+            return (T)c;
+        }
+
+        // Seeds Random so that its next Range(min, max) is wanted.
+        private static void Seed(int min, int max, Func<int, bool> wanted)
+        {
+            var seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.InitState(s); return wanted(UnityEngine.Random.Range(min, max)); });
+            UnityEngine.Random.InitState(seed);
+        }
+
+        // Shots play a clip, and there is no Resources folder here.
+        private static void Audio()
+        {
+            Host.Create<GameManager>("GM");
+            var audio = Host.Create<AudioManager>("Audio");
+            Host.Step(0.02f);
+            Set(audio, "playerSMGClip", new AudioClip[1]);
+        }
+
+        [Theory]
+        [InlineData(typeof(RifleManAttack), typeof(Rifle), "rifle")]
+        [InlineData(typeof(ShieldManAttack), typeof(Pistol), "pistol")]
+        [InlineData(typeof(SpyAttack), typeof(Pistol), "pistol")]
+        public void SoldierShootsTheUnitInItsAttackZone(Type attackType, Type gunType, string gunField)
+        {
+            var bullet = new GameObject("Bullet", typeof(ParticleSystem), typeof(StickyParticle), typeof(FadeParticle));
+            bullet.SetActive(false);
+            Set(Host.Create<ParticleManager>("Particles"), "particlePrefabs", new[] { bullet });
+            var enemy = Unit("Enemy", 4, 0, true);
+            enemy.Center = Vector3.up;
+            NPCController npc = null;
+            BaseGun gun = null;
+            Host.LoadScene(() =>
+            {
+                npc = new GameObject("Soldier").AddComponent<NPCController>();
+                gun = Add<BaseGun>(npc, gunType);
+                Set(Add<IAttack>(npc, attackType), gunField, gun);
+                new GameObject("Zone", typeof(SendTriggerEventUpward3D)).transform.SetParent(npc.transform);
+            });
+            var zone = npc.transform.Find("Zone").gameObject;
+            var shots = 0;
+            gun.onFireEvent.AddListener(() => shots++);
+            gun.Disable();
+            Host.Step(0.02f);
+
+            zone.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
+            Assert.True(gun.canFire);
+            npc.DoAttackNPC(enemy.transform.position);
+            npc.DoAttackNPC(enemy.transform.position);
+            var bullets = enemy.GetComponentsInChildren<ParticleSystem>();
+            Assert.Equal((2, new Vector3(4, 1, 0)), (shots, bullets[0].transform.position));
+            Assert.Equal((false, true), (bullets[0].isPlaying, bullets[1].isPlaying));
+            npc.DisableAttack();
+            Assert.Equal((3, 3), (shots, enemy.GetComponentsInChildren<StickyParticle>().Length));
+            zone.SendMessage("OnTriggerExit", enemy.GetComponent<Collider>());
+            Assert.False(gun.canFire);
+        }
+
+        [Fact]
+        public void RamboWalksWithoutAnEnemyAndFiresAtOne()
+        {
+            Host.Create<GameManager>("GM");
+            RamboAttack rambo = null;
+            Host.LoadScene(() => Set(rambo = Add<RamboAttack>(Unit("Rambo", 0, 0, false)), "miniGun", Host.Create<AutoGun>("Gun")));
+            var gun = Get<AutoGun>(rambo, "miniGun");
+            Host.Step(0.02f);
+
+            rambo.DoAttack(Vector3.one);
+            Assert.Equal(Vector3.zero, gun.targetPos);
+            Unit("Enemy", 5, 0, true).Center = Vector3.up;
+            rambo.DoAttack(Vector3.one);
+            Assert.Equal(new Vector3(5, 1, 0), gun.targetPos);
+        }
+
+        [Fact]
+        public void TankShellExplodesAfterItsFlightAndNoneStartsAtZeroHealth()
+        {
+            var bullet = new GameObject("Bullet", typeof(ParticleSystem));
+            Set(Host.Create<ParticleManager>("Particles"), "particlePrefabs", new[] { bullet });
+            TankAttack tank = null;
+            Host.LoadScene(() => tank = Add<TankAttack>(Unit("Tank", 0, 0, false)));
+            Set(tank, "damageRadius", 4f);
+            Set(tank, "maxDamage", 40);
+            Get<Transform>(tank, "tankCanon").gameObject.layer = BattleLand.Layer.Enemy;
+            var explosion = Get<ParticleSystem>(tank, "explosion").main;
+            explosion.duration = 0.5f;
+            var near = Unit("Near", 10, 0, true);
+            var far = Unit("Far", 12, 0, true);
+            Host.Step(0.02f);
+
+            tank.DoAttack(near.transform.position);
+            Host.Step(0.25f);
+            Assert.Equal(100, near.health);
+            Host.Step(0.6f);
+            Assert.Equal((60f, 80f), (near.health, far.health));
+            tank.GetComponent<ALife>().Hit(100);
+            Assert.True(Playing(tank, "deathExplosion"));
+            tank.DoAttack(near.transform.position);
+            Assert.Equal(2, Object.FindObjectsByType<GameObject>(FindObjectsSortMode.None).Count(g => g.name.StartsWith("Bullet")));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void JeepFiresOneBurstOrTwoOnAHighRoll(bool highRoll)
+        {
+            Audio();
+            JeepAttack jeep = null;
+            Host.LoadScene(() => Set(jeep = Add<JeepAttack>(Unit("Jeep", 0, 0, false)), "gatlingGun", Host.Create<GatlingGun>("Gatling")));
+            var fire = Get<ParticleSystem>(Get<GatlingGun>(jeep, "gatlingGun"), "fireParticle");
+            Host.Step(0.02f);
+
+            Seed(0, 20, roll => roll >= 16 == highRoll);
+            jeep.DoAttack(new Vector3(0, 0, 5));
+            Host.Step(0.4f);
+            Assert.True(fire.isPlaying);
+            Host.Step(0.35f);
+            Assert.Equal(highRoll, fire.isPlaying);
+        }
+
+        [Fact]
+        public void MammothTankFiresFromBothBarrelsAndDealsAreaDamage()
+        {
+            Host.Create<GameManager>("GM");
+            MammothTankAttack attack = null;
+            Host.LoadScene(() => attack = Add<MammothTankAttack>(new GameObject("Mammoth").AddComponent<MammothTank>()));
+            attack.GetComponent<ALife>().Attributes.AttackPower = 25;
+            Set(attack, "damageRadius", 10f);
+            var enemy = Unit("Enemy", 0, 7, true);
+            Host.Step(0.02f);
+
+            Seed(1, 4, shells => shells == 3);
+            attack.DoAttack(enemy.transform.position);
+            Assert.True(Playing(attack, "shootCanon1") && Playing(attack, "shootCanon2"));
+            Host.Step(1.1f);
+            Assert.Equal(50, enemy.health);
+        }
+
+        [Fact]
+        public void MissileTruckAlternatesLaunchPointsAndItsRocketDamagesOnLanding()
+        {
+            Audio();
+            MissileTruckAttack attack = null;
+            Host.LoadScene(() => attack = Add<MissileTruckAttack>(new GameObject("Truck").AddComponent<MissileTruck>()));
+            Add<ALifeVisual>(Get<GameObject>(attack, "visual").transform);
+            attack.GetComponent<ALife>().Attributes.AttackPower = 30;
+            var enemy = Unit("Enemy", 0, 10, true);
+            var points = new[] { "launchPoint1", "launchPoint2" }.Select(p => Get<Transform>(attack, p).gameObject).ToArray();
+            Host.Step(0.02f);
+
+            attack.DoAttack(enemy.transform.position);
+            Host.Step(1.1f);
+            Assert.Equal(100, enemy.health);
+            Host.Step(0.5f);
+            Assert.Equal((70f, false, true), (enemy.health, points[0].activeSelf, points[1].activeSelf));
+            attack.DoAttack(enemy.transform.position);
+            Host.Step(1.6f);
+            Assert.Equal((40f, false), (enemy.health, points[1].activeSelf));
+        }
+
+        [Theory]
+        [InlineData(typeof(FighterAttack))]
+        [InlineData(typeof(HelicopterAttack))]
+        public void AircraftBombsFromAlternatingPointsAndDiesWithItsEvent(Type type)
+        {
+            Host.Create<GameManager>("GM");
+            IAttack attack = null;
+            Host.LoadScene(() => attack = Add<IAttack>(Unit("Plane", 0, 0, false, 20), type));
+            Set(attack, "damageRadius", 3f);
+            Get<Transform>(attack, "launchPoint1").position = Vector3.left;
+            Get<Transform>(attack, "launchPoint2").position = Vector3.right;
+            var deaths = 0;
+            Get<UnityEngine.Events.UnityEvent>(attack, "onDeathEvent").AddListener(() => deaths++);
+            var enemy = Unit("Enemy", 0, 10, true);
+            var other = Unit("Other", 0, 15, true);
+            Host.Step(0.02f);
+
+            var bombs = new List<Vector3>();
+            for (var i = 0; i < 2; i++)
+            {
+                attack.DoAttack(enemy.transform.position);
+                bombs.Add(Object.FindObjectsByType<GameObject>(FindObjectsSortMode.None).Single(g => g.name == "bombPrefab(Clone)").transform.position);
+                Host.Step(1.05f);
+            }
+            Assert.Equal(new[] { Vector3.left, Vector3.right }, bombs);
+            Assert.Equal((60f, 100f, true), (enemy.health, other.health, Playing(attack, "explosion")));
+            attack.GetComponent<ALife>().Hit(100);
+            Assert.Equal(1, deaths);
+        }
+
+        [Fact]
+        public void BattleTicksSendSoldiersToTheBufferZoneAndEnemiesHitTheFirstAllyUntilATownHallFalls()
+        {
+            Advertisement.hasContinueAdditionBalance = FeatureManager.isAutoContinue = false;
+            AIManager ai = null;
+            SoldierSpawnInfo ours = null, theirs = null;
+            Host.LoadScene(() =>
+            {
+                var npcs = Host.Create<NPCManager>("NPCs");
+                npcs.playerBases = new ALife[] { Unit("Hall", 0, -10, false) };
+                npcs.enemyBases = new ALife[] { Unit("EnemyHall", 20, 0, true), Unit("EnemyTower", 30, 0, true) };
+                foreach (var type in new[] { typeof(PlayerHero), typeof(PartyCreator), typeof(WaveSystem), typeof(GameManager), typeof(BlockInput), typeof(ATime), typeof(SceneManager), typeof(PlayFabManager) })
+                    Add<Component>(npcs, type);
+                Host.Create<BaseManager>("Base").graphicsFaderHud = Host.Create<GraphicsFader>("Hud");
+                ai = Host.Create<AIManager>("AI");
+                ours = Host.Create<SoldierSpawnInfo>("Ours");
+                theirs = Host.Create<SoldierSpawnInfo>("Theirs");
+                ours.prefab = Add<NPCController>(Unit("Soldier", -50, 0, false, 5)).gameObject;
+                theirs.prefab = Add<NPCController>(Unit("Raider", -60, 0, true, 5)).gameObject;
+                theirs.spawnPoint.position = new Vector3(40, 0, 0);
+                Set(ai, "npcSpawnList", new[] { ours });
+                Set(ai, "enemySpawnList", new[] { theirs });
+            });
+            ai.AddPlayerSoldiers(ours);
+            ai.AddEnemySoldiers(theirs);
+            var npcs = Object.FindObjectsByType<NPCController>(FindObjectsSortMode.None);
+            var soldiers = npcs.Where(n => n.gameObject.name == "Soldier(Clone)").ToList();
+            Assert.Equal(10, soldiers.Count(s => s.transform.position == Vector3.zero));
+            Assert.Equal(10, npcs.Count(n => n.transform.position == new Vector3(40, 0, 0)));
+            ai.StartAttack();
+
+            Host.Step(8.1f);
+            Assert.All(soldiers, s => Assert.True(Vector3.Distance(s.agent.destination, new Vector3(25, 0, 0)) <= 5.01f));
+            Assert.Equal((50f, 100f), (soldiers[0].health, soldiers[1].health));
+            soldiers[0].life.Hit(50);
+            Host.Step(5f);
+            Assert.Equal(50, soldiers[1].health);
+
+            EventsController.RaiseEnemyTownHallFallEvent();
+            Host.Step(1f);
+            Assert.Equal((true, 0f, true), (BlockInput.Instance.IsBlocked, Get<CanvasGroup>(BaseManager.Instance.graphicsFaderHud, "canvasGroup").alpha, PlayerHero.Instance._animator.GetBool("Cheer")));
+            Host.Step(3.1f);
+            Assert.Equal(20, ATime.Instance.oneClickTimeLeft, 0);
+            Object.DestroyImmediate(PlayFabManager.Instance);
+            EventsController.RaisePlayerTowerFallEvent();
+            Host.Step(4.1f);
+            Assert.Contains(SceneNames.MetaScene, Get<List<string>>(SceneManager.Instance, "additiveScenes"));
+        }
+
+        [Fact]
+        public void SpawnInfoSpawnsItsFirstUnitsElitesFirstAndSendsThemToTheirLine()
+        {
+            var info = Host.Create<SoldierSpawnInfo>("Barrack");
+            Set(info, "initSpawnCount", 3);
+            Set(info, "eliteCount", 1);
+            info.prefab = Add<NPCController>(Unit("Soldier", 0, 0, false)).gameObject;
+            info.elitePrefab = Add<NPCController>(Unit("Elite", 0, 0, false)).gameObject;
+            info.prefab.SetActive(false);
+            info.elitePrefab.SetActive(false);
+            info.spawnPoint.position = new Vector3(5, 0, 0);
+            info.defendLine.position = new Vector3(5, 0, 10);
+            Host.Step(0.02f);
+
+            Assert.Equal(new[] { "Elite(Clone)", "Soldier(Clone)", "Soldier(Clone)" }, info.list.Select(n => n.gameObject.name));
+            Assert.All(info.list, n => Assert.Equal((info, new Vector3(5, 0, 10)), (n.spawnInfo, n.agent.destination)));
+        }
+
+        [Fact]
+        public void NpcWalksItsPointsWithAHorsemanFollowingAndHitsKillBoth()
+        {
+            NPCController npc = null;
+            HorsemanController rider = null;
+            Host.LoadScene(() =>
+            {
+                npc = Add<NPCController>(Unit("Npc", 0, 0, false));
+                var life = Unit("Horseman", 0, 0, true, 60);
+                rider = life.gameObject.AddComponent<HorsemanController>();
+                rider.agent = life.GetComponent<NavMeshAgent>();
+                rider.target = npc.transform;
+                Host.Fill(rider);
+            });
+            var points = new[] { new GameObject("P1").transform, new GameObject("P2").transform };
+            points[0].position = new Vector3(0, 0, 2);
+            points[1].position = new Vector3(2, 0, 2);
+
+            npc.MoveToPoint(points.ToList(), true, NPCState.Attacking, false);
+            Host.Step(3f);
+            Assert.True(Vector3.Distance(points[1].position, npc.transform.position) <= 0.1f && !npc.IsRunning);
+            Assert.Equal(npc.transform.position, rider.transform.position);
+            npc.TakeDamage(rider.transform);
+            Assert.Equal(40, npc.health);
+            npc.TakeDamage(rider.transform);
+            npc.TakeDamage(rider.transform);
+            Assert.Equal((0f, NPCState.Dead, false, true), (npc.health, npc.state, npc.agent.enabled, Get<Animator>(npc, "animator").GetBool("Dead")));
+            var at = rider.transform.position;
+            rider.GetComponent<ALife>().Hit(100);
+            npc.transform.position = new Vector3(5, 0, 5);
+            Host.Step(1f);
+            Assert.Equal((at, true), (rider.transform.position, rider.animator.GetBool("Dead")));
+        }
+
+        [Fact]
+        public void TownHallCollapsesOnceRevivesAtOneAndGrowsOnLevelUp()
+        {
+            GameController.LevelFinished = false;
+            PlayerTownHall hall = null;
+            Host.LoadScene(() =>
+            {
+                var go = new GameObject("Hall");
+                go.AddComponent<BaseController>().BaseInfos = new[] { new BaseInfo { IsEnable = true }, new BaseInfo() };
+                hall = Add<PlayerTownHall>(go.transform);
+                hall.brokenParts.gameObject.SetActive(false);
+                for (var i = 0; i < 2; i++)
+                {
+                    Host.Create<UIHealth>("Slot", hall.healthBar.transform).gameObject.SetActive(false);
+                    new GameObject("Piece", typeof(Rigidbody)).transform.SetParent(hall.brokenParts);
+                }
+            });
+            var falls = 0;
+            Action fall = () => falls++;
+            EventsController.OnPlayerTowerFallEvent += fall;
+            EventsController.OnCurrencyCreateEvent += fall;
+            var slot = hall.healthBar.transform.GetChild(0).gameObject;
+            Host.Step(0.02f);
+
+            hall.Hit(100);
+            hall.Hit(10);
+            Assert.Equal((2, false, true), (falls, slot.activeSelf, Playing(hall, "fallParticle")));
+            Assert.NotEqual(Vector3.zero, hall.brokenParts.GetChild(1).GetComponent<Rigidbody>().velocity);
+            Assert.Equal(PlayerPrefConstant.IgPerRun, PlayerPrefConstant.IronGoldCount);
+            EventsController.RaisePlayerReviveEvent();
+            Assert.Equal((1f, true, false), (hall.health, slot.activeSelf, hall.brokenParts.gameObject.activeSelf));
+            EventsController.RaiseLevelUp();
+            Assert.Equal((120f, 120f, 120), (hall.maxHealth, hall.health, PlayerPrefConstant.TownHealth));
+            EventsController.OnPlayerTowerFallEvent -= fall;
+            EventsController.OnCurrencyCreateEvent -= fall;
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TowerFallsAsACharacterOrDropsItsObstaclesAndABaseCreationResetsIt(bool withNpc)
+        {
+            PlayerTower tower = null;
+            var obstacle = new GameObject("Obstacle");
+            Host.LoadScene(() =>
+            {
+                var go = new GameObject("Tower", typeof(BoxCollider));
+                Set(go.AddComponent<BaseController>(), "obstacles", new[] { obstacle });
+                tower = Add<PlayerTower>(go.transform);
+                if (withNpc)
+                    Add<NPCController>(go.transform);
+            });
+            var fallen = 0;
+            Action fall = () => fallen++;
+            EventsController.OnTownTowerFallenEvent += fall;
+            Host.Step(0.02f);
+
+            tower.Hit(100);
+            EventsController.OnTownTowerFallenEvent -= fall;
+            Assert.Equal((withNpc ? 1 : 0, withNpc, !withNpc), (fallen, tower.IsDead, tower.GetComponent<Collider>().enabled));
+            Assert.Equal((!withNpc, withNpc), (Playing(tower, "fallParticle"), obstacle.activeSelf));
+            EventsController.RaiseBaseCreateEvent(3);
+            Assert.Equal(100, tower.health);
+        }
+
+        [Fact]
+        public void PlayerLifeFlashesTheVignetteOnEveryHit()
+        {
+            var life = Unit("Player", 0, 0, false).gameObject.AddComponent<PlayerLife>();
+            var vignette = Get<CanvasGroup>(UIManager.Instance.visualFeedBack, "damageVignette");
+            life.Hit(10);
+            Assert.True(vignette.alpha > 0.9f);
+            Host.Step(1f);
+            Assert.Equal(0, vignette.alpha);
+            life.Hit(10);
+            Assert.True(vignette.alpha > 0.9f && life.health == 80);
+        }
+
+        [Fact]
+        public void BaseTriggerRaisesTheTownHallAttackForItsAttackLayerOnly()
+        {
+            var trigger = Host.Create<TriggerBaseAttackEvent>("Base");
+            Set(trigger, "attackLayer", BattleLand.Layer.Player);
+            var attackers = new List<Transform>();
+            Action<Transform> attacked = attackers.Add;
+            EventsController.OnPlayerAttackTownhallEvent += attacked;
+            var units = new[] { Unit("Player", 0, 0, false), Unit("Enemy", 0, 0, true) };
+            foreach (var unit in units)
+                trigger.SendMessage("OnTriggerEnter", unit.GetComponent<Collider>());
+            EventsController.OnPlayerAttackTownhallEvent -= attacked;
+            Assert.Equal(new[] { units[0].transform }, attackers);
+        }
+    }
+}

@@ -1,0 +1,365 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+namespace Security.Tests
+{
+    public class PlayerTests : SceneTest
+    {
+        private class Target : ALife
+        {
+            public override void OnHealthChange() { }
+        }
+
+        private PlayerController player;
+        private PlayerWeaponController weapon;
+        private Pistol pistol;
+        private GameObject model, front;
+
+        private static FieldInfo FieldOf(System.Type type, string name) =>
+            type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? FieldOf(type.BaseType, name);
+
+        private static T Get<T>(object target, string name) => (T)FieldOf(target.GetType(), name).GetValue(target);
+
+        private static void Set(object target, string name, object value) => FieldOf(target.GetType(), name).SetValue(target, value);
+
+        private static T Child<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
+
+        private static Target Enemy(float z, float health = 100f, int layer = 0, float x = 0f)
+        {
+            var enemy = Child<Target>(null, "Enemy");
+            enemy.transform.position = new Vector3(x, 0f, z);
+            enemy.gameObject.layer = layer;
+            enemy.health = health;
+            enemy.gameObject.AddComponent<BoxCollider>();
+            return enemy;
+        }
+
+        private static Projectile[] Shots() => Object.FindObjectsByType<Projectile>(FindObjectsSortMode.None);
+
+        private static int Count(string name) => Object.FindObjectsByType<GameObject>(FindObjectsSortMode.None).Count(g => g.name == name);
+
+        // The prefab waits inactive; its clones come out active.
+        private static T Action<T>(float baseDamage) where T : IGunAction
+        {
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var bullet = Child<Projectile>(prefabs.transform, "Bullet").gameObject;
+            bullet.AddComponent<Rigidbody>();
+            bullet.AddComponent<BoxCollider>();
+            var action = ScriptableObject.CreateInstance<T>();
+            Set(action, "bulletPref", bullet);
+            Set(action, "speed", 10f);
+            Set(action, "baseDamage", baseDamage);
+            if (action is MultiPellet)
+                Set(action, "pelletCount", 3);
+            return action;
+        }
+
+        private static PlayerRockDepositor Depositor(Transform parent)
+        {
+            var back = Host.Create<PlayerRockDepositor>("Back", parent);
+            Set(back, "bricks", Enumerable.Range(0, 3).Select(i => Child<Transform>(back.transform, "Brick").gameObject).ToArray());
+            Set(back, "index", 3);
+            Set(back, "size", new Vector3(1f, 0.5f, 0f));
+            return back;
+        }
+
+        private void BuildPlayer()
+        {
+            Host.LoadScene(() =>
+            {
+                Host.Create<GM>("GM");
+                Host.Create<Timer>("Timer");
+                Host.Create<GameLoopControllerScript>("Loop");
+                Host.Create<SpawnAutoGun>("AutoGun");
+                Host.Create<UtilityController>("Utility");
+                player = Host.Create<PlayerController>("Player");
+                var go = player.gameObject;
+                go.AddComponent<JoystickMovement>();
+                weapon = go.AddComponent<PlayerWeaponController>();
+                Host.Fill(weapon);
+                weapon.animator = player.animator;
+                var life = go.AddComponent<Target>();
+                life.health = 100f;
+                life.Attributes.Reach = 1f;
+                go.AddComponent<NavMeshAgent>();
+                go.AddComponent<BoxCollider>();
+                model = Child<AnimationEvents>(go.transform, "PlayerCustomizationParent").gameObject;
+                Child<Transform>(Child<Transform>(model.transform, "Hips"), "TeleportTransform_IOsMatBased (1)").gameObject.SetActive(false);
+                front = Child<FrontCollider>(go.transform, "Front").gameObject;
+                Set(weapon, "frontCollider", front.GetComponent<FrontCollider>());
+                Set(weapon, "rockDepositor", Depositor(go.transform));
+                Set(player, "uIHealth", Host.Create<UIHealth>("Health", go.transform));
+                pistol = Host.Create<Pistol>("Pistol", go.transform);
+                pistol.currentDamage = 10f;
+                Set(pistol, "gunAction", Action<Automatic>(5f));
+                Set(weapon, "guns", new BaseGun[] { pistol });
+            });
+        }
+
+        private void InFront(Target enemy) => front.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
+
+        [Fact]
+        public void JoystickMovesThePlayer()
+        {
+            BuildPlayer();
+            PlayerPrefs.SetInt("JackHammerPurchased", 1);
+            var animator = player.animator;
+            var walk = Get<ParticleSystem>(player, "playerWalkParticle");
+            var stick = Get<Joystick>(player, "joystick");
+            animator.SetBool("isHammering", true);
+
+            stick.SetInput(new Vector2(1f, 1f));
+            Host.Step(0.5f);
+            var moved = player.transform.position;
+            Assert.True(moved.x > 1f && moved.z > 1f && walk.isPlaying && walk.main.loop && !animator.GetBool("isHammering"));
+            Assert.Equal(new Vector2(stick.Horizontal, stick.Vertical), new Vector2(animator.GetFloat("X"), animator.GetFloat("Z")));
+
+            animator.SetBool("isWalk", true);
+            stick.SetInput(Vector2.zero);
+            moved = player.transform.position;
+            Host.Step(0.1f);
+            Assert.Equal(moved, player.transform.position);
+            Assert.False(animator.GetBool("isWalk") || walk.main.loop);
+        }
+
+        [Fact]
+        public void AttackStateWalksToTheTargetThenAttacks()
+        {
+            BuildPlayer();
+            var enemy = Enemy(10f);
+            EventsController.RaiseSendMsgEvent("", SendMsgType.AttackStarted);
+            InFront(enemy);
+
+            Host.Step(0.5f);
+            Assert.True(player.transform.position.z > 1f && !player.animator.GetBool("ReadyForAttack"));
+            Host.Step(1.5f);
+            Assert.InRange(Vector3.Distance(player.transform.position, enemy.transform.position), 2f, 3f);
+            Assert.Equal(Vector3.forward, player.transform.forward);
+            Assert.True(player.animator.GetFloat("Z") > 0.99f && player.animator.GetBool("ReadyForAttack"));
+        }
+
+        [Fact]
+        public void EnablingRegistersAndDoTeleportRestoresTheAgent()
+        {
+            BuildPlayer();
+            Assert.Same(player, GM.shared.playerController);
+            EventsController.RaisePlayerLevelUpEvent();
+            Assert.Equal(1, PlayerPrefs.GetInt("PlayerLevel"));
+
+            Host.Step(0.1f);
+            var agent = player.GetComponent<NavMeshAgent>();
+            var effect = model.transform.Find("Hips/TeleportTransform_IOsMatBased (1)").gameObject;
+            player.DoTeleport(new Vector3(5f, 0f, 5f));
+            Assert.Equal(new Vector3(5f, 0f, 5f), player.transform.position);
+            Assert.True(!agent.enabled && effect.activeSelf);
+            Host.Step(1.05f);
+            Assert.True(agent.enabled && !effect.activeSelf);
+        }
+
+        [Fact]
+        public void InputFiresAndTheFireEventShootsTheNearestLivingEnemy()
+        {
+            BuildPlayer();
+            var particle = pistol.fireParticle;
+            InputManager.RaiseFireWeapon();
+            Assert.True(particle.gameObject.activeSelf && particle.isPlaying && !weapon.animator.GetBool("ForceRun"));
+            InputManager.RaiseStopFire();
+            Assert.True(!particle.gameObject.activeSelf && weapon.animator.GetBool("ForceRun"));
+
+            var near = Enemy(2f, x: 2f);
+            InFront(Enemy(1f, 0f));
+            Assert.Equal(0, weapon.colFound);
+            InFront(Enemy(4f, x: -4f));
+            InFront(near);
+            Assert.Equal(2, weapon.colFound);
+            weapon.ReadyForAttack();
+            model.SendMessage("FireBulletEvent");
+
+            var dealt = 100f - near.health;
+            Assert.InRange(dealt, 20f, 30f);
+            var shot = Assert.Single(Shots());
+            Assert.Equal(dealt, shot.baseDamage, 3);
+            Assert.True(shot.GetComponent<Rigidbody>().velocity.x > 0f);
+        }
+
+        [Fact]
+        public void NoEnemyHidesTheHammerAndLayerNineTakesIt()
+        {
+            BuildPlayer();
+            weapon.JackHammer.gameObject.SetActive(true);
+            model.SendMessage("JackHammerAnimEvent");
+            Assert.False(weapon.JackHammer.gameObject.activeSelf);
+
+            var rock = Enemy(2f, layer: 9);
+            InFront(rock);
+            weapon.ReadyForAttack();
+            model.SendMessage("JackHammerAnimEvent");
+            Assert.InRange(100f - rock.health, 20f, 30f);
+            Assert.True(weapon.JackHammer.gameObject.activeSelf && !pistol.gun.gameObject.activeSelf);
+            Assert.True(weapon.animator.GetBool("isHammering"));
+            Assert.Empty(Shots());
+        }
+
+        [Fact]
+        public void GunsFireProjectilesThatHitOnceOrExpire()
+        {
+            Host.Create<UtilityController>("Utility");
+            var rifle = Host.Create<Rifle>("Rifle");
+            Set(rifle, "gunAction", Action<Automatic>(5f));
+            var shotgun = Host.Create<Shotgun>("Shotgun");
+            Set(shotgun, "fireShotgun", Action<MultiPellet>(4f));
+
+            rifle.Fire(Vector3.forward, 7f);
+            shotgun.Fire(Vector3.forward);
+            var volley = Shots().Where(p => p.baseDamage == 4f).Select(p => p.GetComponent<Rigidbody>().velocity).ToList();
+            Assert.Equal(6, volley.Count);
+            Assert.True(volley.Distinct().Count() > 1);
+            Host.Step(0.5f);
+            rifle.Fire(Vector3.forward);
+            var shot = Shots().Single(p => p.baseDamage == 5f);
+
+            var enemy = Enemy(1f);
+            shot.SendMessage("OnTriggerEnter", shot.GetComponent<BoxCollider>());
+            Assert.True(shot.gameObject.activeSelf);
+            shot.SendMessage("OnTriggerEnter", Child<BoxCollider>(enemy.transform, "Arm"));
+            Assert.Equal(95f, enemy.health);
+            Assert.False(shot.gameObject.activeSelf);
+            Assert.Equal(7, Shots().Length);
+            Host.Step(0.55f);
+            Assert.Empty(Shots());
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheWeaponShakesAndBreaksARock(bool mineIsThisRock)
+        {
+            BuildPlayer();
+            var rock = Host.Create<RockController>("Rock");
+            var collider = rock.gameObject.AddComponent<MeshCollider>();
+            var renderer = rock.gameObject.AddComponent<MeshRenderer>();
+            var mine = mineIsThisRock ? rock.transform : front.transform;
+            GameLoopControllerScript.instance.CurrentMineTransform = mine;
+
+            rock.HitByAxe(Child<BoxCollider>(null, "Stranger"));
+            Host.Step(0.1f);
+            Assert.Equal(Vector3.one, rock.transform.localScale);
+            Assert.True(collider.enabled && renderer.material == null);
+            rock.CollideWithPlayer(Vector3.zero, player.GetComponent<Collider>());
+            Host.Step(0.1f);
+            Assert.NotEqual(Vector3.one, rock.transform.localScale);
+
+            rock.HitByAxe(player.GetComponent<Collider>());
+            Assert.False(collider.enabled);
+            Assert.Same(Get<Material>(rock, "broken"), renderer.material);
+            Host.Step(0.7f);
+            Assert.False(rock.gameObject.activeSelf);
+            Assert.Equal(mineIsThisRock ? null : mine, GameLoopControllerScript.instance.CurrentMineTransform);
+        }
+
+        [Fact]
+        public void SpawnRockWaitsTheStoredDelayOrTwoSeconds()
+        {
+            var spawner = Host.Create<RockSpawner>("Spawner");
+            spawner.prefab = new GameObject("Rock");
+            Assert.Same(spawner, RockSpawner.Instance);
+
+            spawner.SpawnRock(Vector3.one, Quaternion.identity);
+            Host.Step(1.9f);
+            Assert.Equal(0, Count("Rock(Clone)"));
+            Host.Step(0.15f);
+            Assert.Equal(Vector3.one, GameObject.Find("Rock(Clone)").transform.position);
+            PlayerPrefs.SetFloat("deltaRockSpawnTime", 0.5f);
+            spawner.SpawnRock(Vector3.zero, Quaternion.identity);
+            Host.Step(0.55f);
+            Assert.Equal(2, Count("Rock(Clone)"));
+        }
+
+        [Fact]
+        public void TheRockStackGrowsInRowsAndShrinksFromTheTop()
+        {
+            var back = Depositor(null);
+            Host.Step(0.5f);
+            Assert.Equal(3, Count("Brick(Clone)"));
+
+            EventsController.RaiseBulkDepositRockEvent(4);
+            Host.Step(1.5f);
+            Assert.Equal(7, Count("Brick(Clone)"));
+            var top = back.transform.GetChild(back.transform.childCount - 1);
+            Assert.Equal(new Vector3(-1f, 1f, 0f), top.localPosition);
+
+            EventsController.RaiseUseRockEvent();
+            Host.Step(0.5f);
+            Assert.Equal(6, Count("Brick(Clone)"));
+            Assert.True(top == null);
+            EventsController.RaiseBulkUseRockEvent(10);
+            Host.Step(3f);
+            Assert.Equal(0, Count("Brick(Clone)"));
+        }
+
+        [Theory]
+        [InlineData(9, 1f, 5f)]
+        [InlineData(11, 20f, 33f)]
+        [InlineData(0, 0f, 3f)]
+        public void ApplyForcePushesTheBodiesByLayer(int layer, float min, float max)
+        {
+            Ragdoll ragdoll = null;
+            Rigidbody limb = null;
+            Host.LoadScene(() =>
+            {
+                ragdoll = Host.Create<Ragdoll>("Body");
+                ragdoll.gameObject.AddComponent<Animator>();
+                limb = Child<Rigidbody>(Get<Transform>(ragdoll, "root"), "Limb");
+            });
+            ragdoll.gameObject.layer = layer;
+
+            ragdoll.ApplyForce(Vector3.forward);
+            Assert.False(ragdoll.GetComponent<Animator>().enabled || limb.isKinematic);
+            Assert.InRange(limb.velocity.z, min, max);
+        }
+
+        [Fact]
+        public void DropParachuteRunsOnceAndChestOpenReachesTheChest()
+        {
+            Parachute chute = null;
+            GameObject chestModel = null;
+            Host.Create<WayPointMgr>("WayPoints");
+            Host.Create<GameMgr>("GameMgr");
+            GameManager.currentGameState = GameState.MAreaTwo;
+            Host.LoadScene(() =>
+            {
+                chute = Host.Create<Parachute>("Chute");
+                Get<ParticleSystem>(chute, "webBreak").gameObject.AddComponent<AutoDestroyObject>().enabled = false;
+                var chest = Host.Create<WinChest>("Chest");
+                Set(chest, "chestMarker", Host.Create<ReturnHomeMarker>("Marker"));
+                chestModel = Child<AnimationEvents>(chest.transform, "Model").gameObject;
+            });
+            var camera = Child<Camera>(null, "Camera").transform;
+            camera.gameObject.tag = "MainCamera";
+            camera.localPosition = new Vector3(0f, 20f, 0f);
+            var web = Get<ParticleSystem>(chute, "webBreak");
+            var playerModel = Get<GameObject>(chute, "playerModel").transform;
+            playerModel.localPosition = Vector3.one;
+
+            chute.DropParachute();
+            chute.DropParachute();
+            Host.Step(1f);
+            Assert.True(web.transform.parent == null && web.gameObject.activeSelf && web.GetComponent<AutoDestroyObject>().enabled);
+            Assert.True(!Get<MeshRenderer>(chute, "packModel").enabled && playerModel.localPosition == Vector3.zero);
+            Assert.True(Vector3.Distance(new Vector3(0f, 6.5f, -4.61f), camera.localPosition) < 0.001f);
+
+            chestModel.SendMessage("ChestOpenEvent");
+            Assert.Equal(GameState.MainMenu, GameManager.currentGameState);
+            GameManager.currentGameState = GameState.Idle;
+        }
+    }
+}

@@ -1,0 +1,302 @@
+using System.Linq;
+using System.Reflection;
+using _Project.Scripts.Boost;
+using _Project.Scripts.UI;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Security.Tests
+{
+    public class ShopTests : SceneTest
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        private static void Set(object target, string name, object value) => target.GetType().GetField(name, Any).SetValue(target, value);
+
+        private static T Get<T>(object target, string name) => (T)target.GetType().GetField(name, Any).GetValue(target);
+
+        public ShopTests()
+        {
+            AdManager.IsRewardedReady = AdManager.IsInterstitialReady = true;
+            // The billing connection is static, as in the game: each test starts a fresh store.
+            typeof(Store).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        // Job 4: shop and store.
+        private ShopUI shop;
+        private Store store;
+        private Image[] frames;
+
+        private void BuildShop()
+        {
+            Host.LoadScene(() =>
+            {
+                var ui = Host.Create<UIManager>("UI");
+                Host.Create<GameManager>("GM");
+                Host.Create<CameraController>("Cameras");
+                Host.Create<ShopButtonPoint>("ShopPoint");
+                store = Host.Create<Store>("Store");
+                store.nonConsumableProducts = new[] { new NonConsumableProduct { id = "hat", currencyType = CurrencyType.VIRTUAL, price = 30, virtualCurrencyID = Coin } };
+                store.consumableProducts = new[] { new ConsumableProduct { id = "pack", balance = 500, virtualCurrencyID = Coin } };
+                shop = Host.Create<ShopUI>("Shop", ui.transform);
+                shop.popupType = PopupType.SHOP;
+                var buttons = new[] { Host.Create<Image>("Boost0", shop.transform), Host.Create<Image>("Boost1", shop.transform) };
+                frames = buttons.Select(b => Host.Create<Image>("Frame", b.transform)).ToArray();
+                Set(shop, "buttons", buttons.Select((b, i) => { var button = b.gameObject.AddComponent<Button>(); button.targetGraphic = frames[i]; return button; }).ToArray());
+                Set(shop, "buySkins", new[] { new GameObject("Buy0"), new GameObject("Buy1") });
+                Set(shop, "icons", new Sprite[2]);
+            });
+        }
+
+        [Fact]
+        public void ShopSelectsTheSavedBoostAndUnlocksOneByVideo()
+        {
+            BoostManager.Instance.SelectedBoostType = (BoostType)2;
+            BuildShop();
+            Sprite on = Get<Sprite>(shop, "selected"), off = Get<Sprite>(shop, "deselected");
+            Host.Step(0.1f);
+            Assert.Equal(new[] { off, on }, frames.Select(f => f.sprite));
+
+            shop.SelectSkin(0);
+            Assert.Equal(new[] { on, off }, frames.Select(f => f.sprite));
+            Assert.Equal(BoostType.DOUBLE_IMPACT, BoostManager.Instance.SelectedBoostType);
+
+            shop.UnlockAd(1);
+            Assert.Equal((BoostType)2, BoostManager.Instance.SelectedBoostType);
+            Assert.False(Get<GameObject>(Object.FindObjectsByType<ShopButtonPoint>(FindObjectsSortMode.None)[0], "shopButton").activeSelf);
+        }
+
+        // The billing stand-in answers unpaid; only the test's own call pays.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RemoveAdsIsOwnedOnlyWhenThePurchaseIsPaid(bool paid)
+        {
+            BuildShop();
+            shop.Open();
+            var button = Get<CanvasGroup>(shop, "removeAdButton");
+
+            shop.RemoveAds();
+            Host.Step(0.1f);
+            if (paid)
+                Assert.True(StandInStoreController.TestCompletePurchase(Store.DEFAULT_REMOVE_AD));
+
+            Assert.Equal(paid, Store.isRemoveAd);
+            Assert.Equal(paid, store.IsPurchasedRemoveAd());
+            Assert.Equal(paid ? 1 : 0, PlayerPrefs.GetInt("REMOVE_AD"));
+            Assert.Equal(!paid, button.interactable);
+        }
+
+        private const string Coin = Store.DEFAULT_VIRTUAL_CURENCY;
+
+        private static int Coins => PPController.GetItem(PPKeys.Coin);
+
+        [Fact]
+        public void StoreKeepsItsVirtualCurrencyAsTheCoinCount()
+        {
+            BuildShop();
+            Host.Step(0.1f);
+            Store.GiveProduct(Coin, 20);
+            Store.Buy("hat");
+            Assert.False(store.IsPurchased("hat"));
+            Store.GiveProduct(Coin, 20);
+            Store.Buy("hat");
+            Assert.True(store.IsPurchased("hat"));
+            Assert.Equal(10, Store.GetBalance(Coin));
+
+            Assert.True(StandInStoreController.TestCompletePurchase("pack"));
+            Assert.Equal(510, Coins);
+            Assert.NotNull(Store.GetProductMetaData("pack"));
+        }
+
+        // Job 5: skins.
+        private static T New<T>() => (T)System.Activator.CreateInstance(typeof(T), true);
+
+        private PlayerController player;
+
+        private void Player()
+        {
+            player = Host.Create<PlayerController>("Player");
+            player.gameObject.AddComponent<PlayerLife>();
+            player.enabled = false;
+        }
+
+        private SkinSelectPopup skins, confirmation;
+        private GameObject[] heroModels;
+
+        private void BuildSkinPopup()
+        {
+            PlayerPrefs.SetInt("HeroSkin0Owned", 1);
+            PlayerPrefs.SetInt("HeroSkin1Owned", 1);
+            Host.LoadScene(() =>
+            {
+                var ui = Host.Create<UIManager>("UI");
+                Host.Create<GameManager>("GM");
+                Host.Create<AudioManager>("Audio");
+                Host.Create<SoundSystem>("Sound");
+                Host.Create<Popup_Manager>("Popups");
+                var shop = Host.Create<ShopUI>("Shop", ui.transform);
+                shop.gameObject.SetActive(false);
+                shop.PlayerHero = Host.Create<PlayerHero>("Hero");
+                heroModels = new[] { new GameObject("Hero0"), new GameObject("Hero1"), new GameObject("Hero2") };
+                Set(shop.PlayerHero, "heroModels", heroModels);
+                skins = Host.Create<SkinSelectPopup>("Skins", ui.transform);
+                Set(skins, "shop", shop);
+                Set(skins, "buttons", Enumerable.Range(0, 3).Select(i =>
+                {
+                    var b = Host.Create<Button>("Skin" + i, skins.transform);
+                    Host.Create<Text>("Price", b.transform).text = "$1";
+                    Host.Create<Image>("Icon", b.transform);
+                    return b;
+                }).ToArray());
+                confirmation = Host.Create<SkinSelectPopup>("PurchaseConfirmation", ui.transform);
+                confirmation.gameObject.SetActive(false);
+                Host.Create<MeshRenderer>("SkinOption 1").material = New<Material>();
+                Host.Create<MeshRenderer>("Player_Skin");
+            });
+        }
+
+        [Fact]
+        public void SkinPopupMarksOwnedSkinsAndClosingAfterAChangeSwapsTheHero()
+        {
+            BuildSkinPopup();
+            skins.ShowPopup();
+            Assert.Equal(new[] { "Selected", "Select", "$1" }, Get<Button[]>(skins, "buttons").Select(b => b.GetComponentInChildren<Text>().text));
+
+            skins.SelectSkin(1);
+            Assert.Equal(1, PlayerPrefs.GetInt(SkinSelectPopup.HeroSkin));
+            Assert.Same(GameObject.Find("SkinOption 1").GetComponent<Renderer>().material, GameObject.Find("Player_Skin").GetComponent<Renderer>().material);
+
+            skins.ClosePopup();
+            Assert.Equal(new[] { false, true, false }, heroModels.Select(m => m.activeSelf));
+            Assert.True(Get<ParticleSystem>(PlayerHero.Instance, "transitionParticle").isPlaying);
+        }
+
+        [Fact]
+        public void UnownedSkinPlaysTheWakeUpSoundAndAsksToBuyIt1Point5SecondsLater()
+        {
+            BuildSkinPopup();
+            skins.ShowPopup();
+
+            skins.SelectSkin(2);
+            Assert.NotNull(AudioManager.Instance.transform.Find("Sfx"));
+            Host.Step(1.4f);
+            Assert.False(confirmation.IsOpen);
+            Host.Step(0.2f);
+            Assert.True(confirmation.IsOpen);
+            Assert.Equal(2, Popup_Manager.instance.LastParams);
+        }
+
+        [Fact]
+        public void HeroSkinsApplyTheirHandsArmourMuzzleScaleAndAnimator()
+        {
+            var mirrors = new[] { "gunPointMirror", "jackHammerMirror", "armorMirrorPoint" };
+            SkinSelector selector = null;
+            SkinChanger changer = null;
+            PlayerWeaponController weapon = null;
+            Host.LoadScene(() =>
+            {
+                Player();
+                var rig = new GameObject("Weapon");
+                rig.SetActive(false);
+                weapon = rig.AddComponent<PlayerWeaponController>();
+                Set(weapon, "gunPoint", new GameObject("GunPoint").transform);
+                selector = Host.Create<SkinSelector>("Skins", player.transform);
+                Set(selector.gameObject.AddComponent<PlayerSkin>(), "renderers", new Renderer[] { selector.gameObject.AddComponent<MeshRenderer>() });
+                Set(selector, "playerController", player);
+                Set(selector, "playerWeaponController", weapon);
+                foreach (var mirror in mirrors)
+                    Set(selector, mirror, Host.Create<MirrorTransform>(mirror, selector.transform));
+                Set(selector, "skinInfos", Enumerable.Range(1, 2).Select(i =>
+                {
+                    var mat = ScriptableObject.CreateInstance<SkinMaterial>();
+                    mat.material = New<Material>();
+                    mat.ModelFeature = new ModelFeature { HandPos = new Vector3(i, 0, 0), ArmorXPos = i + 1 };
+                    return new SkinInfo { animator = Host.Create<Animator>("Model" + i, selector.transform), ModelDimension = Vector3.one * i, SkinMat = mat };
+                }).ToArray());
+                changer = Host.Create<SkinChanger>("Changer", player.transform);
+                Set(changer, "gunPoint", Host.Create<MirrorTransform>("Gun"));
+                Set(changer, "jackHammer", Host.Create<MirrorTransform>("Hammer"));
+            });
+            var infos = Get<SkinInfo[]>(selector, "skinInfos");
+
+            selector.ChangeSkin(1);
+            selector.ChangeSkin(2); // past the last skin: ignored
+            Assert.Equal(new[] { 2f, 2f, 3f }, mirrors.Select(m => Get<MirrorTransform>(selector, m).transform.localPosition.x));
+            Assert.Equal(new Vector3(2, 0, -5), weapon.GunPoint.localPosition);
+            Assert.Equal(Vector3.one * 2, selector.transform.localScale);
+            Assert.Same(infos[1].SkinMat.material, selector.GetComponent<MeshRenderer>().material);
+            Assert.Same(infos[1].animator, player.animator);
+            Assert.Same(infos[1].animator, weapon.animator);
+            Assert.False(infos[0].animator.gameObject.activeSelf);
+
+            changer.SetThisSkin();
+            Assert.Same(changer.animator, player.animator);
+            Assert.Same(changer.rightHand, Get<MirrorTransform>(changer, "gunPoint").transform.parent);
+            Assert.Same(changer.leftHand, Get<MirrorTransform>(changer, "jackHammer").transform.parent);
+        }
+
+        // Job 6: the win chest.
+        private WinChest chest;
+        private ReturnHomeMarker marker;
+
+        private void BuildChest(GameState state)
+        {
+            GameManager.currentGameState = state;
+            Host.LoadScene(() =>
+            {
+                var game = Host.Create<GameMgr>("GameMgr");
+                Host.Create<CoinMgr>("Coins");
+                Host.Create<Camera>("Camera").gameObject.tag = "MainCamera";
+                Player();
+                Set(Host.Create<WayPointMgr>("WayPoints"), "player", player.transform);
+                chest = Host.Create<WinChest>("Chest");
+                chest.transform.position = new Vector3(0, 0, 20);
+                chest.gameObject.SetActive(false);
+                marker = Host.Create<ReturnHomeMarker>("Marker");
+                marker.gameObject.AddComponent<RectTransform>();
+                marker.target = chest.transform;
+                marker.gameObject.SetActive(false);
+                Set(chest, "chestMarker", marker);
+                var coin = Host.Create<MelonCoin>("Coin");
+                coin.gameObject.SetActive(false);
+                var hud = new GameObject("CoinIcon");
+                hud.transform.position = new Vector3(0, 0, 50);
+                Set(coin, "target", hud.transform);
+                Set(game.coinFactory, "melonCoinPrefab", coin);
+            });
+        }
+
+        [Fact]
+        public void WinChestMarksItselfAndItsFlyingCoinCreditsOneHundred()
+        {
+            BuildChest(GameState.Win);
+            chest.gameObject.SetActive(true);
+            Assert.Equal(GameState.GetReward, GameManager.currentGameState);
+            Assert.True(marker.gameObject.activeSelf);
+
+            chest.CloseChest();
+            Assert.True(Get<ParticleSystem>(chest, "chestOpenParticle").isPlaying);
+            Assert.True(Get<ParticleSystem>(chest, "chestSparkleParticle").isPlaying);
+            Host.Step(0.5f);
+            Assert.Equal(0, Coins);
+            Host.Step(1f);
+            Assert.Equal(WinChest.CoinEarned, Coins);
+
+            player.transform.position = chest.transform.position;
+            Host.Step(0.1f);
+            Assert.False(marker.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void WinChestInMAreaTwoDoesNothing()
+        {
+            BuildChest(GameState.MAreaTwo);
+            chest.gameObject.SetActive(true);
+            Assert.Equal(GameState.MAreaTwo, GameManager.currentGameState);
+            Assert.False(marker.gameObject.activeSelf);
+        }
+    }
+}
