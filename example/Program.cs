@@ -26,6 +26,7 @@ public static class Program
             }
             catch (Exception e)
             {
+                e = e.InnerException ?? e;
                 Console.WriteLine($"! {line}: {e.GetType().Name}: {e.Message}");
             }
         }
@@ -77,6 +78,11 @@ public static class Program
     // Unity sends a trigger message to both objects, each with the other's collider.
     private static void Trigger(GameObject zone, GameObject other, string message)
     {
+        if (zone.GetComponent<Collider>() == null || other.GetComponent<Collider>() == null)
+        {
+            Console.WriteLine($"! {message} needs a collider on both {zone.name} and {other.name}");
+            return;
+        }
         zone.SendMessage(message, other.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
         other.SendMessage(message, zone.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
         Host.Step(0f);

@@ -1,13 +1,20 @@
 // The one scene, built in code as a scene file would hold it: each object with its real components and the
 // serialized fields a scene would set. Blank placeholders (Host.Create) stand where the scene holds art.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using _Project.Scripts.GamePlay;
+using _Project.Scripts.Level;
 using _Project.Scripts.UI;
+using _Project.Scripts.UI.Guide;
 using Service;
 using _Project.Scripts.UI.Reward;
 using _Project.Scripts.UI.Upgrade;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public static class Scene
 {
@@ -20,7 +27,17 @@ public static class Scene
             Host.Create<GameMgr>("GameMgr");
             Host.Create<GM>("GM");
             var game = Host.Create<GameController>("GameController");
-            game.ADController = new ADController();
+            game.ADController = Host.Create<ADController>("Ads", game.transform);
+            Host.Create<AdBanner>("TopBanner", game.ADController.transform).position = AdPosition.TopRight;
+            Host.Create<AdBanner>("BottomBanner", game.ADController.transform).position = AdPosition.PopUpBtm;
+            Host.Create<BuildingControl>("BuildingControl");
+            Host.Create<Camera>("MainCamera").gameObject.tag = "MainCamera";
+            Host.Create<CameraController>("CameraController");
+            Host.Create<ShopButtonPoint>("ShopButtonPoint");
+            Host.Create<Language>("Language");
+            Host.Create<JoyStickUIController>("JoyStickUIController");
+            Host.Create<EnemyManager>("EnemyManager");
+            Set(Host.Create<LevelManager>("LevelManager"), "levels", new List<LevelData> { new LevelData { currentLevelPoint = 100, maxLevelPointMultiplier = 3 } });
             Host.Create<AudioManager>("AudioManager");
             Host.Create<Store>("Store");
             foreach (var manager in new[] { typeof(PlayerHero), typeof(PartyCreator), typeof(WaveSystem), typeof(BlockInput), typeof(ATime), typeof(Timer), typeof(GameLoopControllerScript), typeof(SpawnAutoGun), typeof(UtilityController) })
@@ -30,21 +47,43 @@ public static class Scene
             var ui = Host.Create<UIManager>("UI");
             Host.Create<BlackSmithPopupUI>("Blacksmith", ui.transform);
             Host.Create<HospitalPopupUI>("Hospital", ui.transform);
-            Host.Create<BarrackPopupUI>("Barracks", ui.transform);
+            Set(Host.Create<BarrackPopupUI>("Barracks", ui.transform), "basePrice", 100);
             Host.Create<AutoMinePopupUI>("AutoMine", ui.transform);
             Host.Create<BaseInfoPopup>("BaseInfo", ui.transform);
-            Host.Create<FreeUnitPopupUI>("FreeUnits", ui.transform);
+            Host.Create<Resource>("Coins", Host.Create<CoinView>("CoinView", Host.Create<HudPanel>("Hud", ui.transform).transform).transform);
+            var freeUnits = Host.Create<FreeUnitPopupUI>("FreeUnits", ui.transform);
+            Set(freeUnits, "buttons", new[] { Host.Create<VisualFeedback>("Button0", freeUnits.transform).gameObject, Host.Create<VisualFeedback>("Button1", freeUnits.transform).gameObject });
+            Set(freeUnits, "icons", Enumerable.Range(0, 15).Select(i => Asset<Sprite>("Icon" + i)).ToArray());
             var upgradeAd = Host.Create<UpgradeAd>("UpgradeAd", ui.transform);
             var reward = Host.Create<RewardCoinPopup>("RewardCoins", ui.transform);
+            reward.popupType = PopupType.REWARD_COIN;
+            var wheel = Host.Create<RewardMultiplierManager>("Wheel", reward.transform);
+            var arrow = Host.Create<RewardMultiplierSelector>("Arrow", wheel.transform);
+            var tiles = Enumerable.Range(0, 4).Select(i => Host.Create<RewardMultiplierItemManager>("Tile" + i, wheel.transform)).ToList();
+            tiles.ForEach(t => t.gameObject.AddComponent<BoxCollider>());
+            Set(wheel, "rewardMultiplierItems", tiles);
+            Set(wheel, "multiplierValues", tiles.Select((t, i) => new MultiplierItem { multiplierValue = i + 2, multiplierColor = Color.white }).ToList());
+            Set(wheel, "arrowSelector", arrow.gameObject);
+            Set(wheel, "selectorTransform", Get<RectTransform>(arrow, "arrowTransform"));
+            Set(arrow, "rewardMultiplierManager", wheel);
             Set(reward, "upgradeAd", upgradeAd);
-            Set(reward, "rewardMultiplierManager", Host.Create<RewardMultiplierManager>("Wheel", reward.transform));
-            Set(reward, "rewardMultiplierSelector", Host.Create<RewardMultiplierSelector>("Arrow", reward.transform));
+            Set(reward, "rewardMultiplierManager", wheel);
+            Set(reward, "rewardMultiplierSelector", arrow);
             var shop = Host.Create<ShopUI>("Shop", ui.transform);
+            shop.popupType = PopupType.SHOP;
+            var boosts = Enumerable.Range(0, 2).Select(i => Host.Create<Image>("Boost" + i, shop.transform)).ToArray();
+            Set(shop, "buttons", boosts.Select(b => { var button = b.gameObject.AddComponent<Button>(); button.targetGraphic = Host.Create<Image>("Frame", b.transform); return button; }).ToArray());
+            Set(shop, "buySkins", new[] { new GameObject("Buy0"), new GameObject("Buy1") });
+            Set(shop, "icons", new[] { Asset<Sprite>("Boost0"), Asset<Sprite>("Boost1") });
             Set(Host.Create<SkinSelectPopup>("Skins", ui.transform), "shop", shop);
             Set(Host.Create<RebuildBasePopup>("Rebuild", ui.transform), "upgradeAd", upgradeAd);
             Host.Create<SettingsUI>("Settings", ui.transform);
             Host.Create<Rate>("Rate", ui.transform);
             Host.Create<PrivacyPolicyUI>("Privacy", ui.transform);
+
+            // Popups wait closed until something opens them.
+            foreach (var popup in ui.GetComponentsInChildren<IPopup>(true))
+                popup.gameObject.SetActive(false);
 
             var player = Host.Create<PlayerController>("Player");
             var body = player.gameObject;
@@ -101,7 +140,9 @@ public static class Scene
                 new PoolManager.Pool { type = ItemType.MiniBrick, prefab = new GameObject("MiniBrick") }
             });
             var miner = Host.Create<AutoMiner>("AutoMiner");
+            miner.gameObject.AddComponent<BoxCollider>();
             miner.brickCreateRate = 5;
+            miner.autoMinerCapacity = 30;
             var trolley = new GameObject("Trolley").transform;
             trolley.SetParent(miner.transform);
             Set(miner, "trolley", trolley);
@@ -126,6 +167,16 @@ public static class Scene
             slot.gameObject.SetActive(active);
         return root;
     }
+
+    private static T Asset<T>(string name) where T : Object
+    {
+        var asset = (T)Activator.CreateInstance(typeof(T), true);
+        asset.name = name;
+        return asset;
+    }
+
+    private static T Get<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 
     private static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
