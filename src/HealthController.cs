@@ -19,11 +19,6 @@ public class HealthController
         get { return life.health; }
     }
 
-    public float MaxHealth
-    {
-        get { return life.maxHealth; }
-    }
-
     public float Percentage
     {
         get { return life.GetPercentageValue(); }

@@ -18,11 +18,6 @@ namespace _Project.Scripts.GamePlay
             NumberOfEnemyKilledInThisLevel = 0;
         }
 
-        public void EnemyKilled()
-        {
-            NumberOfEnemyKilledInThisLevel++;
-        }
-
         private void OnDestroy()
         {
             Ioc.Unbind<EnemyManager>();

@@ -3,8 +3,8 @@ using UnityEngine;
 
 namespace _Project.Scripts.UI.Upgrade
 {
-    // Notification offering the upgrade popup, through a rewarded video while WatchVideo is set.
-    // It hides itself when its timer runs out.
+    // Notification offering the upgrade popup (through a rewarded video while WatchVideo is set);
+    // it hides itself when its timer runs out.
     public class UpgradeAd : MonoBehaviour
     {
         [SerializeField] private GameObject notification;
@@ -28,22 +28,6 @@ namespace _Project.Scripts.UI.Upgrade
             if (timer == null) return;
             StopCoroutine(timer);
             timer = null;
-        }
-
-        // The notification's button.
-        public void OnNotificationPressed()
-        {
-            StopTimer();
-            notification.SetActive(false);
-            if (WatchVideo)
-                Ads.ShowVideo(OpenUpgrade, null, "upgrade");
-            else
-                OpenUpgrade();
-        }
-
-        private void OpenUpgrade()
-        {
-            UIManager.Instance.ShowPopup(PopupType.UPGRADE);
         }
 
         private IEnumerator HideAfterTime()
