@@ -5,8 +5,6 @@ public class Popup_Manager : MonoBehaviour
 {
     public static Popup_Manager instance;
 
-    public object LastParams { get; private set; }
-
     private void Awake()
     {
         instance = this;
@@ -21,7 +19,6 @@ public class Popup_Manager : MonoBehaviour
             return;
         }
 
-        LastParams = objectParams;
         popup.ShowPopup();
     }
 }

@@ -11,10 +11,7 @@ public sealed class ButtonAttribute : Attribute
 
     public ButtonAttribute(string name)
     {
-        Name = name;
     }
-
-    public string Name { get; }
 }
 
 namespace EasyButtons

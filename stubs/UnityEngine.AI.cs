@@ -26,7 +26,6 @@ namespace UnityEngine.AI
         public Vector3 destination
         {
             get { return hasPath ? m_Destination : transform.position; }
-            set { SetDestination(value); }
         }
 
         // The agent's simulated position; setting it moves the agent (and its transform) there.
@@ -36,24 +35,10 @@ namespace UnityEngine.AI
             set { transform.position = value; }
         }
 
-        public float remainingDistance
-        {
-            get { return hasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             m_Destination = target;
             hasPath = true;
-            return true;
-        }
-
-        // Moves the agent there at once and drops its path.
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            hasPath = false;
-            velocity = Vector3.zero;
             return true;
         }
 
@@ -85,25 +70,13 @@ namespace UnityEngine.AI
 
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving { get; set; }
-    }
-
-    public sealed class NavMeshData : Object
-    {
-        internal NavMeshData()
-        {
-        }
     }
 
     public class NavMeshSurface : Behaviour
     {
-        // Null until BuildNavMesh has run.
-        public NavMeshData navMeshData { get; set; }
-
-        // There is nothing to bake: building only records that it was done.
+        // There is no navmesh to bake.
         public void BuildNavMesh()
         {
-            navMeshData = new NavMeshData { name = name };
         }
     }
 }

@@ -34,12 +34,9 @@ namespace UnityEngine
 
     public sealed class AnimationState
     {
-        internal AnimationState(string name)
+        internal AnimationState()
         {
-            this.name = name;
         }
-
-        public string name { get; }
 
         public float time { get; set; }
     }
@@ -55,7 +52,7 @@ namespace UnityEngine
             {
                 if (!states.TryGetValue(name, out AnimationState state))
                 {
-                    state = new AnimationState(name);
+                    state = new AnimationState();
                     states[name] = state;
                 }
                 return state;

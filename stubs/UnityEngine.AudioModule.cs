@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio module (UnityEngine.AudioModule): clips have a length, sources hold their state
-// (clip, mute, loop, playing) and play on the host clock without making a sound.
+// (clip, mute, playing) and play on the host clock without making a sound.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,13 +36,11 @@ namespace UnityEngine
 
         public bool mute { get; set; }
 
-        public bool loop { get; set; }
-
         public float volume { get; set; } = 1f;
 
         public float pitch { get; set; } = 1f;
 
-        // True while the clip plays (a looping one until stopped) or a one-shot is still sounding.
+        // True while the clip plays or a one-shot is still sounding.
         public bool isPlaying
         {
             get { return m_Playing || oneShotsLeft.Count > 0; }
@@ -95,11 +93,7 @@ namespace UnityEngine
             if (!m_Playing || clip == null)
                 return;
             m_Time += dt;
-            if (m_Time < clip.length)
-                return;
-            if (loop && clip.length > 0f)
-                m_Time %= clip.length;
-            else
+            if (m_Time >= clip.length)
                 Stop();
         }
     }

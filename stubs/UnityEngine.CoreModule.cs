@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public string name { get; set; }
 
-        public int GetInstanceID() => instanceId;
-
         public static bool operator ==(Object x, Object y)
         {
             var xNull = x is null || x.destroyed;
@@ -217,10 +215,6 @@ namespace UnityEngine
                 : Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
         public static GameObject FindWithTag(string tag) => Host.objects.FirstOrDefault(g => g.tagValue == tag && g.activeInHierarchy);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(g => g.tagValue == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -428,15 +422,7 @@ namespace UnityEngine
                 Host.ActiveChanged(gameObject, isActive);
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
         public Transform GetChild(int index) => children[index];
-
-        public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
 
         public Transform Find(string n)
         {
@@ -482,8 +468,6 @@ namespace UnityEngine
             else
                 rotation = q * rotation;
         }
-
-        public void Translate(Vector3 translation) => position += rotation * translation;
     }
 
     public class RectTransform : Transform
@@ -541,8 +525,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
 
@@ -568,16 +550,14 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Application
     {
         public static void OpenURL(string url) => Debug.Log($"[device] open URL {url}");
 
-        public static string identifier { get; set; } = "com.studio.game";
+        public static string identifier => "com.studio.game";
     }
 
     public static class Handheld
@@ -683,7 +663,6 @@ namespace UnityEngine
             loading = 0;
             Time.time = 0f;
             Time.deltaTime = 0f;
-            Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             PlayerPrefs.DeleteAll();
             DG.Tweening.TweenManager.Clear();
@@ -799,10 +778,9 @@ namespace UnityEngine
 
         private static void RunFrame(float dt)
         {
-            Time.deltaTime = dt * Time.timeScale;
+            Time.deltaTime = dt;
             Time.unscaledDeltaTime = dt;
-            Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += dt;
+            Time.time += dt;
             Time.frameCount++;
 
             var behaviours = AllComponents().OfType<MonoBehaviour>().OrderBy(Order).ToList();

@@ -8,10 +8,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        Impulse = 1
     }
 
     public struct LayerMask
@@ -30,26 +27,6 @@ namespace UnityEngine
             { "Ground", 9 },
             { "Disable", 10 }
         };
-
-        private int m_Mask;
-
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.m_Mask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask = default;
-            mask.m_Mask = intVal;
-            return mask;
-        }
 
         // -1 for a name that is not a layer, as in Unity.
         public static int NameToLayer(string layerName)
@@ -90,50 +67,23 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        // The length of Unity's default fixed physics step, over which ForceMode.Force and Acceleration act.
-        private const float FixedStep = 0.02f;
-
-        private float m_Mass = 1f;
-
         public Vector3 velocity { get; set; }
 
         public Vector3 angularVelocity { get; set; }
 
         public bool isKinematic { get; set; }
 
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
-        }
-
-        // Forces on a kinematic body are ignored, as in Unity.
+        // An impulse on a body of mass 1 (inertia 1 on every axis); forces on a kinematic body are ignored, as in Unity.
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (!isKinematic)
-                velocity += Change(force, mode, m_Mass);
+                velocity += force;
         }
 
-        // Without simulated shapes the inertia is taken as 1 on every axis.
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             if (!isKinematic)
-                angularVelocity += Change(torque, mode, 1f);
-        }
-
-        private static Vector3 Change(Vector3 force, ForceMode mode, float inertia)
-        {
-            switch (mode)
-            {
-                case ForceMode.Impulse:
-                    return force / inertia;
-                case ForceMode.VelocityChange:
-                    return force;
-                case ForceMode.Acceleration:
-                    return force * FixedStep;
-                default:
-                    return force * FixedStep / inertia;
-            }
+                angularVelocity += torque;
         }
     }
 

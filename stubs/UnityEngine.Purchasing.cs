@@ -17,57 +17,33 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
         ProductUnavailable,
         PaymentDeclined
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
 
         public string id { get; }
-
-        public ProductType type { get; }
     }
 
+    // No store sets prices or titles.
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
-        {
-            localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
-            isoCurrencyCode = currencyCode;
-            this.localizedPrice = localizedPrice;
-        }
-
-        public string localizedPriceString { get; }
-
-        public string localizedTitle { get; }
-
-        public string localizedDescription { get; }
-
-        public string isoCurrencyCode { get; }
-
-        public decimal localizedPrice { get; }
     }
 
     public class Product
@@ -75,18 +51,11 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            metadata = new ProductMetadata("", "", "", "", 0m);
         }
 
         public ProductDefinition definition { get; }
 
-        // No store sets prices or titles: they stay empty.
-        public ProductMetadata metadata { get; }
-
-        public bool availableToPurchase
-        {
-            get { return true; }
-        }
+        public ProductMetadata metadata { get; } = new ProductMetadata();
 
         public bool hasReceipt { get; internal set; }
     }
@@ -98,11 +67,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(Product[] products)
         {
             this.products = products;
-        }
-
-        public Product[] all
-        {
-            get { return products; }
         }
 
         // Null for an id the store was not given.
@@ -136,8 +100,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-
-        void InitiatePurchase(Product product);
 
         void InitiatePurchase(string productId);
     }
@@ -181,7 +143,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             if (products.All(p => p.id != id))
-                products.Add(new ProductDefinition(id, type));
+                products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -219,22 +181,12 @@ namespace UnityEngine.Purchasing
 
         public ProductCollection products { get; }
 
-        public void InitiatePurchase(Product product)
-        {
-            Product known = product == null ? null : products.WithID(product.definition.id);
-            StandInStore.Later(() =>
-            {
-                if (known == null)
-                    listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                else
-                    listener.OnPurchaseFailed(known, PurchaseFailureReason.PaymentDeclined);
-            });
-        }
-
         public void InitiatePurchase(string productId)
         {
-            Product product = products.WithID(productId);
-            InitiatePurchase(product ?? new Product(new ProductDefinition(productId, ProductType.Consumable)));
+            Product known = products.WithID(productId);
+            Product product = known ?? new Product(new ProductDefinition(productId));
+            StandInStore.Later(() => listener.OnPurchaseFailed(product,
+                known == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined));
         }
 
         // For tests only (nothing in the game calls it): the last initialised store delivers a paid purchase of the

@@ -45,7 +45,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        private float m_FieldOfView = 60f;
+        // Vertical field of view in degrees.
+        private const float FieldOfView = 60f;
 
         // The first active and enabled camera tagged "MainCamera".
         public static Camera main
@@ -57,13 +58,6 @@ namespace UnityEngine
             }
         }
 
-        // Vertical field of view in degrees.
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
         // A pinhole perspective projection from this camera's transform onto the Screen: x and y in pixels from
         // the bottom-left corner, z the distance in front of the camera (negative behind it). Good enough to tell
         // on-screen from off-screen; no lens or viewport settings.
@@ -72,7 +66,7 @@ namespace UnityEngine
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float halfWidth = Screen.width * 0.5f;
             float halfHeight = Screen.height * 0.5f;
-            float focal = halfHeight / (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            float focal = halfHeight / (float)Math.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
             float depth = Math.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
             return new Vector3(halfWidth + local.x / depth * focal, halfHeight + local.y / depth * focal, local.z);
         }

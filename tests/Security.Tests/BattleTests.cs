@@ -418,5 +418,13 @@ namespace Security.Tests
             EventsController.OnPlayerAttackTownhallEvent -= attacked;
             Assert.Equal(new[] { units[0].transform }, attackers);
         }
+
+        [Fact]
+        public void FactoryPlacesItsBuildParticles()
+        {
+            Host.Create<Factory>("Factory");
+            Assert.Equal(Vector3.one, Factory.Instance.GetBuildStepParticle(Vector3.one).transform.position);
+            Assert.Equal(Vector3.up, Factory.Instance.GetBuildCompleteParticle(Vector3.up).transform.position);
+        }
     }
 }

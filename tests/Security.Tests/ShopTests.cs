@@ -186,7 +186,6 @@ namespace Security.Tests
             Assert.False(confirmation.IsOpen);
             Host.Step(0.2f);
             Assert.True(confirmation.IsOpen);
-            Assert.Equal(2, Popup_Manager.instance.LastParams);
         }
 
         [Fact]

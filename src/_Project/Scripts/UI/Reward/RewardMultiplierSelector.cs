@@ -91,7 +91,7 @@ namespace _Project.Scripts.UI.Reward
         public void StartTransition()
         {
             inTransition = true;
-            // Activating the arrow enables tile collisions again (OnEnable).
+            // OnEnable re-enables collisions only when the arrow was inactive.
             gameObject.SetActive(true);
             EnableRewardSelectorCollision();
             rewardMultiplierManager.StartMoving();

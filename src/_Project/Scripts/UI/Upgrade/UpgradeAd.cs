@@ -3,8 +3,8 @@ using UnityEngine;
 
 namespace _Project.Scripts.UI.Upgrade
 {
-    // Notification offering the upgrade popup (through a rewarded video while WatchVideo is set);
-    // it hides itself when its timer runs out.
+    // Notification offering the upgrade (WatchVideo: by a rewarded video); it hides itself when
+    // its timer runs out.
     public class UpgradeAd : MonoBehaviour
     {
         [SerializeField] private GameObject notification;
