@@ -2,10 +2,6 @@ using System;
 
 public static class AIEvents
 {
+    // Nothing in the game's files raises it yet.
     public static event Action OnPlayerSoldierAllDied;
-
-    public static void RaisePlayerSoldierAllDied()
-    {
-        OnPlayerSoldierAllDied?.Invoke();
-    }
 }

@@ -7,8 +7,6 @@ public class BlockInput : MonoBehaviour
 
     [SerializeField] private GameObject blocker;
 
-    public bool IsBlocked => blocker != null && blocker.activeSelf;
-
     private void Awake()
     {
         Instance = this;

@@ -265,7 +265,7 @@ namespace Security.Tests
 
             EventsController.RaiseEnemyTownHallFallEvent();
             Host.Step(1f);
-            Assert.Equal((true, 0f, true), (BlockInput.Instance.IsBlocked, Get<CanvasGroup>(BaseManager.Instance.graphicsFaderHud, "canvasGroup").alpha, PlayerHero.Instance._animator.GetBool("Cheer")));
+            Assert.Equal((true, 0f, true), (Get<GameObject>(BlockInput.Instance, "blocker").activeSelf, Get<CanvasGroup>(BaseManager.Instance.graphicsFaderHud, "canvasGroup").alpha, PlayerHero.Instance._animator.GetBool("Cheer")));
             Host.Step(3.1f);
             Assert.Equal(20, ATime.Instance.oneClickTimeLeft, 0);
             Object.DestroyImmediate(PlayFabManager.Instance);
