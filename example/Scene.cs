@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Custom_Debug_Log.Scripts;
 using _Project.Scripts.GamePlay;
 using _Project.Scripts.Level;
 using _Project.Scripts.UI;
@@ -20,9 +21,18 @@ public static class Scene
 {
     public static void Build()
     {
+        // The assets the code loads by path.
+        var debugSettings = ScriptableObject.CreateInstance<CustomDebugSettings>();
+        debugSettings.showLog = true;
+        Resources.Register("CustomDebugSettings", debugSettings);
+        Resources.Register("Sounds/Tower/Pistol/Shot", Asset<AudioClip>("Shot"));
+        Resources.Register("Sounds/Tower/SMG/Shot", Asset<AudioClip>("Shot"));
+
         Host.LoadScene(() =>
         {
             Host.Create<EventsController>("EventsController");
+            Host.Create<PlayFabManager>("PlayFabManager").enableRewardUnitInBattleField = true;
+            Host.Create<SceneManager>("SceneManager");
             Host.Create<GameManager>("GameManager");
             Host.Create<GameMgr>("GameMgr");
             Host.Create<GM>("GM");
@@ -35,7 +45,6 @@ public static class Scene
             Host.Create<CameraController>("CameraController");
             Host.Create<ShopButtonPoint>("ShopButtonPoint");
             Host.Create<Language>("Language");
-            Host.Create<JoyStickUIController>("JoyStickUIController");
             Host.Create<EnemyManager>("EnemyManager");
             Set(Host.Create<LevelManager>("LevelManager"), "levels", new List<LevelData> { new LevelData { currentLevelPoint = 100, maxLevelPointMultiplier = 3 } });
             Host.Create<AudioManager>("AudioManager");
@@ -45,6 +54,9 @@ public static class Scene
             Host.Create<BaseManager>("BaseManager").graphicsFaderHud = Host.Create<GraphicsFader>("Hud");
 
             var ui = Host.Create<UIManager>("UI");
+            Host.Create<UIVisualFeedBack>("VisualFeedBack", ui.transform);
+            var joystick = Host.Create<Joystick>("Joystick", ui.transform);
+            Set(Host.Create<JoyStickUIController>("JoyStickUIController"), "joystick", joystick.gameObject);
             Host.Create<BlackSmithPopupUI>("Blacksmith", ui.transform);
             Host.Create<HospitalPopupUI>("Hospital", ui.transform);
             Set(Host.Create<BarrackPopupUI>("Barracks", ui.transform), "basePrice", 100);
@@ -54,6 +66,7 @@ public static class Scene
             var freeUnits = Host.Create<FreeUnitPopupUI>("FreeUnits", ui.transform);
             Set(freeUnits, "buttons", new[] { Host.Create<VisualFeedback>("Button0", freeUnits.transform).gameObject, Host.Create<VisualFeedback>("Button1", freeUnits.transform).gameObject });
             Set(freeUnits, "icons", Enumerable.Range(0, 15).Select(i => Asset<Sprite>("Icon" + i)).ToArray());
+            Host.Create<freeResources>("FreeResources", ui.transform);
             var upgradeAd = Host.Create<UpgradeAd>("UpgradeAd", ui.transform);
             var reward = Host.Create<RewardCoinPopup>("RewardCoins", ui.transform);
             reward.popupType = PopupType.REWARD_COIN;
@@ -86,6 +99,7 @@ public static class Scene
                 popup.gameObject.SetActive(false);
 
             var player = Host.Create<PlayerController>("Player");
+            Set(player, "joystick", joystick);
             var body = player.gameObject;
             body.AddComponent<PlayerLife>().maxHealth = 100;
             body.AddComponent<JoystickMovement>();
@@ -153,6 +167,7 @@ public static class Scene
             var theirs = Host.Create<SoldierSpawnInfo>("EnemySoldiers", ai.transform);
             Set(ai, "npcSpawnList", new[] { ours });
             Set(ai, "enemySpawnList", new[] { theirs });
+            Set(ai, "freeUnitPopup", freeUnits);
             Host.Create<TutorialManager>("TutorialManager");
         });
     }

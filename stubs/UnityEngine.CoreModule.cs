@@ -667,6 +667,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             DG.Tweening.TweenManager.Clear();
             UnityEngine.Purchasing.StandInStore.Clear();
+            Resources.Clear();
         }
 
         // Builds a scene as Unity loads one: the objects made and wired inside `build` get Awake and OnEnable only

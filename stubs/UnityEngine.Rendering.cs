@@ -1,6 +1,7 @@
 // Stand-in for the rendering side of Unity's core module: renderers, materials, sprites and textures as named
-// objects, cameras with a plain projection, the screen size and Resources (there is no asset folder). Nothing is drawn.
+// objects, cameras with a plain projection, the screen size and Resources (what the host registers). Nothing is drawn.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -87,15 +88,17 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // There is no Resources folder, so nothing is found.
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return Array.Empty<T>();
-        }
+        // There is no Resources folder: the host registers the assets a scene ships under their paths.
+        private static readonly List<(string path, Object asset)> assets = new List<(string, Object)>();
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return null;
-        }
+        public static void Register(string path, Object asset) => assets.Add((path, asset));
+
+        internal static void Clear() => assets.Clear();
+
+        public static T[] LoadAll<T>(string path) where T : Object =>
+            assets.Where(a => a.path == path || a.path.StartsWith(path + "/")).Select(a => a.asset).OfType<T>().ToArray();
+
+        public static T Load<T>(string path) where T : Object =>
+            assets.Where(a => a.path == path).Select(a => a.asset).OfType<T>().FirstOrDefault();
     }
 }

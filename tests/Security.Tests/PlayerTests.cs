@@ -110,23 +110,24 @@ namespace Security.Tests
         [Fact]
         public void JoystickMovesThePlayer()
         {
-            BuildPlayer();
             PlayerPrefs.SetInt("JackHammerPurchased", 1);
+            Scene.Build();
+            player = Host.Find("Player").GetComponent<PlayerController>();
             var animator = player.animator;
             var walk = Get<ParticleSystem>(player, "playerWalkParticle");
-            var stick = Get<Joystick>(player, "joystick");
             animator.SetBool("isHammering", true);
 
-            stick.SetInput(new Vector2(1f, 1f));
-            Host.Step(0.5f);
+            Program.Play("stick 1 1");
+            Program.Play("wait 0.5");
             var moved = player.transform.position;
             Assert.True(moved.x > 1f && moved.z > 1f && walk.isPlaying && walk.main.loop && !animator.GetBool("isHammering"));
+            var stick = Host.Find("UI/Joystick").GetComponent<Joystick>();
             Assert.Equal(new Vector2(stick.Horizontal, stick.Vertical), new Vector2(animator.GetFloat("X"), animator.GetFloat("Z")));
 
             animator.SetBool("isWalk", true);
-            stick.SetInput(Vector2.zero);
+            Program.Play("stick 0 0");
             moved = player.transform.position;
-            Host.Step(0.1f);
+            Program.Play("wait 0.1");
             Assert.Equal(moved, player.transform.position);
             Assert.False(animator.GetBool("isWalk") || walk.main.loop);
         }
