@@ -33,6 +33,8 @@ public static class Scene
             Host.Create<EventsController>("EventsController");
             Host.Create<PlayFabManager>("PlayFabManager").enableRewardUnitInBattleField = true;
             Host.Create<SceneManager>("SceneManager");
+            Host.Create<Popup_Manager>("Popup_Manager");
+            Host.Create<SoundSystem>("SoundSystem");
             Host.Create<GameManager>("GameManager");
             Host.Create<GameMgr>("GameMgr");
             Host.Create<GM>("GM");
@@ -49,7 +51,7 @@ public static class Scene
             Set(Host.Create<LevelManager>("LevelManager"), "levels", new List<LevelData> { new LevelData { currentLevelPoint = 100, maxLevelPointMultiplier = 3 } });
             Host.Create<AudioManager>("AudioManager");
             Host.Create<Store>("Store");
-            foreach (var manager in new[] { typeof(PlayerHero), typeof(PartyCreator), typeof(WaveSystem), typeof(BlockInput), typeof(ATime), typeof(Timer), typeof(GameLoopControllerScript), typeof(SpawnAutoGun), typeof(UtilityController) })
+            foreach (var manager in new[] { typeof(PartyCreator), typeof(WaveSystem), typeof(BlockInput), typeof(ATime), typeof(Timer), typeof(GameLoopControllerScript), typeof(SpawnAutoGun), typeof(UtilityController) })
                 Host.Fill(new GameObject(manager.Name).AddComponent(manager));
             Host.Create<BaseManager>("BaseManager").graphicsFaderHud = Host.Create<GraphicsFader>("Hud");
 
@@ -57,12 +59,14 @@ public static class Scene
             Host.Create<UIVisualFeedBack>("VisualFeedBack", ui.transform);
             var joystick = Host.Create<Joystick>("Joystick", ui.transform);
             Set(Host.Create<JoyStickUIController>("JoyStickUIController"), "joystick", joystick.gameObject);
+            // A building's popup is named after its BaseType: the HUD opens it from the player's zone.
             Host.Create<BlackSmithPopupUI>("Blacksmith", ui.transform);
             Host.Create<HospitalPopupUI>("Hospital", ui.transform);
-            Set(Host.Create<BarrackPopupUI>("Barracks", ui.transform), "basePrice", 100);
-            Host.Create<AutoMinePopupUI>("AutoMine", ui.transform);
+            Set(Host.Create<BarrackPopupUI>("BarrackShieldman", ui.transform), "basePrice", 100);
+            Host.Create<AutoMinePopupUI>("AutoMiner", ui.transform);
             Host.Create<BaseInfoPopup>("BaseInfo", ui.transform);
-            Host.Create<Resource>("Coins", Host.Create<CoinView>("CoinView", Host.Create<HudPanel>("Hud", ui.transform).transform).transform);
+            var hud = Host.Create<HudPanel>("Hud", ui.transform);
+            Host.Create<Resource>("Coins", Host.Create<CoinView>("CoinView", hud.transform).transform);
             var freeUnits = Host.Create<FreeUnitPopupUI>("FreeUnits", ui.transform);
             Set(freeUnits, "buttons", new[] { Host.Create<VisualFeedback>("Button0", freeUnits.transform).gameObject, Host.Create<VisualFeedback>("Button1", freeUnits.transform).gameObject });
             Set(freeUnits, "icons", Enumerable.Range(0, 15).Select(i => Asset<Sprite>("Icon" + i)).ToArray());
@@ -88,7 +92,18 @@ public static class Scene
             Set(shop, "buttons", boosts.Select(b => { var button = b.gameObject.AddComponent<Button>(); button.targetGraphic = Host.Create<Image>("Frame", b.transform); return button; }).ToArray());
             Set(shop, "buySkins", new[] { new GameObject("Buy0"), new GameObject("Buy1") });
             Set(shop, "icons", new[] { Asset<Sprite>("Boost0"), Asset<Sprite>("Boost1") });
-            Set(Host.Create<SkinSelectPopup>("Skins", ui.transform), "shop", shop);
+            var skins = Host.Create<SkinSelectPopup>("Skins", ui.transform);
+            Set(skins, "shop", shop);
+            Set(skins, "buttons", Enumerable.Range(0, 3).Select(i =>
+            {
+                var button = Host.Create<Button>("Skin" + i, skins.transform);
+                Host.Create<Text>("Price", button.transform).text = "VIDEO";
+                Host.Create<Image>("Icon", button.transform);
+                Host.Create<MeshRenderer>("SkinOption " + i, skins.transform).material = Asset<Material>("Skin" + i);
+                return button;
+            }).ToArray());
+            Host.Create<MeshRenderer>("Player_Skin", skins.transform);
+            Set(Host.Create<PurchaseConfirmationPopup>("PurchaseConfirmation", ui.transform), "skinSelectPopup", skins);
             Set(Host.Create<RebuildBasePopup>("Rebuild", ui.transform), "upgradeAd", upgradeAd);
             Host.Create<SettingsUI>("Settings", ui.transform);
             Host.Create<Rate>("Rate", ui.transform);
@@ -101,6 +116,8 @@ public static class Scene
             var player = Host.Create<PlayerController>("Player");
             Set(player, "joystick", joystick);
             var body = player.gameObject;
+            body.tag = BattleLand.Tag.Player;
+            Set(hud, "player", body.AddComponent<Player>());
             body.AddComponent<PlayerLife>().maxHealth = 100;
             body.AddComponent<JoystickMovement>();
             body.AddComponent<NavMeshAgent>();
@@ -115,6 +132,31 @@ public static class Scene
             Set(weapon, "rockDepositor", stack);
             Set(player, "uIHealth", Host.Create<UIHealth>("Health", player.transform));
             Host.Create<AnimationEvents>("PlayerCustomizationParent", player.transform);
+            var hero = body.AddComponent<PlayerHero>();
+            Host.Fill(hero);
+            hero._animator = player.animator;
+            shop.PlayerHero = hero;
+            // The hero's skins: one model each, with its animator and hands.
+            var model = Host.Create<SkinSelector>("Model", player.transform);
+            Set(hero, "skinSelector", model);
+            Set(model.gameObject.AddComponent<PlayerSkin>(), "renderers", new Renderer[] { model.gameObject.AddComponent<MeshRenderer>() });
+            Set(model, "playerController", player);
+            Set(model, "playerWeaponController", weapon);
+            var mirrors = new[] { "gunPointMirror", "jackHammerMirror", "armorMirrorPoint" }.Select(m => Host.Create<MirrorTransform>(m, model.transform)).ToArray();
+            foreach (var mirror in mirrors)
+                Set(model, mirror.name, mirror);
+            Set(model, "skinInfos", Enumerable.Range(0, 3).Select(i =>
+            {
+                var skin = Host.Create<SkinChanger>("Skin" + i, model.transform);
+                skin.animator = skin.gameObject.AddComponent<Animator>();
+                Set(skin, "gunPoint", mirrors[0]);
+                Set(skin, "jackHammer", mirrors[1]);
+                skin.gameObject.SetActive(i == 0);
+                var look = ScriptableObject.CreateInstance<SkinMaterial>();
+                look.material = Asset<Material>("Skin" + i);
+                look.ModelFeature = new ModelFeature { Level = i, HandPos = new Vector3(0.1f * i, 0f, 0f), ArmorXPos = 0.1f * i };
+                return new SkinInfo { animator = skin.animator, ModelDimension = Vector3.one * (1f + 0.1f * i), SkinMat = look };
+            }).ToArray());
             var bullet = new GameObject("Bullet", typeof(Rigidbody), typeof(BoxCollider));
             bullet.AddComponent<Projectile>();
             bullet.SetActive(false);
@@ -141,7 +183,7 @@ public static class Scene
             Host.Create<RockSpawner>("RockSpawner");
             Host.Create<RockController>("Rock").gameObject.AddComponent<SphereCollider>();
             Host.Create<ItemController>("ItemController");
-            Host.Create<UpgradeHandler>("UpgradeHandler");
+            Host.Create<UpgradeHandler>("UpgradeHandler").autoTurret.timeToCompleteTurret = 10;
             Set(Host.Create<ResourceManager>("ResourceManager"), "woodClips", new[] { AudioClip.Create("wood", 1, 1, 2, false) });
             Host.Create<CameraManager>("CameraManager").CurrentCamera = Host.Create<Camera>("Camera");
             var brick = new GameObject("Brick") { tag = "Brick" };
@@ -158,7 +200,7 @@ public static class Scene
             miner.brickCreateRate = 5;
             miner.autoMinerCapacity = 30;
             var trolley = new GameObject("Trolley").transform;
-            trolley.SetParent(miner.transform);
+            trolley.SetParent(new GameObject("Track").transform);
             Set(miner, "trolley", trolley);
             Set(miner, "trolleyBricksRoot", Slots(trolley, 3, true));
             Set(miner, "storeBricksRoot", Slots(miner.transform, 30, false));
@@ -169,6 +211,12 @@ public static class Scene
             Set(ai, "enemySpawnList", new[] { theirs });
             Set(ai, "freeUnitPopup", freeUnits);
             Host.Create<TutorialManager>("TutorialManager");
+            foreach (var type in new[] { BaseType.Blacksmith, BaseType.Hospital, BaseType.BarrackShieldman, BaseType.AutoMiner })
+            {
+                var zone = Host.Create<BaseUpgradePopup>(type + "Zone");
+                zone.baseType = type;
+                zone.gameObject.AddComponent<BoxCollider>();
+            }
         });
     }
 

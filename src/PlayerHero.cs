@@ -13,8 +13,7 @@ public class PlayerHero : MonoBehaviour
     public Animator _animator;
     public AttackPoint attackPoint;
 
-    // One model per hero skin id.
-    [SerializeField] private GameObject[] heroModels;
+    [SerializeField] private SkinSelector skinSelector;
     [SerializeField] private ParticleSystem transitionParticle;
 
     private ALife life;
@@ -75,14 +74,10 @@ public class PlayerHero : MonoBehaviour
             agent.SetDestination(exitPoint.position);
     }
 
-    // Shows the model of the stored hero skin, with the transition effect when asked.
+    // Puts on the stored hero skin, with the transition effect when asked.
     public void ChangeHeroWithTransition(bool withTransition)
     {
-        int skin = PlayerPrefs.GetInt(SkinSelectPopup.HeroSkin, 0);
-        for (int i = 0; i < heroModels.Length; i++)
-        {
-            heroModels[i].SetActive(i == skin);
-        }
+        skinSelector.ChangeSkin(PlayerPrefs.GetInt(SkinSelectPopup.HeroSkin, 0));
         if (withTransition)
         {
             transitionParticle.Play();

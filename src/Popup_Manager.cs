@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// Opens popups by object name; the popups themselves are UIManager's.
+// Opens popups by object name; the popups themselves are UIManager's. A question asked on
+// SEND_MSG_COMMON opens the purchase confirmation.
 public class Popup_Manager : MonoBehaviour
 {
     public static Popup_Manager instance;
@@ -8,6 +9,23 @@ public class Popup_Manager : MonoBehaviour
     private void Awake()
     {
         instance = this;
+    }
+
+    private void OnEnable()
+    {
+        EventsController.OnSendMsgEvent += OnSendMsg;
+    }
+
+    private void OnDisable()
+    {
+        EventsController.OnSendMsgEvent -= OnSendMsg;
+    }
+
+    // The answers "Y" and "N" come back on the same channel.
+    private void OnSendMsg(string msg, SendMsgType type)
+    {
+        if (type == SendMsgType.SEND_MSG_COMMON && msg != "Y" && msg != "N")
+            ShowPopup("PurchaseConfirmation", msg);
     }
 
     public void ShowPopup(string name, object objectParams = null)
@@ -19,6 +37,9 @@ public class Popup_Manager : MonoBehaviour
             return;
         }
 
-        popup.ShowPopup();
+        if (popup is PurchaseConfirmationPopup confirmation)
+            confirmation.Ask(objectParams);
+        else
+            popup.ShowPopup();
     }
 }

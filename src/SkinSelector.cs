@@ -92,7 +92,7 @@ public partial class SkinSelector : MonoBehaviour
                 skinInfos[i].animator.gameObject.SetActive(i == skinIndex);
         }
 
-        playerController.UpdateAnimator(info.animator);
+        info.animator.GetComponent<SkinChanger>().SetThisSkin();
         playerWeaponController.animator = info.animator;
     }
 }

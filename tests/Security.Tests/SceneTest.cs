@@ -1,3 +1,4 @@
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -13,5 +14,16 @@ namespace Security.Tests
             Host.Reset();
             PlayerData.Save = new SaveData();
         }
+
+        // The host events of the example, played on its scene (Scene.Build).
+        protected static void Play(params string[] lines)
+        {
+            foreach (var line in lines)
+                Program.Play(line);
+        }
+
+        protected static T Find<T>(string path) => Host.Find(path).GetComponent<T>();
+
+        protected static string Text(string path) => Find<TMP_Text>(path).text;
     }
 }

@@ -111,9 +111,59 @@ namespace Security.Tests
             Assert.NotNull(Store.GetProductMetaData("pack"));
         }
 
-        // Job 5: skins.
-        private static T New<T>() => (T)System.Activator.CreateInstance(typeof(T), true);
+        // Job 11: skins.
+        private static string[] SkinTexts() => Enumerable.Range(0, 3).Select(i => Find<Text>($"UI/Skins/Skin{i}/Price").text).ToArray();
 
+        [Fact]
+        public void UnownedSkinIsAskedUnlockedByVideoSelectedAndPutOnWhenTheShopCloses()
+        {
+            Scene.Build();
+            Play("tap UI/Skins ShowPopup", "tap UI/Skins SelectSkin 1", "wait 1.4");
+            Assert.NotNull(AudioManager.Instance.transform.Find("Sfx"));
+            var confirmation = Find<IPopup>("UI/PurchaseConfirmation");
+            Assert.False(confirmation.IsOpen);
+            Play("wait 0.2");
+            Assert.True(confirmation.IsOpen && Find<IPopup>("UI/Skins").IsOpen);
+            Assert.Equal("SKIN 1", Text("UI/PurchaseConfirmation/question"));
+
+            Play("tap UI/PurchaseConfirmation OnYesPressed");
+            Assert.Equal(new[] { "VIDEO", "Select", "VIDEO" }, SkinTexts());
+            Assert.Equal(1, PlayerPrefs.GetInt("HeroSkin1Owned"));
+
+            Play("tap UI/Skins SelectSkin 1", "tap UI/Skins ClosePopup");
+            var selector = Find<SkinSelector>("Player/Model");
+            var infos = Get<SkinInfo[]>(selector, "skinInfos");
+            Assert.Equal(new[] { 0.1f, 0.1f, 0.1f }, new[] { "gunPointMirror", "jackHammerMirror", "armorMirrorPoint" }.Select(m => Get<MirrorTransform>(selector, m).transform.localPosition.x));
+            Assert.Equal(new Vector3(0.1f, 0, -5), Find<PlayerWeaponController>("Player").GunPoint.localPosition);
+            Assert.Equal(Vector3.one * 1.1f, selector.transform.localScale);
+            Assert.Same(infos[1].SkinMat.material, selector.GetComponent<MeshRenderer>().material);
+            Assert.Same(infos[1].animator, Find<PlayerController>("Player").animator);
+            Assert.Same(infos[1].animator, Find<PlayerWeaponController>("Player").animator);
+            Assert.False(infos[0].animator.gameObject.activeSelf);
+            var hands = infos[1].animator.GetComponent<SkinChanger>();
+            Assert.Same(hands.rightHand, Get<MirrorTransform>(selector, "gunPointMirror").transform.parent);
+            Assert.Same(hands.leftHand, Get<MirrorTransform>(selector, "jackHammerMirror").transform.parent);
+            Assert.True(Get<ParticleSystem>(PlayerHero.Instance, "transitionParticle").isPlaying);
+        }
+
+        [Fact]
+        public void SkinPopupMarksOwnedSkinsAndANoBuysNothing()
+        {
+            PlayerPrefs.SetInt("HeroSkin0Owned", 1);
+            PlayerPrefs.SetInt("HeroSkin1Owned", 1);
+            Scene.Build();
+            Play("tap UI/Skins ShowPopup");
+            Assert.Equal(new[] { "Selected", "Select", "VIDEO" }, SkinTexts());
+
+            Play("tap UI/Skins SelectSkin 1");
+            Assert.Same(Find<Renderer>("SkinOption 1").material, Find<Renderer>("Player_Skin").material);
+
+            Play("tap UI/Skins SelectSkin 2", "wait 2", "tap UI/PurchaseConfirmation OnNoPressed");
+            Assert.False(PlayerPrefs.HasKey("HeroSkin2Owned"));
+            Assert.Equal(new[] { "Selected", "Select", "VIDEO" }, SkinTexts());
+        }
+
+        // Job 12: the win chest.
         private PlayerController player;
 
         private void Player()
@@ -123,121 +173,6 @@ namespace Security.Tests
             player.enabled = false;
         }
 
-        private SkinSelectPopup skins, confirmation;
-        private GameObject[] heroModels;
-
-        private void BuildSkinPopup()
-        {
-            PlayerPrefs.SetInt("HeroSkin0Owned", 1);
-            PlayerPrefs.SetInt("HeroSkin1Owned", 1);
-            Host.LoadScene(() =>
-            {
-                var ui = Host.Create<UIManager>("UI");
-                Host.Create<GameManager>("GM");
-                Host.Create<AudioManager>("Audio");
-                Host.Create<SoundSystem>("Sound");
-                Host.Create<Popup_Manager>("Popups");
-                var shop = Host.Create<ShopUI>("Shop", ui.transform);
-                shop.gameObject.SetActive(false);
-                shop.PlayerHero = Host.Create<PlayerHero>("Hero");
-                heroModels = new[] { new GameObject("Hero0"), new GameObject("Hero1"), new GameObject("Hero2") };
-                Set(shop.PlayerHero, "heroModels", heroModels);
-                skins = Host.Create<SkinSelectPopup>("Skins", ui.transform);
-                Set(skins, "shop", shop);
-                Set(skins, "buttons", Enumerable.Range(0, 3).Select(i =>
-                {
-                    var b = Host.Create<Button>("Skin" + i, skins.transform);
-                    Host.Create<Text>("Price", b.transform).text = "$1";
-                    Host.Create<Image>("Icon", b.transform);
-                    return b;
-                }).ToArray());
-                confirmation = Host.Create<SkinSelectPopup>("PurchaseConfirmation", ui.transform);
-                confirmation.gameObject.SetActive(false);
-                Host.Create<MeshRenderer>("SkinOption 1").material = New<Material>();
-                Host.Create<MeshRenderer>("Player_Skin");
-            });
-        }
-
-        [Fact]
-        public void SkinPopupMarksOwnedSkinsAndClosingAfterAChangeSwapsTheHero()
-        {
-            BuildSkinPopup();
-            skins.ShowPopup();
-            Assert.Equal(new[] { "Selected", "Select", "$1" }, Get<Button[]>(skins, "buttons").Select(b => b.GetComponentInChildren<Text>().text));
-
-            skins.SelectSkin(1);
-            Assert.Equal(1, PlayerPrefs.GetInt(SkinSelectPopup.HeroSkin));
-            Assert.Same(GameObject.Find("SkinOption 1").GetComponent<Renderer>().material, GameObject.Find("Player_Skin").GetComponent<Renderer>().material);
-
-            skins.ClosePopup();
-            Assert.Equal(new[] { false, true, false }, heroModels.Select(m => m.activeSelf));
-            Assert.True(Get<ParticleSystem>(PlayerHero.Instance, "transitionParticle").isPlaying);
-        }
-
-        [Fact]
-        public void UnownedSkinPlaysTheWakeUpSoundAndAsksToBuyIt1Point5SecondsLater()
-        {
-            BuildSkinPopup();
-            skins.ShowPopup();
-
-            skins.SelectSkin(2);
-            Assert.NotNull(AudioManager.Instance.transform.Find("Sfx"));
-            Host.Step(1.4f);
-            Assert.False(confirmation.IsOpen);
-            Host.Step(0.2f);
-            Assert.True(confirmation.IsOpen);
-        }
-
-        [Fact]
-        public void HeroSkinsApplyTheirHandsArmourMuzzleScaleAndAnimator()
-        {
-            var mirrors = new[] { "gunPointMirror", "jackHammerMirror", "armorMirrorPoint" };
-            SkinSelector selector = null;
-            SkinChanger changer = null;
-            PlayerWeaponController weapon = null;
-            Host.LoadScene(() =>
-            {
-                Player();
-                var rig = new GameObject("Weapon");
-                rig.SetActive(false);
-                weapon = rig.AddComponent<PlayerWeaponController>();
-                Set(weapon, "gunPoint", new GameObject("GunPoint").transform);
-                selector = Host.Create<SkinSelector>("Skins", player.transform);
-                Set(selector.gameObject.AddComponent<PlayerSkin>(), "renderers", new Renderer[] { selector.gameObject.AddComponent<MeshRenderer>() });
-                Set(selector, "playerController", player);
-                Set(selector, "playerWeaponController", weapon);
-                foreach (var mirror in mirrors)
-                    Set(selector, mirror, Host.Create<MirrorTransform>(mirror, selector.transform));
-                Set(selector, "skinInfos", Enumerable.Range(1, 2).Select(i =>
-                {
-                    var mat = ScriptableObject.CreateInstance<SkinMaterial>();
-                    mat.material = New<Material>();
-                    mat.ModelFeature = new ModelFeature { HandPos = new Vector3(i, 0, 0), ArmorXPos = i + 1 };
-                    return new SkinInfo { animator = Host.Create<Animator>("Model" + i, selector.transform), ModelDimension = Vector3.one * i, SkinMat = mat };
-                }).ToArray());
-                changer = Host.Create<SkinChanger>("Changer", player.transform);
-                Set(changer, "gunPoint", Host.Create<MirrorTransform>("Gun"));
-                Set(changer, "jackHammer", Host.Create<MirrorTransform>("Hammer"));
-            });
-            var infos = Get<SkinInfo[]>(selector, "skinInfos");
-
-            selector.ChangeSkin(1);
-            selector.ChangeSkin(2); // past the last skin: ignored
-            Assert.Equal(new[] { 2f, 2f, 3f }, mirrors.Select(m => Get<MirrorTransform>(selector, m).transform.localPosition.x));
-            Assert.Equal(new Vector3(2, 0, -5), weapon.GunPoint.localPosition);
-            Assert.Equal(Vector3.one * 2, selector.transform.localScale);
-            Assert.Same(infos[1].SkinMat.material, selector.GetComponent<MeshRenderer>().material);
-            Assert.Same(infos[1].animator, player.animator);
-            Assert.Same(infos[1].animator, weapon.animator);
-            Assert.False(infos[0].animator.gameObject.activeSelf);
-
-            changer.SetThisSkin();
-            Assert.Same(changer.animator, player.animator);
-            Assert.Same(changer.rightHand, Get<MirrorTransform>(changer, "gunPoint").transform.parent);
-            Assert.Same(changer.leftHand, Get<MirrorTransform>(changer, "jackHammer").transform.parent);
-        }
-
-        // Job 6: the win chest.
         private WinChest chest;
         private ReturnHomeMarker marker;
 

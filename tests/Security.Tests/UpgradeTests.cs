@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using ScriptableObjects;
 using TMPro;
@@ -15,61 +16,41 @@ namespace Security.Tests
         private static void Set(object target, string name, object value) =>
             target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
-        private static string Text(object popup, params string[] names) =>
-            string.Join(" ", System.Array.ConvertAll(names, n => Field<TMP_Text>(popup, n).text));
-
-        private static void Answer() => EventsController.RaiseSendMsgEvent("Y", SendMsgType.SEND_MSG_COMMON);
-
-        private static Transform Slots(Transform parent, int count, bool active)
-        {
-            var root = new GameObject().transform;
-            root.SetParent(parent);
-            for (int i = 0; i < count; i++)
-                new GameObject().transform.SetParent(root);
-            foreach (Transform slot in root)
-                slot.gameObject.SetActive(active);
-            return root;
-        }
-
         private class Hut : ALife
         {
             public override void OnHealthChange() { }
         }
 
-        private static BlackSmithPopupUI OpenBlacksmith(int coins)
+        private const string Yes = "tap UI/PurchaseConfirmation OnYesPressed";
+
+        private static int Coins => PPController.GetItem(PPKeys.Coin);
+
+        // A saved game with these coins; the player walks into the building's zone and opens its popup from the HUD.
+        private static void OpenBuilding(int coins, string zone)
         {
             PPController.AddCoin(coins);
-            var ui = Host.Create<UIManager>("UI");
-            var popup = Host.Create<BlackSmithPopupUI>("Blacksmith", ui.transform);
-            popup.ShowPopup();
-            return popup;
+            Scene.Build();
+            Play($"enter {zone}Zone Player", "tap UI/Hud OnUpgradePressed");
         }
 
         [Fact]
-        public void BlacksmithDamageUpgradePaysThePriceAndRaisesTheLevel()
+        public void BlacksmithUpgradesAreConfirmedPaidAndRefusedWithoutCoins()
         {
-            var popup = OpenBlacksmith(1000);
-            var price = GLOBALS.TowerInfo.GetUpgradeDamagePrice();
+            OpenBuilding(400, "Blacksmith");
+            Play("tap UI/Blacksmith OnDamageLevelUpPressed");
+            Assert.Equal("NOTICE_UPGRADE_DAMAGE", Text("UI/PurchaseConfirmation/question"));
+            Assert.True(Find<IPopup>("UI/Blacksmith").IsOpen);
 
-            popup.OnDamageLevelUpPressed();
-            EventsController.RaiseSendMsgEvent("Y", SendMsgType.SEND_MSG_COMMON);
+            Play("tap UI/PurchaseConfirmation OnNoPressed", Yes);
+            Assert.Equal((400, 1), (Coins, PlayerData.Save.towerDamageLevel));
 
-            Assert.Equal(1000 - price, PPController.GetItem(PPKeys.Coin));
-            Assert.Equal(2, PlayerData.Save.towerDamageLevel);
-            Assert.Equal("DAMAGE\nLvl 2", Field<TMP_Text>(popup, "damageLevelText").text);
-        }
+            Play("tap UI/Blacksmith OnDamageLevelUpPressed", Yes, "tap UI/Blacksmith OnArmorLevelUpPressed", Yes);
+            Assert.Equal((200, 2, 2), (Coins, PlayerData.Save.towerDamageLevel, PlayerData.Save.towerArmorLevel));
+            Assert.Equal("DAMAGE\nLvl 2 250", Text("UI/Blacksmith/damageLevelText") + " " + Text("UI/Blacksmith/damagePrice"));
 
-        [Fact]
-        public void BlacksmithWithTooFewCoinsChangesNothing()
-        {
-            var popup = OpenBlacksmith(10);
-
-            popup.OnDamageLevelUpPressed();
-            EventsController.RaiseSendMsgEvent("Y", SendMsgType.SEND_MSG_COMMON);
-
-            Assert.Equal(10, PPController.GetItem(PPKeys.Coin));
-            Assert.Equal(1, PlayerData.Save.towerDamageLevel);
-            Assert.Equal("DAMAGE\nLvl 1", Field<TMP_Text>(popup, "damageLevelText").text);
+            Play("tap UI/Blacksmith OnDamageLevelUpPressed", Yes);
+            Assert.Equal((200, 2), (Coins, PlayerData.Save.towerDamageLevel));
+            Assert.False(Find<IPopup>("UI/PurchaseConfirmation").IsOpen);
         }
 
         [Fact]
@@ -77,37 +58,16 @@ namespace Security.Tests
         {
             PlayerData.Save.towerDamageLevel = Const.MAX_TOWER_DAMAGE;
             PlayerData.Save.towerArmorLevel = Const.MAX_TOWER_ARMOR - 1;
-            var popup = OpenBlacksmith(5000);
-            popup.OnArmorLevelUpPressed();
-            Answer();
-            popup.OnDamageLevelUpPressed();
-            Answer();
+            OpenBuilding(5000, "Blacksmith");
+            Play("tap UI/Blacksmith OnArmorLevelUpPressed", Yes, "tap UI/Blacksmith OnDamageLevelUpPressed", Yes);
 
-            Assert.Equal(4000, PPController.GetItem(PPKeys.Coin));
+            Assert.Equal(4000, Coins);
             foreach (var side in new[] { "damage", "armor" })
             {
-                Assert.Equal("MAX", Text(popup, side + "Price"));
-                Assert.Equal(0.6f, Field<CanvasGroup>(popup, side + "Holder").alpha);
-                Assert.False(Field<CanvasGroup>(popup, side + "Holder").blocksRaycasts);
+                Assert.Equal("MAX", Text($"UI/Blacksmith/{side}Price"));
+                Assert.Equal(0.6f, Find<CanvasGroup>($"UI/Blacksmith/{side}Holder").alpha);
+                Assert.False(Find<CanvasGroup>($"UI/Blacksmith/{side}Holder").blocksRaycasts);
             }
-        }
-
-        private static HospitalPopupUI OpenHospital(int coins, int level, int adCount)
-        {
-            AdManager.IsInterstitialReady = true;
-            Store.isRemoveAd = false;
-            PPController.AddCoin(coins);
-            PlayerData.Save.hospitalLevel = level;
-            PlayerData.Save.curPopupADCount = adCount;
-            Host.LoadScene(() =>
-            {
-                var gc = Host.Create<GameController>("Game");
-                gc.ADController = Host.Create<ADController>("Ads", gc.transform);
-                Host.Create<AdBanner>("Banner", gc.ADController.transform).position = AdPosition.TopRight;
-            });
-            var popup = Host.Create<HospitalPopupUI>("Hospital");
-            popup.ShowPopup();
-            return popup;
         }
 
         [Theory]
@@ -115,15 +75,13 @@ namespace Security.Tests
         [InlineData(Const.MAX_HOSPITAL, 1000, Const.MAX_HOSPITAL, "MAX")]
         public void HospitalLevelUpPaysUntilMax(int level, int coinsAfter, int levelAfter, string price)
         {
-            var popup = OpenHospital(1000, level, 0);
+            PlayerData.Save.hospitalLevel = level;
+            OpenBuilding(1000, "Hospital");
+            Play("tap UI/Hospital OnLevelUpPressed", Yes);
 
-            popup.OnLevelUpPressed();
-            Answer();
-
-            Assert.Equal(coinsAfter, PPController.GetItem(PPKeys.Coin));
-            Assert.Equal(levelAfter, PlayerData.Save.hospitalLevel);
-            Assert.Equal(price, Text(popup, "levelPriceText"));
-            Assert.Equal(0.5f, Field<CanvasGroup>(popup, "healHolder").alpha);
+            Assert.Equal((coinsAfter, levelAfter), (Coins, PlayerData.Save.hospitalLevel));
+            Assert.Equal(price, Text("UI/Hospital/levelPriceText"));
+            Assert.Equal(0.5f, Find<CanvasGroup>("UI/Hospital/healHolder").alpha);
         }
 
         [Fact]
@@ -131,12 +89,13 @@ namespace Security.Tests
         {
             var logs = new List<string>();
             Host.Logged += logs.Add;
-            var popup = OpenHospital(0, 1, 4);
-            popup.ClosePopup();
+            PlayerData.Save.curPopupADCount = 4;
+            OpenBuilding(0, "Hospital");
+            Play("tap UI/Hospital ClosePopup");
             Assert.Equal(6, PlayerData.Save.curPopupADCount);
             Assert.DoesNotContain(logs, l => l.Contains("interstitial"));
 
-            popup.ShowPopup();
+            Play("tap UI/Hud OnUpgradePressed");
             Host.Logged -= logs.Add;
 
             Assert.Contains(logs, l => l.Contains("interstitial"));
@@ -144,83 +103,40 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void BarracksBuysSoldiersForCoinsAndForAnAd()
+        public void BarracksBuysSoldiersForCoinsAndForAVideo()
         {
-            AdManager.IsRewardedReady = true;
-            PPController.AddCoin(120);
-            var popup = Host.Create<BarrackPopupUI>("Barrack");
-            popup.npcType = NPCType.Sniper;
-            Set(popup, "basePrice", 100);
-            popup.ShowPopup();
-            Assert.Equal("SNIPER 0 100", Text(popup, "title", "counterText", "priceText"));
+            OpenBuilding(120, "BarrackShieldman");
+            Assert.Equal("SHIELDMAN 0 100", Text("UI/BarrackShieldman/title") + " " + Text("UI/BarrackShieldman/counterText") + " " + Text("UI/BarrackShieldman/priceText"));
 
-            for (int i = 0; i < 2; i++)
-            {
-                popup.OnButtonPressed();
-                Answer();
-            }
-            Assert.Equal(20, PPController.GetItem(PPKeys.Coin));
-            Assert.Equal("1", Text(popup, "counterText"));
+            Play("tap UI/BarrackShieldman OnButtonPressed", Yes, "tap UI/BarrackShieldman OnButtonPressed", Yes);
+            Assert.Equal((20, 1), (Coins, PPController.GetSoldierCount(NPCType.Shieldman)));
 
-            popup.OnAdButtonPressed();
-            Assert.Equal("6", Text(popup, "counterText"));
-        }
-
-        private static AutoMiner MinerScene(int savedBricks)
-        {
-            PlayerPrefs.SetInt("AutoMinerBrick", savedBricks);
-            AutoMiner miner = null;
-            Host.LoadScene(() =>
-            {
-                Host.Create<GameManager>("Game");
-                Host.Create<AudioManager>("Audio");
-                Host.Create<ItemController>("Items");
-                Host.Create<UpgradeHandler>("Upgrades").autoTurret.timeToCompleteTurret = 10;
-                Set(Host.Create<ResourceManager>("Res"), "woodClips", new[] { AudioClip.Create("wood", 1, 1, 2, false) }); // 0.5 s
-                Host.Create<CameraManager>("Cams").CurrentCamera = Host.Create<Camera>("Camera");
-                var brick = new GameObject { tag = "Brick" };
-                brick.AddComponent<Brick>();
-                brick.AddComponent<BoxCollider>();
-                Set(Host.Create<PoolManager>("Pool"), "pools", new List<PoolManager.Pool>
-                {
-                    new PoolManager.Pool { type = ItemType.Brick, prefab = brick },
-                    new PoolManager.Pool { type = ItemType.MiniBrick, prefab = new GameObject() }
-                });
-                miner = Host.Create<AutoMiner>("Miner");
-                miner.brickCreateRate = 5;
-                var trolley = new GameObject("Trolley").transform;
-                trolley.SetParent(new GameObject("Track").transform);
-                Set(miner, "trolley", trolley);
-                Set(miner, "trolleyBricksRoot", Slots(trolley, 3, true));
-                Set(miner, "storeBricksRoot", Slots(miner.transform, 30, false));
-            });
-            return miner;
+            Play("tap UI/BarrackShieldman OnAdButtonPressed");
+            Assert.Equal("6", Text("UI/BarrackShieldman/counterText"));
         }
 
         [Fact]
         public void AutoMinerFillsItsTrolleyUnloadsItAndStoresBricksUntilFull()
         {
-            var miner = MinerScene(28);
-            var load = Field<Transform>(miner, "trolleyBricksRoot");
-            // The scene's load leaves one brick per 0.5 s clip, then 5 bricks a second fill it.
+            PlayerPrefs.SetInt("AutoMinerBrick", 28);
+            Scene.Build();
+            var load = Host.Find("Track/Trolley/Bricks").transform;
+            // The scene's load unloads one brick per 0.5 s clip, then 5 bricks a second fill it.
             foreach (var (seconds, count) in new[] { (0.7f, 1), (0.4f, 0), (0.4f, 2) })
             {
-                Host.Step(seconds);
+                Play($"wait {seconds}");
                 Assert.Equal(count, load.childCount);
             }
 
-            foreach (Transform brick in load)
-                miner.SendMessage("OnTriggerEnter", brick.GetComponent<Collider>());
-            Host.Step(1.2f);
-            Assert.Equal("29 / 30", Text(miner, "brickCountText"));
+            Play("enter AutoMiner Trolley/Bricks/Brick(Clone)", "wait 1.2");
+            Assert.Equal("29 / 30", Text("AutoMiner/brickCountText"));
             Assert.Equal(29, PlayerPrefs.GetInt("AutoMinerBrick"));
 
-            miner.SendMessage("OnTriggerEnter", new GameObject { tag = "Brick" }.AddComponent<BoxCollider>());
-            Host.Step(1.5f);
-            Assert.Equal("30 / 30", Text(miner, "brickCountText"));
+            Play("enter AutoMiner Trolley/Bricks/Brick(Clone)", "enter AutoMiner Brick(Clone)", "wait 1.5");
+            Assert.Equal("30 / 30", Text("AutoMiner/brickCountText"));
             for (int i = 0; i < 20; i++)
             {
-                Host.Step(0.1f);
+                Play("wait 0.1");
                 Assert.Equal(0, load.childCount);
             }
         }
@@ -228,23 +144,14 @@ namespace Security.Tests
         [Fact]
         public void AutoMinePopupShowsTheMinerAndUpgradesForCoins()
         {
-            var miner = MinerScene(0);
-            miner.autoMinerCapacity = 30;
-            PPController.AddCoin(150);
-            var popup = Host.Create<AutoMinePopupUI>("AutoMine");
-            popup.ShowPopup();
-            Assert.Equal("30 300 100 Lvl 1", Text(popup, "capacityText", "perMinText", "priceText", "levelText"));
+            OpenBuilding(150, "AutoMiner");
+            Assert.Equal("30 300 100 Lvl 1", string.Join(" ", new[] { "capacityText", "perMinText", "priceText", "levelText" }.Select(t => Text("UI/AutoMiner/" + t))));
 
-            for (int i = 0; i < 2; i++)
-            {
-                popup.OnButtonPressed();
-                Answer();
-            }
+            Play("tap UI/AutoMiner OnButtonPressed", Yes, "tap UI/AutoMiner OnButtonPressed", Yes);
 
-            Assert.Equal(50, PPController.GetItem(PPKeys.Coin));
-            Assert.Equal(1, PPController.GetItem(PPKeys.AutoMineLevel));
+            Assert.Equal((50, 1), (Coins, PPController.GetItem(PPKeys.AutoMineLevel)));
             Assert.Equal(1, GameManager.Instance.Info.baseUpgradeCount);
-            Assert.Equal("200 Lvl 2", Text(popup, "priceText", "levelText"));
+            Assert.Equal("200 Lvl 2", Text("UI/AutoMiner/priceText") + " " + Text("UI/AutoMiner/levelText"));
         }
 
         [Fact]
@@ -267,7 +174,7 @@ namespace Security.Tests
             var popup = Host.Create<BaseInfoPopup>("BaseInfo");
 
             EventsController.RaiseBaseCreateEvent((int)BaseType.Hospital);
-            Assert.Equal("HOSPITAL Heals.", Text(popup, "title", "info"));
+            Assert.Equal("HOSPITAL Heals.", Field<TMP_Text>(popup, "title").text + " " + Field<TMP_Text>(popup, "info").text);
             popup.ClosePopup();
             Assert.False(popup.gameObject.activeSelf);
             Assert.False(cannon.activeSelf);

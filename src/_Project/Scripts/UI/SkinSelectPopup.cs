@@ -147,6 +147,12 @@ namespace _Project.Scripts.UI {
         /// </summary>
         public override void DoUpgrade(int index)
         {
+            // Unlocked by a rewarded video, as the shop unlocks its items.
+            Ads.ShowVideo(() =>
+            {
+                PlayerPrefs.SetInt("HeroSkin" + index + "Owned", 1);
+                buttons[index].GetComponentInChildren<Text>().text = "Select";
+            }, null, HeroSkin + index);
         }
 
         #endregion
