@@ -122,7 +122,8 @@ public static class Program
         other.SendMessage(message, zone.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
     }
 
-    // The screen for what is not a text: active state, position, and each script's simple fields and collection counts.
+    // The screen for what is not a text: active state, position, each script's simple fields and collection counts, and
+// the animator's parameters.
     private static void Show(GameObject target)
     {
         Console.WriteLine($"{Host.PathOf(target.transform)}: active {target.activeInHierarchy}, position {target.transform.position}");
@@ -135,6 +136,8 @@ public static class Program
                 .Select(f => $"{f.name} {(f.value is ICollection c ? "[" + c.Count + "]" : Convert.ToString(f.value, CultureInfo.InvariantCulture))}");
             Console.WriteLine($"  {script.GetType().Name}: {string.Join(", ", fields)}");
         }
+        foreach (var animator in target.GetComponents<Animator>())
+            Console.WriteLine($"  Animator: {animator}");
     }
 
     private static object Pref(string key) =>

@@ -30,6 +30,9 @@ public static class Scene
 
         Host.LoadScene(() =>
         {
+            // Prefabs wait under an inactive holder; their clones come out active.
+            var prefabs = new GameObject("Prefabs").transform;
+            prefabs.gameObject.SetActive(false);
             Host.Create<EventsController>("EventsController");
             Host.Create<PlayFabManager>("PlayFabManager").enableRewardUnitInBattleField = true;
             Host.Create<SceneManager>("SceneManager");
@@ -51,8 +54,10 @@ public static class Scene
             Set(Host.Create<LevelManager>("LevelManager"), "levels", new List<LevelData> { new LevelData { currentLevelPoint = 100, maxLevelPointMultiplier = 3 } });
             Host.Create<AudioManager>("AudioManager");
             Host.Create<Store>("Store");
-            foreach (var manager in new[] { typeof(PartyCreator), typeof(WaveSystem), typeof(BlockInput), typeof(ATime), typeof(Timer), typeof(GameLoopControllerScript), typeof(SpawnAutoGun), typeof(UtilityController) })
+            foreach (var manager in new[] { typeof(PartyCreator), typeof(WaveSystem), typeof(BlockInput), typeof(ATime), typeof(Timer), typeof(SpawnAutoGun), typeof(UtilityController) })
                 Host.Fill(new GameObject(manager.Name).AddComponent(manager));
+            // The mine is set in play (the rock the player touches), not in the scene.
+            new GameObject("GameLoopControllerScript").AddComponent<GameLoopControllerScript>();
             Host.Create<BaseManager>("BaseManager").graphicsFaderHud = Host.Create<GraphicsFader>("Hud");
 
             var ui = Host.Create<UIManager>("UI");
@@ -125,13 +130,21 @@ public static class Scene
             var weapon = body.AddComponent<PlayerWeaponController>();
             Host.Fill(weapon);
             weapon.animator = player.animator;
-            Set(weapon, "frontCollider", Host.Create<FrontCollider>("Front", player.transform));
+            var front = Host.Create<FrontCollider>("Front", player.transform);
+            front.gameObject.AddComponent<BoxCollider>();
+            Set(weapon, "frontCollider", front);
             var stack = Host.Create<PlayerRockDepositor>("RockStack", player.transform);
             Set(stack, "bricks", new[] { new GameObject("Brick"), new GameObject("Brick"), new GameObject("Brick") });
             Set(stack, "index", 3);
+            Set(stack, "size", new Vector3(0.5f, 0.3f, 0f));
+            stack.gameObject.AddComponent<BoxCollider>();
             Set(weapon, "rockDepositor", stack);
             Set(player, "uIHealth", Host.Create<UIHealth>("Health", player.transform));
-            Host.Create<AnimationEvents>("PlayerCustomizationParent", player.transform);
+            var customization = Host.Create<AnimationEvents>("PlayerCustomizationParent", player.transform);
+            var hips = new GameObject("Hips").transform;
+            hips.SetParent(customization.transform, false);
+            new GameObject("TeleportTransform_IOsMatBased (1)").transform.SetParent(hips, false);
+            hips.GetChild(0).gameObject.SetActive(false);
             var hero = body.AddComponent<PlayerHero>();
             Host.Fill(hero);
             hero._animator = player.animator;
@@ -159,7 +172,7 @@ public static class Scene
             }).ToArray());
             var bullet = new GameObject("Bullet", typeof(Rigidbody), typeof(BoxCollider));
             bullet.AddComponent<Projectile>();
-            bullet.SetActive(false);
+            bullet.transform.SetParent(prefabs, false);
             var shot = ScriptableObject.CreateInstance<Automatic>();
             Set(shot, "bulletPref", bullet);
             Set(shot, "speed", 10f);
@@ -180,8 +193,16 @@ public static class Scene
             towns.playerBases = new ALife[] { hall };
             towns.enemyBases = new ALife[] { Host.Create<PlayerTower>("EnemyTower") };
 
-            Host.Create<RockSpawner>("RockSpawner");
-            Host.Create<RockController>("Rock").gameObject.AddComponent<SphereCollider>();
+            // Rocks are on layer 11, the layer the player's weapon mines.
+            var rock = Host.Create<RockController>("Rock", prefabs);
+            rock.gameObject.layer = 11;
+            rock.gameObject.AddComponent<MeshCollider>();
+            rock.gameObject.AddComponent<MeshRenderer>();
+            Host.Create<RockSpawner>("RockSpawner").prefab = rock.gameObject;
+            Object.Instantiate(rock.gameObject, new Vector3(0f, 0f, 4f), Quaternion.identity).name = "Rock";
+            var stacker = Host.Create<RockStacker>("RockStacker");
+            Set(stacker, "bricks", new[] { new GameObject("Brick"), new GameObject("Brick"), new GameObject("Brick") });
+            Set(stacker, "stackSize", new Vector3(0.5f, 0.3f, 0f));
             Host.Create<ItemController>("ItemController");
             Host.Create<UpgradeHandler>("UpgradeHandler").autoTurret.timeToCompleteTurret = 10;
             Set(Host.Create<ResourceManager>("ResourceManager"), "woodClips", new[] { AudioClip.Create("wood", 1, 1, 2, false) });

@@ -254,6 +254,9 @@ public class NPCController : MonoBehaviour
 		DisableAllAttack();
 		DisableMovement();
 		ExecuteAnim(PlayerAnimation.Dead);
+		var ragdoll = GetComponentInChildren<Ragdoll>();
+		if (ragdoll != null)
+			ragdoll.ApplyForce(-transform.forward);
 	}
 
 	public void SetDestination(Vector3 position)

@@ -24,6 +24,8 @@ public class PlayerController : MonoBehaviour
 	private bool disabled;
 	
 	private ALife hitTarget;
+
+	private bool moving;
 	
 	public Camera MainCamera
 	{
@@ -105,6 +107,16 @@ public class PlayerController : MonoBehaviour
 	{
 		float z = joystick.Vertical;
 		float x = joystick.Horizontal;
+
+		// Moving the stick stops the fire and runs; letting it go fires.
+		if ((x != 0 || z != 0) != moving)
+		{
+			moving = !moving;
+			if (moving)
+				InputManager.RaiseStopFire();
+			else
+				InputManager.RaiseFireWeapon();
+		}
 		
 		if (IsRunningBase.NetworkMyRunningBase != null && IsRunningBase.NetworkMyRunningBase.DoIhaveRunningBase())
 			x = 1f;

@@ -127,6 +127,9 @@ public class PlayerWeaponController : MonoBehaviour
 	/// </summary>
 	void JackHammerAnimCallback()
 	{
+		var mine = GameLoopControllerScript.instance.CurrentMineTransform;
+		if (mine != null && mine.GetComponent<Collider>().enabled)
+			mine.GetComponent<RockController>().HitByAxe(GetComponent<Collider>());
 		FireBulletCallback();
 	}
 	
@@ -278,6 +281,14 @@ public class PlayerWeaponController : MonoBehaviour
 				animator.SetBool("ForceRun",false);
 			}
 			JackHammer.gameObject.SetActive(true);
+
+			// The rock the player walks into shakes and is the one the hammer mines.
+			var rock = other.GetComponent<RockController>();
+			if (rock != null)
+			{
+				rock.CollideWithPlayer(transform.position, GetComponent<Collider>());
+				GameLoopControllerScript.instance.CurrentMineTransform = rock.transform;
+			}
 		}
 	}
 }

@@ -56,6 +56,7 @@ public class RockController : MonoBehaviour
                     // newer target is never cleared.
                     if (GameLoopControllerScript.instance.CurrentMineTransform == this.transform)
                         GameLoopControllerScript.instance.CurrentMineTransform = null;
+                    RockSpawner.Instance.SpawnRock(transform.position, transform.rotation);
                     gameObject.SetActive(false);
                 }
             });

@@ -1,6 +1,7 @@
 // Stand-in for Unity's animation module (UnityEngine.AnimationModule): an Animator holds the parameters set on it
 // and an Animation holds its states' times; nothing is animated.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -30,6 +31,10 @@ namespace UnityEngine
         {
             triggers.Add(name);
         }
+
+        // The parameters set so far, for the host to show.
+        public override string ToString() =>
+            string.Join(", ", bools.Select(p => $"{p.Key} {p.Value}").Concat(floats.Select(p => $"{p.Key} {p.Value:0.##}")).Concat(triggers));
     }
 
     public sealed class AnimationState

@@ -196,6 +196,7 @@ namespace Security.Tests
         public void NoEnemyHidesTheHammerAndLayerNineTakesIt()
         {
             BuildPlayer();
+            GameLoopControllerScript.instance.CurrentMineTransform = null;
             weapon.JackHammer.gameObject.SetActive(true);
             model.SendMessage("JackHammerAnimEvent");
             Assert.False(weapon.JackHammer.gameObject.activeSelf);
@@ -239,50 +240,37 @@ namespace Security.Tests
             Assert.Empty(Shots());
         }
 
+        // Touching a rock shakes it; the hammer's hit breaks it once, gives a rock to the count and the stack on the
+        // back, and a new rock grows after the stored delay or two seconds.
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void TheWeaponShakesAndBreaksARock(bool mineIsThisRock)
+        [InlineData(null, 2f)]
+        [InlineData(0.5f, 0.5f)]
+        public void TheHammerBreaksTheTouchedRockIntoTheStackAndANewRockGrows(float? stored, float delay)
         {
-            BuildPlayer();
-            var rock = Host.Create<RockController>("Rock");
-            var collider = rock.gameObject.AddComponent<MeshCollider>();
-            var renderer = rock.gameObject.AddComponent<MeshRenderer>();
-            var mine = mineIsThisRock ? rock.transform : front.transform;
-            GameLoopControllerScript.instance.CurrentMineTransform = mine;
-
-            rock.HitByAxe(Child<BoxCollider>(null, "Stranger"));
-            Host.Step(0.1f);
+            if (stored != null)
+                PlayerPrefs.SetFloat("deltaRockSpawnTime", stored.Value);
+            Scene.Build();
+            var rock = Host.Find("Rock").GetComponent<RockController>();
+            Play("anim Player/PlayerCustomizationParent JackHammerAnimEvent", "wait 0.1");
             Assert.Equal(Vector3.one, rock.transform.localScale);
-            Assert.True(collider.enabled && renderer.material == null);
-            rock.CollideWithPlayer(Vector3.zero, player.GetComponent<Collider>());
-            Host.Step(0.1f);
+
+            Play("enter Player Rock", "wait 0.1");
             Assert.NotEqual(Vector3.one, rock.transform.localScale);
+            Assert.True(Find<PlayerWeaponController>("Player").JackHammer.gameObject.activeSelf);
 
-            rock.HitByAxe(player.GetComponent<Collider>());
-            Assert.False(collider.enabled);
-            Assert.Same(Get<Material>(rock, "broken"), renderer.material);
-            Host.Step(0.7f);
+            Play("anim Player/PlayerCustomizationParent JackHammerAnimEvent", "anim Player/PlayerCustomizationParent JackHammerAnimEvent");
+            Assert.False(rock.GetComponent<Collider>().enabled);
+            Assert.Same(Get<Material>(rock, "broken"), rock.GetComponent<MeshRenderer>().material);
+            Assert.Equal(1, PPController.GetRockCount());
+            Play("wait 0.7");
             Assert.False(rock.gameObject.activeSelf);
-            Assert.Equal(mineIsThisRock ? null : mine, GameLoopControllerScript.instance.CurrentMineTransform);
-        }
+            Assert.Null(GameLoopControllerScript.instance.CurrentMineTransform);
+            Assert.Equal(4, Get<int>(Find<PlayerRockDepositor>("Player/RockStack"), "index"));
 
-        [Fact]
-        public void SpawnRockWaitsTheStoredDelayOrTwoSeconds()
-        {
-            var spawner = Host.Create<RockSpawner>("Spawner");
-            spawner.prefab = new GameObject("Rock");
-            Assert.Same(spawner, RockSpawner.Instance);
-
-            spawner.SpawnRock(Vector3.one, Quaternion.identity);
-            Host.Step(1.9f);
-            Assert.Equal(0, Count("Rock(Clone)"));
-            Host.Step(0.15f);
-            Assert.Equal(Vector3.one, GameObject.Find("Rock(Clone)").transform.position);
-            PlayerPrefs.SetFloat("deltaRockSpawnTime", 0.5f);
-            spawner.SpawnRock(Vector3.zero, Quaternion.identity);
-            Host.Step(0.55f);
-            Assert.Equal(2, Count("Rock(Clone)"));
+            Play($"wait {delay - 0.2f}");
+            Assert.Null(Host.Find("Rock(Clone)"));
+            Play("wait 0.25");
+            Assert.Equal(rock.transform.position, Host.Find("Rock(Clone)").transform.position);
         }
 
         [Fact]
