@@ -123,7 +123,7 @@ public static class Program
     }
 
     // The screen for what is not a text: active state, position, each script's simple fields and collection counts, and
-// the animator's parameters.
+// the animator's parameters, whether the particles play and the rigidbody's velocity.
     private static void Show(GameObject target)
     {
         Console.WriteLine($"{Host.PathOf(target.transform)}: active {target.activeInHierarchy}, position {target.transform.position}");
@@ -132,12 +132,16 @@ public static class Program
             var fields = script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(f => f.DeclaringType.Assembly != typeof(MonoBehaviour).Assembly)
                 .Select(f => (name: f.Name.Replace("k__BackingField", "").Trim('<', '>'), value: f.GetValue(script)))
-                .Where(f => f.value is IConvertible || f.value is ICollection)
+                .Where(f => f.value is IConvertible || f.value is ICollection || f.value is Vector3)
                 .Select(f => $"{f.name} {(f.value is ICollection c ? "[" + c.Count + "]" : Convert.ToString(f.value, CultureInfo.InvariantCulture))}");
             Console.WriteLine($"  {script.GetType().Name}: {string.Join(", ", fields)}");
         }
         foreach (var animator in target.GetComponents<Animator>())
-            Console.WriteLine($"  Animator: {animator}");
+            Console.WriteLine($"  Animator: {animator}, enabled {animator.enabled}");
+        foreach (var particle in target.GetComponents<ParticleSystem>())
+            Console.WriteLine($"  ParticleSystem: playing {particle.isPlaying}");
+        foreach (var body in target.GetComponents<Rigidbody>())
+            Console.WriteLine($"  Rigidbody: velocity {body.velocity}, kinematic {body.isKinematic}");
     }
 
     private static object Pref(string key) =>

@@ -9,6 +9,7 @@ using _Project.Scripts.GamePlay;
 using _Project.Scripts.Level;
 using _Project.Scripts.UI;
 using _Project.Scripts.UI.Guide;
+using BattleLand;
 using Service;
 using _Project.Scripts.UI.Reward;
 using _Project.Scripts.UI.Upgrade;
@@ -19,8 +20,14 @@ using Object = UnityEngine.Object;
 
 public static class Scene
 {
+    // The projectile prefab the guns fire.
+    private static GameObject bullet;
+
     public static void Build()
     {
+        // Unity's random numbers, seeded so that a run can be repeated.
+        UnityEngine.Random.InitState(5);
+
         // The assets the code loads by path.
         var debugSettings = ScriptableObject.CreateInstance<CustomDebugSettings>();
         debugSettings.showLog = true;
@@ -39,7 +46,7 @@ public static class Scene
             Host.Create<Popup_Manager>("Popup_Manager");
             Host.Create<SoundSystem>("SoundSystem");
             Host.Create<GameManager>("GameManager");
-            Host.Create<GameMgr>("GameMgr");
+            var gameMgr = Host.Create<GameMgr>("GameMgr");
             Host.Create<GM>("GM");
             var game = Host.Create<GameController>("GameController");
             game.ADController = Host.Create<ADController>("Ads", game.transform);
@@ -65,7 +72,7 @@ public static class Scene
             var joystick = Host.Create<Joystick>("Joystick", ui.transform);
             Set(Host.Create<JoyStickUIController>("JoyStickUIController"), "joystick", joystick.gameObject);
             // A building's popup is named after its BaseType: the HUD opens it from the player's zone.
-            Host.Create<BlackSmithPopupUI>("Blacksmith", ui.transform);
+            var blacksmith = Host.Create<BlackSmithPopupUI>("Blacksmith", ui.transform);
             Host.Create<HospitalPopupUI>("Hospital", ui.transform);
             Set(Host.Create<BarrackPopupUI>("BarrackShieldman", ui.transform), "basePrice", 100);
             Host.Create<AutoMinePopupUI>("AutoMiner", ui.transform);
@@ -81,11 +88,13 @@ public static class Scene
             reward.popupType = PopupType.REWARD_COIN;
             var wheel = Host.Create<RewardMultiplierManager>("Wheel", reward.transform);
             var arrow = Host.Create<RewardMultiplierSelector>("Arrow", wheel.transform);
+            arrow.gameObject.AddComponent<BoxCollider>();
             var tiles = Enumerable.Range(0, 4).Select(i => Host.Create<RewardMultiplierItemManager>("Tile" + i, wheel.transform)).ToList();
             tiles.ForEach(t => t.gameObject.AddComponent<BoxCollider>());
             Set(wheel, "rewardMultiplierItems", tiles);
             Set(wheel, "multiplierValues", tiles.Select((t, i) => new MultiplierItem { multiplierValue = i + 2, multiplierColor = Color.white }).ToList());
             Set(wheel, "arrowSelector", arrow.gameObject);
+            Set(wheel, "arrowMoveDuration", 1f);
             Set(wheel, "selectorTransform", Get<RectTransform>(arrow, "arrowTransform"));
             Set(arrow, "rewardMultiplierManager", wheel);
             Set(reward, "upgradeAd", upgradeAd);
@@ -114,9 +123,9 @@ public static class Scene
             Host.Create<Rate>("Rate", ui.transform);
             Host.Create<PrivacyPolicyUI>("Privacy", ui.transform);
 
-            // Popups wait closed until something opens them.
+            // Popups wait closed until something opens them; the reward popup listens for the reach home while closed.
             foreach (var popup in ui.GetComponentsInChildren<IPopup>(true))
-                popup.gameObject.SetActive(false);
+                popup.gameObject.SetActive(popup == reward);
 
             var player = Host.Create<PlayerController>("Player");
             Set(player, "joystick", joystick);
@@ -170,7 +179,7 @@ public static class Scene
                 look.ModelFeature = new ModelFeature { Level = i, HandPos = new Vector3(0.1f * i, 0f, 0f), ArmorXPos = 0.1f * i };
                 return new SkinInfo { animator = skin.animator, ModelDimension = Vector3.one * (1f + 0.1f * i), SkinMat = look };
             }).ToArray());
-            var bullet = new GameObject("Bullet", typeof(Rigidbody), typeof(BoxCollider));
+            bullet = new GameObject("Bullet", typeof(Rigidbody), typeof(BoxCollider));
             bullet.AddComponent<Projectile>();
             bullet.transform.SetParent(prefabs, false);
             var shot = ScriptableObject.CreateInstance<Automatic>();
@@ -191,7 +200,14 @@ public static class Scene
             Host.Create<UIHealth>("Slot", hall.healthBar.transform);
             new GameObject("Piece", typeof(Rigidbody)).transform.SetParent(hall.brokenParts);
             towns.playerBases = new ALife[] { hall };
-            towns.enemyBases = new ALife[] { Host.Create<PlayerTower>("EnemyTower") };
+            hallBase.transform.position = new Vector3(0f, 0f, -10f);
+            // The player's base around the town hall: reaching it is the reach home.
+            game.PlayerBase = Host.Create<PlayerBase>("PlayerBase");
+            game.PlayerBase.transform.position = new Vector3(0f, 0f, -8f);
+            game.PlayerBase.gameObject.AddComponent<BoxCollider>();
+            game.BaseSpacesController = Host.Create<BaseSpacesController>("BaseSpaces", game.PlayerBase.transform);
+            body.layer = Layer.Player;
+            body.GetComponent<PlayerLife>().Attributes.AttackPower = 10;
 
             // Rocks are on layer 11, the layer the player's weapon mines.
             var rock = Host.Create<RockController>("Rock", prefabs);
@@ -225,13 +241,25 @@ public static class Scene
             Set(miner, "trolley", trolley);
             Set(miner, "trolleyBricksRoot", Slots(trolley, 3, true));
             Set(miner, "storeBricksRoot", Slots(miner.transform, 30, false));
-            var ai = Host.Create<AIManager>("AIManager");
-            var ours = Host.Create<SoldierSpawnInfo>("OurSoldiers", ai.transform);
-            var theirs = Host.Create<SoldierSpawnInfo>("EnemySoldiers", ai.transform);
-            Set(ai, "npcSpawnList", new[] { ours });
-            Set(ai, "enemySpawnList", new[] { theirs });
-            Set(ai, "freeUnitPopup", freeUnits);
-            Host.Create<TutorialManager>("TutorialManager");
+            Battle(prefabs, towns, freeUnits, game);
+            var tutorial = Host.Create<TutorialManager>("TutorialManager");
+            foreach (var marker in new[] { "returnHomeMarker", "enemyBaseMarker", "tutorialMarker", "chestMarker" })
+                Set(tutorial, marker, Marker(marker, ui.transform));
+            Set(tutorial, "marketUI", Host.Create<MarketPopupUI>("Market", ui.transform));
+            Set(tutorial, "blacksmithUI", blacksmith);
+
+            // The win chest at the enemy base, shown when the enemy town hall falls; its coin flies to the HUD.
+            var chest = Host.Create<WinChest>("Chest", Host.Find("EnemyBase").transform);
+            chest.transform.localPosition = new Vector3(5f, 0f, 5f);
+            Host.Create<AnimationEvents>("Model", chest.transform);
+            Set(chest, "chestMarker", Get<ReturnHomeMarker>(tutorial, "chestMarker"));
+            chest.gameObject.SetActive(false);
+            Set(tutorial, "chestTarget", chest.transform);
+            Set(Host.Create<WayPointMgr>("WayPointMgr"), "player", player.transform);
+            Host.Create<CoinMgr>("CoinMgr");
+            var coin = Host.Create<MelonCoin>("Coin", prefabs);
+            Set(coin, "target", hud.transform);
+            Set(gameMgr.coinFactory, "melonCoinPrefab", coin);
             foreach (var type in new[] { BaseType.Blacksmith, BaseType.Hospital, BaseType.BarrackShieldman, BaseType.AutoMiner })
             {
                 var zone = Host.Create<BaseUpgradePopup>(type + "Zone");
@@ -239,6 +267,127 @@ public static class Scene
                 zone.gameObject.AddComponent<BoxCollider>();
             }
         });
+    }
+
+    // The enemy's base 30 ahead: the area whose entry starts the battle, its town hall (the enemy hero), a defender of
+    // every unit kind, and the soldiers both sides send out when the battle starts.
+    private static void Battle(Transform prefabs, NPCManager towns, FreeUnitPopupUI freeUnits, GameController game)
+    {
+        var shot = new GameObject("Shot", typeof(ParticleSystem), typeof(StickyParticle), typeof(FadeParticle));
+        shot.transform.SetParent(prefabs, false);
+        Set(Host.Create<ParticleManager>("ParticleManager"), "particlePrefabs", new[] { shot });
+
+        var area = Host.Create<TriggerBaseAttackEvent>("EnemyBase");
+        area.transform.position = new Vector3(0f, 0f, 30f);
+        area.gameObject.AddComponent<BoxCollider>();
+        Set(area, "attackLayer", Layer.Player);
+        var townHall = Unit("TownHall", area.transform, true, NPCType.Shieldman, null, typeof(PlayerTower));
+        townHall.transform.localPosition = new Vector3(0f, 0f, 10f);
+        townHall.gameObject.AddComponent<BaseController>();
+        towns.enemyBases = new[] { townHall.GetComponent<ALife>() };
+
+        var kinds = new[]
+        {
+            (NPCType.Sniper, typeof(RifleManAttack), typeof(NPCLife)), (NPCType.Shieldman, typeof(ShieldManAttack), typeof(NPCLife)),
+            (NPCType.Shotgun, typeof(ShotgunAttack), typeof(NPCLife)), (NPCType.Spy, typeof(SpyAttack), typeof(NPCLife)),
+            (NPCType.Rambo, typeof(RamboAttack), typeof(NPCLife)), (NPCType.Tank, typeof(TankAttack), typeof(NPCLife)),
+            (NPCType.Jeep, typeof(JeepAttack), typeof(NPCLife)), (NPCType.MammothTank, typeof(MammothTankAttack), typeof(MammothTank)),
+            (NPCType.MissileTruck, typeof(MissileTruckAttack), typeof(MissileTruck)), (NPCType.Fighter, typeof(FighterAttack), typeof(NPCLife)),
+            (NPCType.Helicopter, typeof(HelicopterAttack), typeof(NPCLife)),
+        };
+        for (var i = 0; i < kinds.Length; i++)
+            Unit(kinds[i].Item1.ToString(), area.transform, true, kinds[i].Item1, kinds[i].Item2, kinds[i].Item3).transform.localPosition = new Vector3(3f * i - 15f, 0f, 5f);
+
+        var ai = Host.Create<AIManager>("AIManager");
+        ai.enemyHero = townHall.gameObject.AddComponent<EnemyHeroController>();
+        var ours = Host.Create<SoldierSpawnInfo>("OurSoldiers", ai.transform);
+        ours.spawnPoint.position = new Vector3(0f, 0f, 20f);
+        ours.prefab = Unit("Soldier", prefabs, false, NPCType.Sniper, typeof(RifleManAttack)).gameObject;
+        var theirs = Host.Create<SoldierSpawnInfo>("EnemySoldiers", ai.transform);
+        theirs.spawnPoint.position = new Vector3(0f, 0f, 45f);
+        theirs.prefab = Unit("Raider", prefabs, true, NPCType.Sniper, typeof(RifleManAttack)).gameObject;
+        Set(ai, "npcSpawnList", new[] { ours });
+        Set(ai, "enemySpawnList", new[] { theirs });
+        Set(ai, "freeUnitPopup", freeUnits);
+
+        // What the free-unit popup drops: the units by kind, their parachute, where they fall from and land.
+        Set(game, "soldierPrefabs", new[] { (NPCType.Military, typeof(MilitaryController)), (NPCType.Medic, typeof(MedicController)), (NPCType.Bazooka, typeof(FighterController)), (NPCType.Flame, typeof(FighterController)), (NPCType.Lancer, typeof(LancerController)) }
+            .Select(k => Unit(k.Item1.ToString(), prefabs, false, k.Item1, null, null, k.Item2)).ToList());
+        Set(game, "tankPrefabs", new[] { (NPCType.Tank, typeof(TankController)), (NPCType.Package_AntiAir, typeof(T_AAController)), (NPCType.Package_Nuke, typeof(T_NukeController)) }
+            .Select(k => Unit(k.Item1.ToString(), prefabs, false, k.Item1, null, null, k.Item2)).ToList());
+        var chute = Host.Create<Parachute>("Parachute", prefabs);
+        var web = Get<ParticleSystem>(chute, "webBreak").gameObject;
+        web.AddComponent<AutoDestroyObject>().enabled = false;
+        web.SetActive(false);
+        Set(freeUnits, "parachutePref", chute.gameObject);
+        Set(freeUnits, "soldierHook", Host.Create<Hook>("SoldierHook"));
+        Set(freeUnits, "tankHook", Host.Create<Hook>("TankHook"));
+        Host.Find("SoldierHook").transform.position = new Vector3(-3f, 0f, 15f);
+        Host.Find("TankHook").transform.position = new Vector3(3f, 0f, 15f);
+        Get<Transform>(freeUnits, "spawnPoint").position = new Vector3(0f, 20f, 15f);
+    }
+
+    // A unit of one side: its life, agent, collider, tag and layer, its attack with the weapon that attack holds, the
+    // child zone whose trigger hands the attack its target, and its ragdoll. Area damage hits the other side's layer.
+    private static NPCController Unit(string name, Transform parent, bool enemy, NPCType type, Type attackType, Type lifeType = null, Type controllerType = null)
+    {
+        var go = new GameObject(name, typeof(BoxCollider), typeof(NavMeshAgent));
+        go.transform.SetParent(parent, false);
+        go.tag = enemy ? Tag.Enemy : Tag.Player;
+        go.layer = enemy ? Layer.Enemy : Layer.Player;
+        var life = (ALife)go.AddComponent(lifeType ?? typeof(NPCLife));
+        life.team = enemy ? ALife.Team.Bad : ALife.Team.Good;
+        life.Attributes.AttackPower = 10;
+        Host.Fill(life);
+        var npc = (NPCController)go.AddComponent(controllerType ?? typeof(NPCController));
+        npc.npcType = type;
+        Host.Fill(npc);
+        var ragdoll = Host.Create<Ragdoll>("Ragdoll", go.transform);
+        ragdoll.gameObject.AddComponent<Animator>();
+        new GameObject("Limb", typeof(Rigidbody)).transform.SetParent(Get<Transform>(ragdoll, "root"), false);
+        if (attackType == null)
+            return npc;
+        var attack = go.AddComponent(attackType);
+        Host.Fill(attack);
+        foreach (var (field, gun) in new[] { ("rifle", typeof(Rifle)), ("pistol", typeof(Pistol)), ("shotgun", typeof(Shotgun)), ("miniGun", typeof(AutoGun)), ("gatlingGun", typeof(GatlingGun)) })
+        {
+            if (attackType.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+                continue;
+            var weapon = new GameObject(field).AddComponent(gun);
+            weapon.transform.SetParent(go.transform, false);
+            Host.Fill(weapon);
+            Set(attack, field, weapon);
+            if (weapon is Shotgun)
+            {
+                var pellets = ScriptableObject.CreateInstance<MultiPellet>();
+                Set(pellets, "bulletPref", bullet);
+                Set(pellets, "speed", 10f);
+                Set(pellets, "baseDamage", 5f);
+                Set(pellets, "pelletCount", 3);
+                Set(weapon, "fireShotgun", pellets);
+            }
+        }
+        foreach (var (field, value) in new (string, object)[] { ("damageRadius", 4f), ("maxDamage", 40) })
+            attackType.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(attack, value);
+        if (attackType.GetField("explosion", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(attack) is ParticleSystem blast)
+        {
+            var main = blast.main;
+            main.duration = 0.5f;
+        }
+        if (attackType.GetField("tankCanon", BindingFlags.Instance | BindingFlags.NonPublic) != null)
+            Get<Transform>(attack, "tankCanon").gameObject.layer = enemy ? Layer.Player : Layer.Enemy;
+        Host.Fill(Get<GameObject>(attack, "visual").AddComponent<ALifeVisual>());
+        var zone = new GameObject("Zone", typeof(SphereCollider), typeof(SendTriggerEventUpward3D));
+        zone.transform.SetParent(go.transform, false);
+        return npc;
+    }
+
+    // An on-screen arrow to a world target.
+    private static ReturnHomeMarker Marker(string name, Transform ui)
+    {
+        var marker = Host.Create<ReturnHomeMarker>(name, ui);
+        marker.gameObject.AddComponent<RectTransform>();
+        return marker;
     }
 
     private static Transform Slots(Transform parent, int count, bool active)

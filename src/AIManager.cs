@@ -231,6 +231,7 @@ public class AIManager : MonoBehaviour
 
     void PlayerAttackTownhall(Transform player)
     {
+        StartAttack();
         EnemyHeroController enemyHero = this.enemyHero;
         if (enemyHero == null)
         {
@@ -246,6 +247,7 @@ public class AIManager : MonoBehaviour
 
     void OnEnemyTowerFall()
     {
+        GameManager.currentGameState = GameState.Win;
         PlayerHero.Instance._animator.SetTrigger("Cheer");
         // Stops Tick and Start on this component before the end-of-battle sequence runs.
         StopAllCoroutines();
@@ -303,9 +305,19 @@ public class AIManager : MonoBehaviour
     {
     }
 
+    // The player reaching the enemy's base starts the battle once: both sides' soldiers come out,
+    // the waves begin and the attack is announced.
     public void StartAttack()
     {
+        if (startAttacking)
+            return;
         startAttacking = true;
+        foreach (var info in npcSpawnList)
+            AddPlayerSoldiers(info);
+        foreach (var info in enemySpawnList)
+            AddEnemySoldiers(info);
+        WaveSystem.Instance.EnableIdle = false;
+        EventsController.RaiseSendMsgEvent("", SendMsgType.AttackStarted);
     }
     #region NPC_Movement
 

@@ -340,9 +340,11 @@ public class EventsController : MonoBehaviour
 
 	public static event Action OnTownTowerFallenEvent;
 
+	// A town tower falling (PlayerTower with its NPC) is the enemy's town hall fall.
 	public static void TownTowerFallen()
 	{
 		OnTownTowerFallenEvent?.Invoke();
+		RaiseEnemyTownHallFallEvent();
 	}
 
 	// The player's town hall falling is the player tower fall.

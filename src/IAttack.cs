@@ -107,6 +107,7 @@ public abstract class IAttack : MonoBehaviour
 	protected virtual void Start()
 	{
 		alife = GetComponentInParent<ALife>();
+		controller = GetComponentInParent<NPCController>();
 	}
 
 	protected virtual void Update()
@@ -117,15 +118,19 @@ public abstract class IAttack : MonoBehaviour
 		}
 	}
 
-	// The unit that entered the attack zone becomes the target.
+	// The unit that entered the attack zone becomes the target, and the unit attacks it until it leaves.
 	private void OnTriggerEnterFromChild(Collider other)
 	{
 		currentTarget = other.GetComponentInParent<ALife>();
 		CallTriggerEnter(other);
+		if (controller != null)
+			controller.Attack(currentTarget);
 	}
 
 	private void OnTriggerExitFromChild(Collider other)
 	{
+		if (controller != null)
+			controller.Attack(null);
 		CallTriggerExit(other);
 	}
 }

@@ -1,8 +1,8 @@
 using _Project.Scripts.Level;
 using UnityEngine;
 
-// Marks the level being played as finished (its index under LEVEL_MARKED_FINAL); marking it
-// again changes nothing.
+// Marks the level being played as finished (its index under LEVEL_MARKED_FINAL) and moves the
+// player on to the next level.
 public static class LevelMarkService
 {
     private const string MarkKey = "LEVEL_MARKED_FINAL";
@@ -14,5 +14,6 @@ public static class LevelMarkService
             : PPController.GetItem(PPKeys.LevelNo);
 
         PlayerPrefs.SetInt(MarkKey, index);
+        PPController.SetItem(PPKeys.LevelNo, index + 1);
     }
 }

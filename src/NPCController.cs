@@ -59,6 +59,13 @@ public class NPCController : MonoBehaviour
 
 	private bool isRunning;
 
+	[SerializeField]
+	private float attackRate = 1f;
+
+	private ALife attackTarget;
+
+	private float nextAttack;
+
 	public float health
 	{
 		get { return life != null ? life.health : 0f; }
@@ -86,6 +93,12 @@ public class NPCController : MonoBehaviour
 
 	private void Update()
 	{
+		// Fires at the target in the attack zone every attackRate seconds while both live.
+		if (attackTarget != null && !isDead && attackTarget.WState == LifeState.ALIVE && Time.time >= nextAttack)
+		{
+			nextAttack = Time.time + attackRate;
+			DoAttackNPC(attackTarget.transform.position);
+		}
 		// Walks the path: on reaching a point the agent heads for the next one.
 		if (agent == null || pathIndex >= pathPoints.Count)
 		{
@@ -216,6 +229,14 @@ public class NPCController : MonoBehaviour
 	public void DoAttackNPC(Vector3 pos)
 	{
 		attack.DoAttack(pos);
+	}
+
+	// The attack zone's target; null when it leaves, which ends the attack.
+	public void Attack(ALife target)
+	{
+		if (target == null && attackTarget != null && !isDead)
+			DisableAttack();
+		attackTarget = target;
 	}
 
 	public void AttackedByPlayer(Transform player)

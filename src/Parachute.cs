@@ -71,8 +71,7 @@ public class Parachute : MonoBehaviour
         if (pos.y <= groundHeight)
         {
             landed = true;
-            if (packModel != null)
-                packModel.enabled = false;
+            DropParachute();
             onLanded?.Invoke(npc);
         }
     }

@@ -9,4 +9,11 @@ public class PlayerBase : MonoBehaviour
     {
         cannon.SetActive(true);
     }
+
+    // The player coming back to the base is the reach home.
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.CompareTag(BattleLand.Tag.Player))
+            EventsController.RaiseReachHomeEvent();
+    }
 }

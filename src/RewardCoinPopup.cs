@@ -94,6 +94,7 @@ public class RewardCoinPopup : IPopup
         if (GameManager.currentGameState == GameState.Win)
         {
             reachedHome = true;
+            UIManager.Instance.ShowPopup(PopupType.REWARD_COIN);
         }
     }
 

@@ -26,7 +26,7 @@ public class RifleManAttack : IAttack
     public override void DisableAttack()
     {
         // A last shot is fired only when a target is still held.
-        if(currentTarget != null)
+        if (currentTarget != null && currentParticle != null)
         {
             if (currentParticle.TryGetComponent(out StickyParticle sticky))
             {

@@ -26,7 +26,7 @@ public class ShieldManAttack : IAttack
     public override void DisableAttack()
     {
         // With no current target the attack ends quietly without a last shot.
-        if (currentTarget != null)
+        if (currentTarget != null && currentParticle != null)
         {
             if (currentParticle.TryGetComponent(out StickyParticle sticky))
             {

@@ -27,7 +27,7 @@ public class ShotgunAttack : IAttack
     public override void DisableAttack()
     {
         // Without a current target the attack is left without firing again.
-        if (currentTarget != null)
+        if (currentTarget != null && currentParticle != null)
         {
             if (currentParticle.TryGetComponent(out StickyParticle sticky))
             {

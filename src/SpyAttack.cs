@@ -23,7 +23,7 @@ public class SpyAttack : IAttack
 
     public override void DisableAttack()
     {
-        if (currentTarget != null)
+        if (currentTarget != null && currentParticle != null)
         {
             if (currentParticle.TryGetComponent(out StickyParticle sticky))
             {

@@ -28,6 +28,8 @@ public class TankAttack : IAttack
     {
         base.Start();
         life = GetComponent<ALife>();
+        // The explosion stands for the current particle until the first shell lands.
+        currentParticle = explosion.gameObject;
         life.onHealthChange.AddListener(HealthChange);
         onDeathEvent.AddListener(DeathExplosion);
     }

@@ -279,6 +279,7 @@ public partial class TutorialManager : MonoBehaviour
     // The enemy base is down: its marker goes and the chest marker points at the reward.
     void EnemyTowerFall()
     {
+        chestTarget.gameObject.SetActive(true);
         enemyBaseMarker.SetReturnHomeMarker(false);
         chestMarker.target = chestTarget;
         chestMarker.SetReturnHomeMarker(true);

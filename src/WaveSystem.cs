@@ -50,5 +50,6 @@ public class WaveSystem : MonoBehaviour
         }
         nextLevelIn = Mathf.CeilToInt(GetTimePass(stage - 1, wave));
         OnLevelChange?.Invoke();
+        EventsController.RaiseWaveStartEvent();
     }
 }

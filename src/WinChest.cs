@@ -29,6 +29,7 @@ public class WinChest : MonoBehaviour
     void ReachHome()
     {
         WayPointMgr.Instance.TryRemovePlayerMarker(chestMarker);
+        OpenChest();
     }
 
     private void OnDisable()
@@ -77,5 +78,6 @@ public class WinChest : MonoBehaviour
     private void ChestOpenCallback()
     {
         GameMgr.Instance.gameState=GameState.MainMenu;
+        CloseChest();
     }
 }

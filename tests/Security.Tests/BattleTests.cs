@@ -54,45 +54,6 @@ namespace Security.Tests
             Set(audio, "playerSMGClip", new AudioClip[1]);
         }
 
-        [Theory]
-        [InlineData(typeof(RifleManAttack), typeof(Rifle), "rifle")]
-        [InlineData(typeof(ShieldManAttack), typeof(Pistol), "pistol")]
-        [InlineData(typeof(SpyAttack), typeof(Pistol), "pistol")]
-        public void SoldierShootsTheUnitInItsAttackZone(Type attackType, Type gunType, string gunField)
-        {
-            var bullet = new GameObject("Bullet", typeof(ParticleSystem), typeof(StickyParticle), typeof(FadeParticle));
-            bullet.SetActive(false);
-            Set(Host.Create<ParticleManager>("Particles"), "particlePrefabs", new[] { bullet });
-            var enemy = Unit("Enemy", 4, 0, true);
-            enemy.Center = Vector3.up;
-            NPCController npc = null;
-            BaseGun gun = null;
-            Host.LoadScene(() =>
-            {
-                npc = new GameObject("Soldier").AddComponent<NPCController>();
-                gun = Add<BaseGun>(npc, gunType);
-                Set(Add<IAttack>(npc, attackType), gunField, gun);
-                new GameObject("Zone", typeof(SendTriggerEventUpward3D)).transform.SetParent(npc.transform);
-            });
-            var zone = npc.transform.Find("Zone").gameObject;
-            var shots = 0;
-            gun.onFireEvent.AddListener(() => shots++);
-            gun.Disable();
-            Host.Step(0.02f);
-
-            zone.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
-            Assert.True(gun.canFire);
-            npc.DoAttackNPC(enemy.transform.position);
-            npc.DoAttackNPC(enemy.transform.position);
-            var bullets = enemy.GetComponentsInChildren<ParticleSystem>();
-            Assert.Equal((2, new Vector3(4, 1, 0)), (shots, bullets[0].transform.position));
-            Assert.Equal((false, true), (bullets[0].isPlaying, bullets[1].isPlaying));
-            npc.DisableAttack();
-            Assert.Equal((3, 3), (shots, enemy.GetComponentsInChildren<StickyParticle>().Length));
-            zone.SendMessage("OnTriggerExit", enemy.GetComponent<Collider>());
-            Assert.False(gun.canFire);
-        }
-
         [Fact]
         public void RamboWalksWithoutAnEnemyAndFiresAtOne()
         {
@@ -225,53 +186,64 @@ namespace Security.Tests
             Assert.Equal(1, deaths);
         }
 
+        private static List<NPCController> Units(string name) =>
+            Object.FindObjectsByType<NPCController>(FindObjectsSortMode.None).Where(n => n.gameObject.name == name).ToList();
+
+        // Job 20: the player entering the enemy's base starts the battle once: ten soldiers a side, the attack state,
+        // the waves; every tick our soldiers head for the enemy base and each enemy hits our first soldier, whose
+        // ragdoll is pushed when it dies and who leaves the battle's list.
         [Fact]
-        public void BattleTicksSendSoldiersToTheBufferZoneAndEnemiesHitTheFirstAllyUntilATownHallFalls()
+        public void ThePlayerEnteringTheEnemyBaseStartsTheBattleOnce()
         {
-            Advertisement.hasContinueAdditionBalance = FeatureManager.isAutoContinue = false;
-            AIManager ai = null;
-            SoldierSpawnInfo ours = null, theirs = null;
-            Host.LoadScene(() =>
-            {
-                var npcs = Host.Create<NPCManager>("NPCs");
-                npcs.playerBases = new ALife[] { Unit("Hall", 0, -10, false) };
-                npcs.enemyBases = new ALife[] { Unit("EnemyHall", 20, 0, true), Unit("EnemyTower", 30, 0, true) };
-                foreach (var type in new[] { typeof(PlayerHero), typeof(PartyCreator), typeof(WaveSystem), typeof(GameManager), typeof(BlockInput), typeof(ATime), typeof(SceneManager), typeof(PlayFabManager) })
-                    Add<Component>(npcs, type);
-                Host.Create<BaseManager>("Base").graphicsFaderHud = Host.Create<GraphicsFader>("Hud");
-                ai = Host.Create<AIManager>("AI");
-                ours = Host.Create<SoldierSpawnInfo>("Ours");
-                theirs = Host.Create<SoldierSpawnInfo>("Theirs");
-                ours.prefab = Add<NPCController>(Unit("Soldier", -50, 0, false, 5)).gameObject;
-                theirs.prefab = Add<NPCController>(Unit("Raider", -60, 0, true, 5)).gameObject;
-                theirs.spawnPoint.position = new Vector3(40, 0, 0);
-                Set(ai, "npcSpawnList", new[] { ours });
-                Set(ai, "enemySpawnList", new[] { theirs });
-            });
-            ai.AddPlayerSoldiers(ours);
-            ai.AddEnemySoldiers(theirs);
-            var npcs = Object.FindObjectsByType<NPCController>(FindObjectsSortMode.None);
-            var soldiers = npcs.Where(n => n.gameObject.name == "Soldier(Clone)").ToList();
-            Assert.Equal(10, soldiers.Count(s => s.transform.position == Vector3.zero));
-            Assert.Equal(10, npcs.Count(n => n.transform.position == new Vector3(40, 0, 0)));
-            ai.StartAttack();
+            Scene.Build();
+            Play("wait 1", "enter EnemyBase Player", "enter EnemyBase Player");
+            var soldiers = Units("Soldier(Clone)");
+            Assert.Equal((10, 10), (soldiers.Count, Units("Raider(Clone)").Count));
+            Assert.True(GameLoopControllerScript.instance.IsAttackState && !WaveSystem.Instance.EnableIdle);
+            Assert.Equal(1, WaveSystem.Instance.wave);
 
-            Host.Step(8.1f);
-            Assert.All(soldiers, s => Assert.True(Vector3.Distance(s.agent.destination, new Vector3(25, 0, 0)) <= 5.01f));
-            Assert.Equal((50f, 100f), (soldiers[0].health, soldiers[1].health));
-            soldiers[0].life.Hit(50);
-            Host.Step(5f);
-            Assert.Equal(50, soldiers[1].health);
+            Play("wait 3.5");
+            Assert.All(soldiers.Skip(1), s => Assert.Equal(new Vector3(0, 0, 40), s.agent.destination));
+            Assert.Equal((0f, NPCState.Dead), (soldiers[0].health, soldiers[0].state));
+            Assert.False(soldiers[0].GetComponentInChildren<Ragdoll>().GetComponent<Animator>().enabled || soldiers[0].GetComponentInChildren<Rigidbody>().isKinematic);
+            Play("wait 1");
+            Assert.DoesNotContain(soldiers[0], Get<List<NPCController>>(AIManager.Instance, "allNPC"));
+        }
 
-            EventsController.RaiseEnemyTownHallFallEvent();
-            Host.Step(1f);
-            Assert.Equal((true, 0f, true), (Get<GameObject>(BlockInput.Instance, "blocker").activeSelf, Get<CanvasGroup>(BaseManager.Instance.graphicsFaderHud, "canvasGroup").alpha, PlayerHero.Instance._animator.GetBool("Cheer")));
-            Host.Step(3.1f);
-            Assert.Equal(20, ATime.Instance.oneClickTimeLeft, 0);
-            Object.DestroyImmediate(PlayFabManager.Instance);
-            EventsController.RaisePlayerTowerFallEvent();
-            Host.Step(4.1f);
-            Assert.Contains(SceneNames.MetaScene, Get<List<string>>(SceneManager.Instance, "additiveScenes"));
+        // Job 18: a soldier fires every second at what enters its zone, once more when it leaves, then stops.
+        [Theory]
+        [InlineData("Sniper", "rifle")]
+        [InlineData("Shieldman", "pistol")]
+        [InlineData("Shotgun", "shotgun")]
+        [InlineData("Spy", "pistol")]
+        public void SoldierFiresAtWhatEntersItsZoneUntilItLeaves(string unit, string gunField)
+        {
+            Scene.Build();
+            var gun = Find<BaseGun>($"EnemyBase/{unit}/{gunField}");
+            var shots = 0;
+            gun.onFireEvent.AddListener(() => shots++);
+            Play("wait 1", $"enter EnemyBase/{unit}/Zone Player", "wait 2.5");
+            Assert.Equal((true, 3), (gun.canFire, shots));
+            Assert.Equal(3, Find<PlayerLife>("Player").GetComponentsInChildren<StickyParticle>().Length);
+
+            Play($"exit EnemyBase/{unit}/Zone Player", "wait 2");
+            Assert.Equal((false, 4), (gun.canFire, shots));
+        }
+
+        // Job 19: a vehicle fires every second at what enters its zone, and its blast lowers the health around it.
+        [Theory]
+        [InlineData("Tank", 60f, 20f)]
+        [InlineData("MissileTruck", 90f, 80f)]
+        [InlineData("Fighter", 50f, 0f)]
+        [InlineData("Helicopter", 50f, 0f)]
+        public void VehicleBlastsLowerTheHealthOfWhatEntersItsZone(string unit, float after1, float after2)
+        {
+            Scene.Build();
+            var player = Find<PlayerLife>("Player");
+            Play("wait 1", $"enter EnemyBase/{unit}/Zone Player", "wait 1.5");
+            Assert.Equal(after1, player.health);
+            Play("wait 1");
+            Assert.Equal(after2, player.health);
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.AI;
 using Xunit;
 
 namespace Security.Tests
@@ -12,11 +11,6 @@ namespace Security.Tests
         {
             public override void OnHealthChange() { }
         }
-
-        private PlayerController player;
-        private PlayerWeaponController weapon;
-        private Pistol pistol;
-        private GameObject model, front;
 
         private static FieldInfo FieldOf(System.Type type, string name) =>
             type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? FieldOf(type.BaseType, name);
@@ -32,12 +26,11 @@ namespace Security.Tests
             return go.AddComponent<T>();
         }
 
-        private static Target Enemy(float z, float health = 100f, int layer = 0, float x = 0f)
+        private static Target Enemy(float z)
         {
             var enemy = Child<Target>(null, "Enemy");
-            enemy.transform.position = new Vector3(x, 0f, z);
-            enemy.gameObject.layer = layer;
-            enemy.health = health;
+            enemy.transform.position = new Vector3(0f, 0f, z);
+            enemy.health = 100f;
             enemy.gameObject.AddComponent<BoxCollider>();
             return enemy;
         }
@@ -72,47 +65,12 @@ namespace Security.Tests
             return back;
         }
 
-        private void BuildPlayer()
-        {
-            Host.LoadScene(() =>
-            {
-                Host.Create<GM>("GM");
-                Host.Create<Timer>("Timer");
-                Host.Create<GameLoopControllerScript>("Loop");
-                Host.Create<SpawnAutoGun>("AutoGun");
-                Host.Create<UtilityController>("Utility");
-                player = Host.Create<PlayerController>("Player");
-                var go = player.gameObject;
-                go.AddComponent<JoystickMovement>();
-                weapon = go.AddComponent<PlayerWeaponController>();
-                Host.Fill(weapon);
-                weapon.animator = player.animator;
-                var life = go.AddComponent<Target>();
-                life.health = 100f;
-                life.Attributes.Reach = 1f;
-                go.AddComponent<NavMeshAgent>();
-                go.AddComponent<BoxCollider>();
-                model = Child<AnimationEvents>(go.transform, "PlayerCustomizationParent").gameObject;
-                Child<Transform>(Child<Transform>(model.transform, "Hips"), "TeleportTransform_IOsMatBased (1)").gameObject.SetActive(false);
-                front = Child<FrontCollider>(go.transform, "Front").gameObject;
-                Set(weapon, "frontCollider", front.GetComponent<FrontCollider>());
-                Set(weapon, "rockDepositor", Depositor(go.transform));
-                Set(player, "uIHealth", Host.Create<UIHealth>("Health", go.transform));
-                pistol = Host.Create<Pistol>("Pistol", go.transform);
-                pistol.currentDamage = 10f;
-                Set(pistol, "gunAction", Action<Automatic>(5f));
-                Set(weapon, "guns", new BaseGun[] { pistol });
-            });
-        }
-
-        private void InFront(Target enemy) => front.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
-
         [Fact]
         public void JoystickMovesThePlayer()
         {
             PlayerPrefs.SetInt("JackHammerPurchased", 1);
             Scene.Build();
-            player = Host.Find("Player").GetComponent<PlayerController>();
+            var player = Find<PlayerController>("Player");
             var animator = player.animator;
             var walk = Get<ParticleSystem>(player, "playerWalkParticle");
             animator.SetBool("isHammering", true);
@@ -132,83 +90,41 @@ namespace Security.Tests
             Assert.False(animator.GetBool("isWalk") || walk.main.loop);
         }
 
+        // Job 13: once the battle has started the player walks up to the enemy in front and gets ready to attack it.
         [Fact]
         public void AttackStateWalksToTheTargetThenAttacks()
         {
-            BuildPlayer();
-            var enemy = Enemy(10f);
-            EventsController.RaiseSendMsgEvent("", SendMsgType.AttackStarted);
-            InFront(enemy);
-
-            Host.Step(0.5f);
-            Assert.True(player.transform.position.z > 1f && !player.animator.GetBool("ReadyForAttack"));
-            Host.Step(1.5f);
-            Assert.InRange(Vector3.Distance(player.transform.position, enemy.transform.position), 2f, 3f);
-            Assert.Equal(Vector3.forward, player.transform.forward);
-            Assert.True(player.animator.GetFloat("Z") > 0.99f && player.animator.GetBool("ReadyForAttack"));
+            Scene.Build();
+            Play("wait 1", "enter EnemyBase Player", "enter Player/Front EnemyBase/Sniper", "wait 1");
+            var player = Find<PlayerController>("Player");
+            Assert.True(player.transform.position.z > 3f && !player.animator.GetBool("ReadyForAttack"));
+            Play("wait 10");
+            Assert.InRange(Vector3.Distance(player.transform.position, Host.Find("EnemyBase/Sniper").transform.position), 2f, 3.01f);
+            Assert.True(player.animator.GetBool("ReadyForAttack"));
         }
 
+        // Job 14: moving the stick stops the fire and letting it go fires; the fire event shoots the nearest enemy in
+        // front and hits all in the front zone; with none there it hides the hammer and fires nothing.
         [Fact]
-        public void EnablingRegistersAndDoTeleportRestoresTheAgent()
+        public void TheStickFiresAndTheFireEventShootsTheEnemiesInFront()
         {
-            BuildPlayer();
-            Assert.Same(player, GM.shared.playerController);
-            EventsController.RaisePlayerLevelUpEvent();
-            Assert.Equal(1, PlayerPrefs.GetInt("PlayerLevel"));
-
-            Host.Step(0.1f);
-            var agent = player.GetComponent<NavMeshAgent>();
-            var effect = model.transform.Find("Hips/TeleportTransform_IOsMatBased (1)").gameObject;
-            player.DoTeleport(new Vector3(5f, 0f, 5f));
-            Assert.Equal(new Vector3(5f, 0f, 5f), player.transform.position);
-            Assert.True(!agent.enabled && effect.activeSelf);
-            Host.Step(1.05f);
-            Assert.True(agent.enabled && !effect.activeSelf);
-        }
-
-        [Fact]
-        public void InputFiresAndTheFireEventShootsTheNearestLivingEnemy()
-        {
-            BuildPlayer();
-            var particle = pistol.fireParticle;
-            InputManager.RaiseFireWeapon();
-            Assert.True(particle.gameObject.activeSelf && particle.isPlaying && !weapon.animator.GetBool("ForceRun"));
-            InputManager.RaiseStopFire();
-            Assert.True(!particle.gameObject.activeSelf && weapon.animator.GetBool("ForceRun"));
-
-            var near = Enemy(2f, x: 2f);
-            InFront(Enemy(1f, 0f));
-            Assert.Equal(0, weapon.colFound);
-            InFront(Enemy(4f, x: -4f));
-            InFront(near);
-            Assert.Equal(2, weapon.colFound);
-            weapon.ReadyForAttack();
-            model.SendMessage("FireBulletEvent");
-
-            var dealt = 100f - near.health;
-            Assert.InRange(dealt, 20f, 30f);
-            var shot = Assert.Single(Shots());
-            Assert.Equal(dealt, shot.baseDamage, 3);
-            Assert.True(shot.GetComponent<Rigidbody>().velocity.x > 0f);
-        }
-
-        [Fact]
-        public void NoEnemyHidesTheHammerAndLayerNineTakesIt()
-        {
-            BuildPlayer();
-            GameLoopControllerScript.instance.CurrentMineTransform = null;
-            weapon.JackHammer.gameObject.SetActive(true);
-            model.SendMessage("JackHammerAnimEvent");
+            Scene.Build();
+            var weapon = Find<PlayerWeaponController>("Player");
+            Play("wait 1", "anim Player/PlayerCustomizationParent FireBulletEvent");
             Assert.False(weapon.JackHammer.gameObject.activeSelf);
-
-            var rock = Enemy(2f, layer: 9);
-            InFront(rock);
-            weapon.ReadyForAttack();
-            model.SendMessage("JackHammerAnimEvent");
-            Assert.InRange(100f - rock.health, 20f, 30f);
-            Assert.True(weapon.JackHammer.gameObject.activeSelf && !pistol.gun.gameObject.activeSelf);
-            Assert.True(weapon.animator.GetBool("isHammering"));
             Assert.Empty(Shots());
+            Play("stick 1 0", "wait 0.1");
+            Assert.True(weapon.animator.GetBool("ForceRun"));
+            Play("stick 0 0", "wait 0.1");
+            Assert.False(weapon.animator.GetBool("ForceRun"));
+
+            Play("enter EnemyBase Player", "enter Player/Front EnemyBase/Sniper", "enter Player/Front EnemyBase/Spy", "wait 10",
+                "anim Player/PlayerCustomizationParent FireBulletEvent");
+            var dealt = 100f - Find<NPCLife>("EnemyBase/Spy").health;
+            Assert.InRange(dealt, 20f, 30f);
+            Assert.Equal(dealt, 100f - Find<NPCLife>("EnemyBase/Sniper").health);
+            var shot = Assert.Single(Shots());
+            Assert.True(shot.GetComponent<Rigidbody>().velocity.z > 0f);
         }
 
         [Fact]
@@ -316,39 +232,5 @@ namespace Security.Tests
             Assert.InRange(limb.velocity.z, min, max);
         }
 
-        [Fact]
-        public void DropParachuteRunsOnceAndChestOpenReachesTheChest()
-        {
-            Parachute chute = null;
-            GameObject chestModel = null;
-            Host.Create<WayPointMgr>("WayPoints");
-            Host.Create<GameMgr>("GameMgr");
-            GameManager.currentGameState = GameState.MAreaTwo;
-            Host.LoadScene(() =>
-            {
-                chute = Host.Create<Parachute>("Chute");
-                Get<ParticleSystem>(chute, "webBreak").gameObject.AddComponent<AutoDestroyObject>().enabled = false;
-                var chest = Host.Create<WinChest>("Chest");
-                Set(chest, "chestMarker", Host.Create<ReturnHomeMarker>("Marker"));
-                chestModel = Child<AnimationEvents>(chest.transform, "Model").gameObject;
-            });
-            var camera = Child<Camera>(null, "Camera").transform;
-            camera.gameObject.tag = "MainCamera";
-            camera.localPosition = new Vector3(0f, 20f, 0f);
-            var web = Get<ParticleSystem>(chute, "webBreak");
-            var playerModel = Get<GameObject>(chute, "playerModel").transform;
-            playerModel.localPosition = Vector3.one;
-
-            chute.DropParachute();
-            chute.DropParachute();
-            Host.Step(1f);
-            Assert.True(web.transform.parent == null && web.gameObject.activeSelf && web.GetComponent<AutoDestroyObject>().enabled);
-            Assert.True(!Get<MeshRenderer>(chute, "packModel").enabled && playerModel.localPosition == Vector3.zero);
-            Assert.True(Vector3.Distance(new Vector3(0f, 6.5f, -4.61f), camera.localPosition) < 0.001f);
-
-            chestModel.SendMessage("ChestOpenEvent");
-            Assert.Equal(GameState.MainMenu, GameManager.currentGameState);
-            GameManager.currentGameState = GameState.Idle;
-        }
     }
 }

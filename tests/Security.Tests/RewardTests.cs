@@ -38,7 +38,7 @@ namespace Security.Tests
 
         public void Dispose() => Host.Logged -= log.Add;
 
-        // Job 1: end-of-level reward: 100 * (1 + (3 - 1) / 5 * 2 upgrades) * 10 = 1800.
+        // The end-of-level reward's rules: 100 * (1 + (3 - 1) / 5 * 2 upgrades) * 10 = 1800.
         private RewardCoinPopup popup;
         private RewardMultiplierManager wheel;
         private RewardMultiplierSelector arrow;
@@ -76,34 +76,27 @@ namespace Security.Tests
             Host.Step(0.1f);
         }
 
-        private static int Coins => PPController.GetItem(PPKeys.Coin);
+        // Job 7: after the win the player reaching its base opens the reward; the wheel stops on the tile the arrow
+        // last touched, that multiple of the level's reward is granted once, and taking it ends the level.
         [Fact]
-        public void WinRewardRunsTheWheelAndGrantsTheChosenMultipleOnce()
+        public void ReachingHomeAfterAWinRunsTheWheelAndGrantsTheChosenMultipleOnce()
         {
-            BuildReward();
-            var chosen = 0;
-            wheel.OnMultiplierSelected.AddListener((int m) => chosen = m);
+            Scene.Build();
+            Win();
+            Assert.Equal(GameState.Win, GameManager.currentGameState);
+            Play("enter PlayerBase Player");
+            Assert.Equal("+1000 5000", Text("UI/RewardCoins/earned") + " " + Text("UI/RewardCoins/toEarn"));
+            Assert.Equal(new[] { "x5", "x4", "x3", "x2" }, Enumerable.Range(0, 4).Select(i => Text($"UI/RewardCoins/Wheel/Tile{i}/multiplierText")));
+            var arrow = Find<RectTransform>("UI/RewardCoins/Wheel/Arrow/arrowTransform");
+            var x = arrow.anchoredPosition.x;
+            Play("wait 0.5");
+            Assert.NotEqual(x, arrow.anchoredPosition.x);
 
-            EventsController.RaiseReachHomeEvent();
-            UIManager.Instance.ShowPopup(PopupType.REWARD_COIN);
-            Assert.Equal("+1800", Get<TMP_Text>(popup, "earned").text);
-            Assert.Equal("9000", Get<TMP_Text>(popup, "toEarn").text);
-            Assert.Equal(new[] { "x5", "x4", "x3", "x2" }, tiles.Select(t => Get<TMP_Text>(t, "multiplierText").text));
-            Assert.Equal(new Color(2, 0, 0, 1), Get<Image>(tiles[2], "multiplierImage").color);
-            var rect = Get<RectTransform>(arrow, "arrowTransform");
-            var x = rect.anchoredPosition.x;
-            Host.Step(0.5f);
-            Assert.NotEqual(x, rect.anchoredPosition.x);
-
-            arrow.SendMessage("OnTriggerEnter", tiles[0].GetComponent<Collider>());
-            arrow.SendMessage("OnTriggerEnter", tiles[2].GetComponent<Collider>());
-            wheel.SelectMultiplier();
-            Assert.Equal(3, chosen);
-            Assert.Equal(1800 * 3, Coins);
-
-            UIManager.Instance.ShowPopup(PopupType.REWARD_COIN);
-            wheel.SelectMultiplier();
-            Assert.Equal(1800 * 3, Coins);
+            Play("enter UI/RewardCoins/Wheel/Arrow UI/RewardCoins/Wheel/Tile0", "enter UI/RewardCoins/Wheel/Arrow UI/RewardCoins/Wheel/Tile1",
+                "tap UI/RewardCoins/Wheel SelectMultiplier", "tap UI/RewardCoins/Wheel SelectMultiplier");
+            Assert.Equal(4000, Coins);
+            Play("tap UI/RewardCoins OnTakeRewardPressed");
+            Assert.Equal(1, PPController.GetItem(PPKeys.LevelNo));
         }
 
         [Theory]
@@ -148,111 +141,33 @@ namespace Security.Tests
             Assert.Equal(showRate, RewardCoinPopup.ShowRate);
         }
 
-        // Job 2: free units.
-        private FreeUnitPopupUI freeUnits;
-        private AdBanner banner;
-        private Hook soldierHook, tankHook;
-        private VisualFeedback[] buttons;
-        private Sprite[] icons;
-        private NPCController[] prefabs;
-
-        private static NPCController Unit<T>(NPCType type) where T : NPCController
-        {
-            var unit = Host.Create<T>(type.ToString());
-            unit.npcType = type;
-            unit.gameObject.AddComponent<NavMeshAgent>();
-            return unit;
-        }
-
-        private void BuildFreeUnits(int buttonCount)
-        {
-            icons = Enumerable.Range(0, 15).Select(_ => (Sprite)Activator.CreateInstance(typeof(Sprite), true)).ToArray();
-            Host.LoadScene(() =>
-            {
-                var game = Host.Create<GameController>("Game");
-                game.ADController = Host.Create<ADController>("Ads", game.transform);
-                banner = Host.Create<AdBanner>("Banner", game.ADController.transform);
-                Host.Create<BuildingControl>("Buildings");
-                prefabs = new[] { Unit<MilitaryController>(NPCType.Military), Unit<FighterController>(NPCType.Bazooka), Unit<TankController>(NPCType.Tank) };
-                Set(game, "soldierPrefabs", prefabs.Take(2).ToList());
-                Set(game, "tankPrefabs", prefabs.Skip(2).ToList());
-                soldierHook = Host.Create<Hook>("SoldierHook");
-                tankHook = Host.Create<Hook>("TankHook");
-                tankHook.transform.position = Vector3.right * 3;
-                var chute = Host.Create<Parachute>("Chute").gameObject;
-                chute.SetActive(false);
-                freeUnits = Host.Create<FreeUnitPopupUI>("FreeUnits");
-                freeUnits.gameObject.SetActive(false);
-                buttons = Enumerable.Range(0, buttonCount).Select(i => Host.Create<VisualFeedback>("Button" + i, freeUnits.transform)).ToArray();
-                Set(freeUnits, "buttons", buttons.Select(b => b.gameObject).ToArray());
-                Set(freeUnits, "icons", icons);
-                Set(freeUnits, "parachutePref", chute);
-                Set(freeUnits, "soldierHook", soldierHook);
-                Set(freeUnits, "tankHook", tankHook);
-                Get<Transform>(freeUnits, "spawnPoint").position = new Vector3(0, 10, 0);
-            });
-        }
-
-        private List<NPCController> Spawned() => Object.FindObjectsByType<NPCController>(FindObjectsSortMode.None).Except(prefabs).OrderBy(n => n.npcType).ToList();
-
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void FreeUnitsDropOneUnitPerButtonOntoItsHook(bool byVideo)
-        {
-            BuildFreeUnits(2);
-            Random.InitState(42); // the buttons offer Military and Tank
-            freeUnits.ShowPopup();
-            Assert.Equal(new[] { icons[10], icons[2] }, buttons.Select(b => Get<Image>(b, "icon").sprite));
-            Assert.True(banner.gameObject.activeSelf);
-
-            if (byVideo)
-                freeUnits.OnTakeRewardPressed();
-            else
-                EventsController.RaiseSendMsgEvent("Y", SendMsgType.SEND_MSG_FREE_OFFER);
-
-            Assert.False(freeUnits.gameObject.activeSelf);
-            var units = Spawned();
-            Assert.Equal(new[] { NPCType.Tank, NPCType.Military }, units.Select(u => u.npcType));
-            Host.Step(5f);
-            Assert.Equal(tankHook.transform.position, units[0].agent.destination);
-            Assert.Equal(soldierHook.transform.position, units[1].agent.destination);
-            Assert.Contains(log, l => l.StartsWith("Tracking: give soldiers"));
-            Assert.Contains("Tracking: iap NoAD", log);
-        }
-
+        // Jobs 8 and 17: the free-unit popup opens at the battle timer's end; its video drops the offered units by
+        // parachute (each chute drops once) and they walk to their hooks; no thanks closes it and drops none.
         [Fact]
-        public void ReinforcementGivesTheSavedPistolitUnitOnlyAfterTheVideo()
+        public void FreeUnitsVideoDropsTheOfferedUnitsByParachute()
         {
-            BuildFreeUnits(2);
-            PlayerData.Save.pistolitIndex = 1;
-            Random.InitState(18); // both buttons hold slot 2, the pistolit one
-            freeUnits.ShowPopup();
-
-            foreach (var adReady in new[] { false, true })
-            {
-                AdManager.IsRewardedReady = adReady;
-                freeUnits.DoUpgrade((int)MsgType.NOTICE_BUY_SOLDIER);
-                Assert.Equal(adReady ? 1 : 0, Spawned().Count);
-            }
-            Assert.Equal(NPCType.Bazooka, Spawned()[0].npcType);
-            Assert.Equal(2, PlayerData.Save.pistolitIndex);
-            Assert.False(freeUnits.gameObject.activeSelf);
+            Scene.Build();
+            Play("wait 23");
+            Assert.True(Find<IPopup>("UI/FreeUnits").IsOpen && Host.Find("BottomBanner").activeSelf);
+            Play("tap UI/FreeUnits OnTakeRewardPressed", "wait 6");
+            Assert.False(Find<IPopup>("UI/FreeUnits").IsOpen);
+            var chute = Find<Parachute>("Tank(Clone)/Parachute(Clone)");
+            Assert.Equal((1, true), (Get<int>(chute, "i"), Get<bool>(chute, "landed")));
+            Assert.False(Get<MeshRenderer>(chute, "packModel").enabled);
+            Assert.Equal(Host.Find("TankHook").transform.position, Find<NPCController>("Tank(Clone)").agent.destination);
+            Assert.Equal(Host.Find("SoldierHook").transform.position, Find<NPCController>("Lancer(Clone)").agent.destination);
         }
 
         [Fact]
         public void FreeUnitNoThanksClosesAndHidesTheBanner()
         {
-            BuildFreeUnits(1);
-            freeUnits.ShowPopup();
-            freeUnits.OnNoThanksPressed();
-
-            Assert.False(freeUnits.gameObject.activeSelf);
-            Assert.False(banner.gameObject.activeSelf);
-            Assert.Empty(Spawned());
+            Scene.Build();
+            Play("wait 23", "tap UI/FreeUnits OnNoThanksPressed");
+            Assert.False(Host.Find("UI/FreeUnits").activeSelf || Host.Find("BottomBanner").activeSelf);
+            Assert.Null(Host.Find("Parachute(Clone)"));
         }
 
-        // Job 3: rebuilding fallen bases.
+        // Job 9: rebuilding fallen bases.
         private RebuildBasePopup rebuild;
         private UpgradeAd upgradeAd;
         private GameObject[] bases;

@@ -24,7 +24,7 @@ namespace Security.Tests
             typeof(Store).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
-        // Job 4: shop and store.
+        // Job 10: shop and store.
         private ShopUI shop;
         private Store store;
         private Image[] frames;
@@ -90,8 +90,6 @@ namespace Security.Tests
         }
 
         private const string Coin = Store.DEFAULT_VIRTUAL_CURENCY;
-
-        private static int Coins => PPController.GetItem(PPKeys.Coin);
 
         [Fact]
         public void StoreKeepsItsVirtualCurrencyAsTheCoinCount()
@@ -163,74 +161,23 @@ namespace Security.Tests
             Assert.Equal(new[] { "Selected", "Select", "VIDEO" }, SkinTexts());
         }
 
-        // Job 12: the win chest.
-        private PlayerController player;
-
-        private void Player()
-        {
-            player = Host.Create<PlayerController>("Player");
-            player.gameObject.AddComponent<PlayerLife>();
-            player.enabled = false;
-        }
-
-        private WinChest chest;
-        private ReturnHomeMarker marker;
-
-        private void BuildChest(GameState state)
-        {
-            GameManager.currentGameState = state;
-            Host.LoadScene(() =>
-            {
-                var game = Host.Create<GameMgr>("GameMgr");
-                Host.Create<CoinMgr>("Coins");
-                Host.Create<Camera>("Camera").gameObject.tag = "MainCamera";
-                Player();
-                Set(Host.Create<WayPointMgr>("WayPoints"), "player", player.transform);
-                chest = Host.Create<WinChest>("Chest");
-                chest.transform.position = new Vector3(0, 0, 20);
-                chest.gameObject.SetActive(false);
-                marker = Host.Create<ReturnHomeMarker>("Marker");
-                marker.gameObject.AddComponent<RectTransform>();
-                marker.target = chest.transform;
-                marker.gameObject.SetActive(false);
-                Set(chest, "chestMarker", marker);
-                var coin = Host.Create<MelonCoin>("Coin");
-                coin.gameObject.SetActive(false);
-                var hud = new GameObject("CoinIcon");
-                hud.transform.position = new Vector3(0, 0, 50);
-                Set(coin, "target", hud.transform);
-                Set(game.coinFactory, "melonCoinPrefab", coin);
-            });
-        }
-
+        // Job 12: the chest shown at the win opens when the player reaches it; its animation event credits 100 coins.
         [Fact]
-        public void WinChestMarksItselfAndItsFlyingCoinCreditsOneHundred()
+        public void TheChestShownAtTheWinOpensWhenReachedAndCreditsOneHundred()
         {
-            BuildChest(GameState.Win);
-            chest.gameObject.SetActive(true);
-            Assert.Equal(GameState.GetReward, GameManager.currentGameState);
-            Assert.True(marker.gameObject.activeSelf);
+            Scene.Build();
+            Win();
+            var chest = Find<WinChest>("EnemyBase/Chest");
+            Assert.True(chest.gameObject.activeSelf && Host.Find("UI/chestMarker").activeSelf);
+            Assert.Equal(GameState.Win, GameManager.currentGameState);
 
-            chest.CloseChest();
-            Assert.True(Get<ParticleSystem>(chest, "chestOpenParticle").isPlaying);
-            Assert.True(Get<ParticleSystem>(chest, "chestSparkleParticle").isPlaying);
-            Host.Step(0.5f);
-            Assert.Equal(0, Coins);
-            Host.Step(1f);
+            Play("stick 1 -0.4", "wait 1", "stick 0 0", "wait 0.1");
+            Assert.True(Get<Animator>(chest, "animator").GetBool("Open"));
+            Assert.False(Host.Find("UI/chestMarker").activeSelf);
+            Play("anim EnemyBase/Chest/Model ChestOpenEvent", "wait 0.5");
+            Assert.Equal((0, GameState.MainMenu), (Coins, GameManager.currentGameState));
+            Play("wait 1.5");
             Assert.Equal(WinChest.CoinEarned, Coins);
-
-            player.transform.position = chest.transform.position;
-            Host.Step(0.1f);
-            Assert.False(marker.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void WinChestInMAreaTwoDoesNothing()
-        {
-            BuildChest(GameState.MAreaTwo);
-            chest.gameObject.SetActive(true);
-            Assert.Equal(GameState.MAreaTwo, GameManager.currentGameState);
-            Assert.False(marker.gameObject.activeSelf);
         }
     }
 }

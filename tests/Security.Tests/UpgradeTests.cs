@@ -23,8 +23,6 @@ namespace Security.Tests
 
         private const string Yes = "tap UI/PurchaseConfirmation OnYesPressed";
 
-        private static int Coins => PPController.GetItem(PPKeys.Coin);
-
         // A saved game with these coins; the player walks into the building's zone and opens its popup from the HUD.
         private static void OpenBuilding(int coins, string zone)
         {
