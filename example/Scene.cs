@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using Custom_Debug_Log.Scripts;
 using _Project.Scripts.GamePlay;
+using _Project.Scripts.GamePlay.FallenBase;
 using _Project.Scripts.Level;
 using _Project.Scripts.UI;
 using _Project.Scripts.UI.Guide;
@@ -76,7 +77,7 @@ public static class Scene
             Host.Create<HospitalPopupUI>("Hospital", ui.transform);
             Set(Host.Create<BarrackPopupUI>("BarrackShieldman", ui.transform), "basePrice", 100);
             Host.Create<AutoMinePopupUI>("AutoMiner", ui.transform);
-            Host.Create<BaseInfoPopup>("BaseInfo", ui.transform);
+            Host.Create<BaseInfoPopup>("BaseInfo", ui.transform).popupType = PopupType.Base;
             var hud = Host.Create<HudPanel>("Hud", ui.transform);
             Host.Create<Resource>("Coins", Host.Create<CoinView>("CoinView", hud.transform).transform);
             var freeUnits = Host.Create<FreeUnitPopupUI>("FreeUnits", ui.transform);
@@ -118,14 +119,17 @@ public static class Scene
             }).ToArray());
             Host.Create<MeshRenderer>("Player_Skin", skins.transform);
             Set(Host.Create<PurchaseConfirmationPopup>("PurchaseConfirmation", ui.transform), "skinSelectPopup", skins);
-            Set(Host.Create<RebuildBasePopup>("Rebuild", ui.transform), "upgradeAd", upgradeAd);
+            var rebuild = Host.Create<RebuildBasePopup>("Rebuild", ui.transform);
+            rebuild.popupType = PopupType.REBUILD;
+            Set(rebuild, "upgradeAd", upgradeAd);
             Host.Create<SettingsUI>("Settings", ui.transform);
             Host.Create<Rate>("Rate", ui.transform);
             Host.Create<PrivacyPolicyUI>("Privacy", ui.transform);
 
-            // Popups wait closed until something opens them; the reward popup listens for the reach home while closed.
+            // Popups wait closed until something opens them; the reward and rebuild popups stay active to hear the reach
+            // home and the bases' falls while closed.
             foreach (var popup in ui.GetComponentsInChildren<IPopup>(true))
-                popup.gameObject.SetActive(popup == reward);
+                popup.gameObject.SetActive(popup == reward || popup == rebuild);
 
             var player = Host.Create<PlayerController>("Player");
             Set(player, "joystick", joystick);
@@ -192,19 +196,46 @@ public static class Scene
             Set(weapon, "guns", new BaseGun[] { pistol });
 
             var towns = Host.Create<NPCManager>("NPCManager");
-            var hallBase = new GameObject("TownHall");
+            // The main base: its town hall, with a health-bar slot per base index; the player builds it out with a rock.
+            var hallBase = new GameObject("TownHall", typeof(BoxCollider), typeof(SphereCollider)) { layer = Layer.Player };
             hallBase.AddComponent<BaseController>().BaseInfos = new[] { new BaseInfo { IsEnable = true } };
             var hall = hallBase.AddComponent<PlayerTownHall>();
             Host.Fill(hall);
             hall.brokenParts.gameObject.SetActive(false);
-            Host.Create<UIHealth>("Slot", hall.healthBar.transform);
+            foreach (var type in Enum.GetValues<BaseType>())
+                Host.Create<UIHealth>("Slot", hall.healthBar.transform);
             new GameObject("Piece", typeof(Rigidbody)).transform.SetParent(hall.brokenParts);
+            hallBase.AddComponent<PopupInfo>().desc = "The main base: its cannon guards the way home.";
+            // A building space: the hospital, not built yet.
+            var site = Host.Create<ObjectLife>("HospitalSite");
+            site.WBaseType = (int)BaseType.Hospital;
+            site.transform.position = new Vector3(-6f, 0f, -4f);
+            site.gameObject.AddComponent<SphereCollider>();
+            site.gameObject.AddComponent<PopupInfo>().desc = "Heals the soldiers.";
+            site.gameObject.AddComponent<BaseController>().BaseIndex = (int)BaseType.Hospital;
+            // Two watch towers; a marker over each counts it for the rebuild, which puts their walls back.
+            foreach (var (name, x) in new[] { ("WatchTower", -5f), ("WatchTower2", 5f) })
+            {
+                var tower = Host.Create<PlayerTower>(name);
+                tower.transform.position = new Vector3(x, 0f, -5f);
+                tower.gameObject.layer = Layer.Player;
+                tower.gameObject.AddComponent<BoxCollider>();
+                var walls = new GameObject("Walls");
+                walls.transform.SetParent(tower.transform, false);
+                var towerBase = tower.gameObject.AddComponent<BaseController>();
+                towerBase.BaseIndex = (int)BaseType.WatchTower;
+                towerBase.BaseLevel = 1;
+                Set(towerBase, "obstacles", new[] { walls });
+                Set(Host.Create<FallenBaseUI>(name + "Marker", ui.transform), "fallenBase", walls);
+            }
+            Host.Create<Factory>("Factory");
             towns.playerBases = new ALife[] { hall };
             hallBase.transform.position = new Vector3(0f, 0f, -10f);
             // The player's base around the town hall: reaching it is the reach home.
             game.PlayerBase = Host.Create<PlayerBase>("PlayerBase");
             game.PlayerBase.transform.position = new Vector3(0f, 0f, -8f);
             game.PlayerBase.gameObject.AddComponent<BoxCollider>();
+            Get<GameObject>(game.PlayerBase, "cannon").SetActive(false);
             game.BaseSpacesController = Host.Create<BaseSpacesController>("BaseSpaces", game.PlayerBase.transform);
             body.layer = Layer.Player;
             body.GetComponent<PlayerLife>().Attributes.AttackPower = 10;
@@ -283,7 +314,7 @@ public static class Scene
         Set(area, "attackLayer", Layer.Player);
         var townHall = Unit("TownHall", area.transform, true, NPCType.Shieldman, null, typeof(PlayerTower));
         townHall.transform.localPosition = new Vector3(0f, 0f, 10f);
-        townHall.gameObject.AddComponent<BaseController>();
+        townHall.gameObject.AddComponent<BaseController>().BaseLevel = 1;
         towns.enemyBases = new[] { townHall.GetComponent<ALife>() };
 
         var kinds = new[]

@@ -24,6 +24,19 @@ public class BaseController : MonoBehaviour
             Instance = null;
     }
 
+    // An unbuilt base (level 0) is built with a rock the player brings: the rock leaves the player, the build's
+    // particle plays, and the base's info popup opens to the base's announcement.
+    private void OnTriggerEnter(Collider other)
+    {
+        if (BaseLevel > 0 || !other.CompareTag(BattleLand.Tag.Player) || PPController.GetRockCount() == 0)
+            return;
+        PPController.UseRock();
+        BaseLevel = 1;
+        Factory.Instance.GetBuildCompleteParticle(transform.position).Play();
+        UIManager.Instance.ShowPopup(PopupType.Base);
+        EventsController.RaiseBaseCreateEvent(BaseIndex);
+    }
+
     public void DisableObstacles()
     {
         foreach (var obstacle in obstacles)

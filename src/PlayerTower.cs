@@ -115,6 +115,7 @@ public class PlayerTower : ALife
         {
             fallParticle.Play();
             baseController.DisableObstacles();
+            EventsController.RaisePlayerBaseFallEvent();
         }
     }
 }

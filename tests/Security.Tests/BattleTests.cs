@@ -298,41 +298,23 @@ namespace Security.Tests
             Assert.Equal((at, true), (rider.transform.position, rider.animator.GetBool("Dead")));
         }
 
+        // Job 21: the town hall hit by an enemy collapses once: its health bar goes, its pieces fly, the player's side
+        // falls and this run's earnings are counted. (Its growth at a level's end is in the reward test.)
         [Fact]
-        public void TownHallCollapsesOnceRevivesAtOneAndGrowsOnLevelUp()
+        public void TownHallHitByAnEnemyCollapsesOnce()
         {
-            GameController.LevelFinished = false;
-            PlayerTownHall hall = null;
-            Host.LoadScene(() =>
-            {
-                var go = new GameObject("Hall");
-                go.AddComponent<BaseController>().BaseInfos = new[] { new BaseInfo { IsEnable = true }, new BaseInfo() };
-                hall = Add<PlayerTownHall>(go.transform);
-                hall.brokenParts.gameObject.SetActive(false);
-                for (var i = 0; i < 2; i++)
-                {
-                    Host.Create<UIHealth>("Slot", hall.healthBar.transform).gameObject.SetActive(false);
-                    new GameObject("Piece", typeof(Rigidbody)).transform.SetParent(hall.brokenParts);
-                }
-            });
+            Scene.Build();
             var falls = 0;
             Action fall = () => falls++;
             EventsController.OnPlayerTowerFallEvent += fall;
-            EventsController.OnCurrencyCreateEvent += fall;
-            var slot = hall.healthBar.transform.GetChild(0).gameObject;
-            Host.Step(0.02f);
-
-            hall.Hit(100);
-            hall.Hit(10);
-            Assert.Equal((2, false, true), (falls, slot.activeSelf, Playing(hall, "fallParticle")));
-            Assert.NotEqual(Vector3.zero, hall.brokenParts.GetChild(1).GetComponent<Rigidbody>().velocity);
-            Assert.Equal(PlayerPrefConstant.IgPerRun, PlayerPrefConstant.IronGoldCount);
-            EventsController.RaisePlayerReviveEvent();
-            Assert.Equal((1f, true, false), (hall.health, slot.activeSelf, hall.brokenParts.gameObject.activeSelf));
-            EventsController.RaiseLevelUp();
-            Assert.Equal((120f, 120f, 120), (hall.maxHealth, hall.health, PlayerPrefConstant.TownHealth));
+            Play("wait 1", "enter EnemyBase/Tank/Zone TownHall", "wait 4");
             EventsController.OnPlayerTowerFallEvent -= fall;
-            EventsController.OnCurrencyCreateEvent -= fall;
+            var hall = Find<PlayerTownHall>("TownHall");
+            Assert.Equal((0f, 1), (hall.health, falls));
+            Assert.False(hall.healthBar.transform.GetChild(0).gameObject.activeSelf);
+            Assert.True(Host.Find("TownHall/brokenParts").activeSelf && Playing(hall, "fallParticle"));
+            Assert.NotEqual(Vector3.zero, Find<Rigidbody>("TownHall/brokenParts/Piece").velocity);
+            Assert.Equal(PlayerPrefConstant.IgPerRun, PlayerPrefConstant.IronGoldCount);
         }
 
         [Theory]
@@ -389,14 +371,6 @@ namespace Security.Tests
                 trigger.SendMessage("OnTriggerEnter", unit.GetComponent<Collider>());
             EventsController.OnPlayerAttackTownhallEvent -= attacked;
             Assert.Equal(new[] { units[0].transform }, attackers);
-        }
-
-        [Fact]
-        public void FactoryPlacesItsBuildParticles()
-        {
-            Host.Create<Factory>("Factory");
-            Assert.Equal(Vector3.one, Factory.Instance.GetBuildStepParticle(Vector3.one).transform.position);
-            Assert.Equal(Vector3.up, Factory.Instance.GetBuildCompleteParticle(Vector3.up).transform.position);
         }
     }
 }

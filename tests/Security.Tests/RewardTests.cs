@@ -32,7 +32,6 @@ namespace Security.Tests
         {
             RewardCoinPopup.HasShownReward = RewardCoinPopup.ShowRate = GLOBALS.IsBoogie = false;
             AdManager.IsRewardedReady = AdManager.IsInterstitialReady = true;
-            GameManager.currentGameState = GameState.Win;
             Host.Logged += log.Add;
         }
 
@@ -46,6 +45,7 @@ namespace Security.Tests
 
         private void BuildReward(int levelNo = 0)
         {
+            GameManager.currentGameState = GameState.Win;
             PPController.SetItem(PPKeys.LevelNo, levelNo);
             Host.LoadScene(() =>
             {
@@ -77,7 +77,8 @@ namespace Security.Tests
         }
 
         // Job 7: after the win the player reaching its base opens the reward; the wheel stops on the tile the arrow
-        // last touched, that multiple of the level's reward is granted once, and taking it ends the level.
+        // last touched, that multiple of the level's reward is granted once, and taking it ends the level: the next
+        // level is played and the town hall grows.
         [Fact]
         public void ReachingHomeAfterAWinRunsTheWheelAndGrantsTheChosenMultipleOnce()
         {
@@ -95,8 +96,11 @@ namespace Security.Tests
             Play("enter UI/RewardCoins/Wheel/Arrow UI/RewardCoins/Wheel/Tile0", "enter UI/RewardCoins/Wheel/Arrow UI/RewardCoins/Wheel/Tile1",
                 "tap UI/RewardCoins/Wheel SelectMultiplier", "tap UI/RewardCoins/Wheel SelectMultiplier");
             Assert.Equal(4000, Coins);
+            var hall = Find<PlayerTownHall>("TownHall");
+            var grown = hall.maxHealth + PlayerPrefConstant.IgPerLevel;
             Play("tap UI/RewardCoins OnTakeRewardPressed");
             Assert.Equal(1, PPController.GetItem(PPKeys.LevelNo));
+            Assert.Equal((grown, grown), (hall.maxHealth, hall.health));
         }
 
         [Theory]
@@ -196,16 +200,22 @@ namespace Security.Tests
             EventsController.RaisePlayerBaseFallEvent();
         }
 
+        // Job 9: a watch tower shot down drops its walls; when every counted base has fallen the rebuild popup opens,
+        // and its video puts the walls back and removes the markers.
         [Fact]
         public void RebuildPopupOpensWhenEveryFallenBaseFellAndTheVideoRebuildsThem()
         {
-            BuildRebuild(GameState.Idle);
-            Assert.True(rebuild.IsOpen);
-            Assert.Equal("NO, THANKS", Get<TMP_Text>(rebuild, "noThanks").text);
+            Scene.Build();
+            Play("wait 1", "enter EnemyBase/Tank/Zone WatchTower", "wait 3");
+            Assert.False(Host.Find("WatchTower/Walls").activeSelf);
+            Assert.False(Find<IPopup>("UI/Rebuild").IsOpen);
+            Play("exit EnemyBase/Tank/Zone WatchTower", "enter EnemyBase/Tank/Zone WatchTower2", "wait 3");
+            Assert.True(Find<IPopup>("UI/Rebuild").IsOpen);
+            Assert.Equal("NO, THANKS", Text("UI/Rebuild/noThanks"));
 
-            rebuild.OnRebuildPressed();
-            Assert.False(rebuild.gameObject.activeSelf);
-            Assert.All(bases, b => Assert.True(b.activeSelf));
+            Play("tap UI/Rebuild OnRebuildPressed");
+            Assert.False(Host.Find("UI/Rebuild").activeSelf);
+            Assert.True(Host.Find("WatchTower/Walls").activeSelf && Host.Find("WatchTower2/Walls").activeSelf);
             Assert.Empty(Object.FindObjectsByType<FallenBaseUI>(FindObjectsSortMode.None));
         }
 

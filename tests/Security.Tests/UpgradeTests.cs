@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ScriptableObjects;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -10,16 +9,11 @@ namespace Security.Tests
 {
     public class UpgradeTests : SceneTest
     {
-        private static T Field<T>(object target, string name) =>
+        private static T Get<T>(object target, string name) =>
             (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 
         private static void Set(object target, string name, object value) =>
             target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
-        private class Hut : ALife
-        {
-            public override void OnHealthChange() { }
-        }
 
         private const string Yes = "tap UI/PurchaseConfirmation OnYesPressed";
 
@@ -152,38 +146,30 @@ namespace Security.Tests
             Assert.Equal("200 Lvl 2", Text("UI/AutoMiner/priceText") + " " + Text("UI/AutoMiner/levelText"));
         }
 
+        // Jobs 5 and 16: a space the player brings a rock to is built: the rock leaves the count and the back, the
+        // base's info popup names it, and closing it finishes the base (the main base gets its cannon); without a
+        // rock nothing is built.
         [Fact]
-        public void BaseInfoPopupNamesTheBuiltBaseAndFinishesItOnClose()
+        public void ARockBroughtToABuildingSpaceBuildsTheBase()
         {
-            var started = 0;
-            System.Action<int> onStart = _ => started++;
-            GLOBALS.AddCallback(Const.START_GAME_CALLBACK, onStart);
-            Host.LoadScene(() =>
-            {
-                var hut = Host.Create<Hut>("Hut");
-                hut.WBaseType = (int)BaseType.Hospital;
-                hut.gameObject.AddComponent<PopupInfo>().desc = "Heals.";
-                var gc = Host.Create<GameController>("Game");
-                gc.BaseSpacesController = Host.Create<BaseSpacesController>("Spaces");
-                gc.PlayerBase = Host.Create<PlayerBase>("Main");
-            });
-            var cannon = Field<GameObject>(GameController.Instance().PlayerBase, "cannon");
-            cannon.SetActive(false);
-            var popup = Host.Create<BaseInfoPopup>("BaseInfo");
+            Scene.Build();
+            Play("wait 1", "enter HospitalSite Player");
+            Assert.False(Host.Find("UI/BaseInfo").activeSelf);
+            Play("enter Player Rock", "anim Player/PlayerCustomizationParent JackHammerAnimEvent", "wait 3",
+                "enter Player Rock(Clone)", "anim Player/PlayerCustomizationParent JackHammerAnimEvent", "wait 1");
+            Assert.Equal(5, Get<int>(Find<PlayerRockDepositor>("Player/RockStack"), "index"));
 
-            EventsController.RaiseBaseCreateEvent((int)BaseType.Hospital);
-            Assert.Equal("HOSPITAL Heals.", Field<TMP_Text>(popup, "title").text + " " + Field<TMP_Text>(popup, "info").text);
-            popup.ClosePopup();
-            Assert.False(popup.gameObject.activeSelf);
-            Assert.False(cannon.activeSelf);
-
-            popup.gameObject.SetActive(true);
-            EventsController.RaiseBaseCreateEvent((int)BaseType.PlayerTownHall);
-            popup.ClosePopup();
-            GLOBALS.RemoveCallback(Const.START_GAME_CALLBACK, onStart);
-            Assert.True(cannon.activeSelf);
+            Play("enter HospitalSite Player", "wait 1");
+            Assert.Equal("HOSPITAL Heals the soldiers.", Text("UI/BaseInfo/title") + " " + Text("UI/BaseInfo/info"));
+            Assert.Equal((1, 4), (PPController.GetRockCount(), Get<int>(Find<PlayerRockDepositor>("Player/RockStack"), "index")));
+            Assert.True(Find<ParticleSystem>("Factory/buildCompleteParticle").isPlaying);
+            Play("tap UI/BaseInfo ClosePopup");
             Assert.Equal(1, PPController.GetCompleteBaseCount());
-            Assert.Equal(2, started);
+            Assert.False(Host.Find("PlayerBase/cannon").activeSelf);
+
+            Play("enter TownHall Player", "tap UI/BaseInfo ClosePopup");
+            Assert.True(Host.Find("PlayerBase/cannon").activeSelf);
+            Assert.Equal((0, 1), (PPController.GetRockCount(), PPController.GetCompleteBaseCount()));
         }
 
         [Fact]
@@ -234,7 +220,7 @@ namespace Security.Tests
             Host.Step(1f);
 
             Assert.Equal(3, PPController.GetRockCount());
-            Assert.Equal(3, Field<int>(depositor, "index"));
+            Assert.Equal(3, Get<int>(depositor, "index"));
         }
     }
 }
