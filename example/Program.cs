@@ -122,11 +122,11 @@ public static class Program
         other.SendMessage(message, zone.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
     }
 
-    // The screen for what is not a text: active state, position, each script's simple fields and collection counts, and
-// the animator's parameters, whether the particles play and the rigidbody's velocity.
+    // The screen for what is not a text: active state, position and rotation, each script's simple fields and collection counts, and
+// the simple properties of the engine's components.
     private static void Show(GameObject target)
     {
-        Console.WriteLine($"{Host.PathOf(target.transform)}: active {target.activeInHierarchy}, position {target.transform.position}");
+        Console.WriteLine($"{Host.PathOf(target.transform)}: active {target.activeInHierarchy}, position {target.transform.position}, rotation {target.transform.eulerAngles}");
         foreach (var script in target.GetComponents<MonoBehaviour>())
         {
             var fields = script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -136,12 +136,14 @@ public static class Program
                 .Select(f => $"{f.name} {(f.value is ICollection c ? "[" + c.Count + "]" : Convert.ToString(f.value, CultureInfo.InvariantCulture))}");
             Console.WriteLine($"  {script.GetType().Name}: {string.Join(", ", fields)}");
         }
-        foreach (var animator in target.GetComponents<Animator>())
-            Console.WriteLine($"  Animator: {animator}, enabled {animator.enabled}");
-        foreach (var particle in target.GetComponents<ParticleSystem>())
-            Console.WriteLine($"  ParticleSystem: playing {particle.isPlaying}");
-        foreach (var body in target.GetComponents<Rigidbody>())
-            Console.WriteLine($"  Rigidbody: velocity {body.velocity}, kinematic {body.isKinematic}");
+        // The engine's components: their simple properties (an animator also lists its parameters).
+        foreach (var component in target.GetComponents<Component>().Where(c => !(c is MonoBehaviour) && !(c is Transform)))
+        {
+            var properties = component.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
+                .Where(p => p.Name != "name" && p.Name != "tag" && p.GetIndexParameters().Length == 0 && (typeof(IConvertible).IsAssignableFrom(p.PropertyType) || p.PropertyType == typeof(Vector3)))
+                .Select(p => $"{p.Name} {Convert.ToString(p.GetValue(component), CultureInfo.InvariantCulture)}");
+            Console.WriteLine($"  {component.GetType().Name}: {string.Join(", ", properties)}{(component is Animator ? ", " + component : "")}");
+        }
     }
 
     private static object Pref(string key) =>

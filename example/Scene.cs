@@ -33,8 +33,8 @@ public static class Scene
         var debugSettings = ScriptableObject.CreateInstance<CustomDebugSettings>();
         debugSettings.showLog = true;
         Resources.Register("CustomDebugSettings", debugSettings);
-        Resources.Register("Sounds/Tower/Pistol/Shot", Asset<AudioClip>("Shot"));
-        Resources.Register("Sounds/Tower/SMG/Shot", Asset<AudioClip>("Shot"));
+        Resources.Register("Sounds/Tower/Pistol/Shot", AudioClip.Create("Shot", 11025, 1, 44100, false));
+        Resources.Register("Sounds/Tower/SMG/Shot", AudioClip.Create("Shot", 11025, 1, 44100, false));
 
         Host.LoadScene(() =>
         {
@@ -60,7 +60,10 @@ public static class Scene
             Host.Create<Language>("Language");
             Host.Create<EnemyManager>("EnemyManager");
             Set(Host.Create<LevelManager>("LevelManager"), "levels", new List<LevelData> { new LevelData { currentLevelPoint = 100, maxLevelPointMultiplier = 3 } });
-            Host.Create<AudioManager>("AudioManager");
+            var audio = Host.Create<AudioManager>("AudioManager");
+            foreach (var clips in new[] { "axeHitClip", "swordHitClip", "playerDeadClip" })
+                Set(audio, clips, new[] { AudioClip.Create(clips, 22050, 1, 44100, false) });
+            audio.bgMusic.clip = AudioClip.Create("Music", 44100 * 120, 1, 44100, false);
             Host.Create<Store>("Store");
             foreach (var manager in new[] { typeof(PartyCreator), typeof(WaveSystem), typeof(BlockInput), typeof(ATime), typeof(Timer), typeof(SpawnAutoGun), typeof(UtilityController) })
                 Host.Fill(new GameObject(manager.Name).AddComponent(manager));
@@ -122,9 +125,25 @@ public static class Scene
             var rebuild = Host.Create<RebuildBasePopup>("Rebuild", ui.transform);
             rebuild.popupType = PopupType.REBUILD;
             Set(rebuild, "upgradeAd", upgradeAd);
-            Host.Create<SettingsUI>("Settings", ui.transform);
-            Host.Create<Rate>("Rate", ui.transform);
-            Host.Create<PrivacyPolicyUI>("Privacy", ui.transform);
+            // The settings button and, in the panel, the music and sound toggles and the privacy button.
+            var settings = Host.Create<SettingsUI>("Settings", ui.transform);
+            var settingsButton = Host.Create<Button>("SettingsButton", ui.transform);
+            settingsButton.onClick.AddListener(() => settings.ToggleSettings(settingsButton));
+            foreach (var type in new[] { ToggleType.IsMusic, ToggleType.IsSound })
+            {
+                var toggle = new GameObject(type.ToString(), typeof(Button), typeof(Image), typeof(Animation)).AddComponent<ToggleButton>();
+                toggle.transform.SetParent(settings.transform, false);
+                toggle.toggleType = type;
+                toggle.button = toggle.GetComponent<Button>();
+                Host.Fill(toggle);
+            }
+            Host.Create<Button>("PrivacyButton", settings.transform).onClick.AddListener(settings.OpenPrivacy);
+            Set(Host.Create<Rate>("Rate", ui.transform), "m_AfterNumOfLevelShowRateUs", 1);
+            Set(Host.Create<GDPRService>("GDPRService"), "privacyPolicyUI", Host.Create<PrivacyPolicyUI>("Privacy", ui.transform));
+            Host.Create<HapticManager>("HapticManager");
+            Spinner("Windmill", null, null).transform.position = new Vector3(8f, 0f, -8f);
+            // The loader and its turning icon.
+            Host.Create<ZRotation>("Icon", Host.Create<LoaderService>("Loader", ui.transform).loader.transform);
 
             // Popups wait closed until something opens them; the reward and rebuild popups stay active to hear the reach
             // home and the bases' falls while closed.
@@ -205,6 +224,7 @@ public static class Scene
             foreach (var type in Enum.GetValues<BaseType>())
                 Host.Create<UIHealth>("Slot", hall.healthBar.transform);
             new GameObject("Piece", typeof(Rigidbody)).transform.SetParent(hall.brokenParts);
+            Host.Create<MinerController>("Miner", hallBase.transform).gameObject.AddComponent<NavMeshAgent>();
             hallBase.AddComponent<PopupInfo>().desc = "The main base: its cannon guards the way home.";
             // A building space: the hospital, not built yet.
             var site = Host.Create<ObjectLife>("HospitalSite");
@@ -334,6 +354,8 @@ public static class Scene
         var ours = Host.Create<SoldierSpawnInfo>("OurSoldiers", ai.transform);
         ours.spawnPoint.position = new Vector3(0f, 0f, 20f);
         ours.prefab = Unit("Soldier", prefabs, false, NPCType.Sniper, typeof(RifleManAttack)).gameObject;
+        // Its wheel turns with its walking speed.
+        Spinner("Wheel", ours.prefab.transform, ours.prefab.GetComponent<NavMeshAgent>());
         var theirs = Host.Create<SoldierSpawnInfo>("EnemySoldiers", ai.transform);
         theirs.spawnPoint.position = new Vector3(0f, 0f, 45f);
         theirs.prefab = Unit("Raider", prefabs, true, NPCType.Sniper, typeof(RifleManAttack)).gameObject;
@@ -411,6 +433,27 @@ public static class Scene
         var zone = new GameObject("Zone", typeof(SphereCollider), typeof(SendTriggerEventUpward3D));
         zone.transform.SetParent(go.transform, false);
         return npc;
+    }
+
+    // A Spinner turning its blades about up at 30 degrees a second, times the agent's speed when it has one.
+    private static Spinner Spinner(string name, Transform parent, NavMeshAgent agent)
+    {
+        var spinner = Host.Create<Spinner>(name, parent);
+        var spins = Array.CreateInstance(typeof(Spinner).Assembly.GetType("Spin"), 1);
+        var spin = Activator.CreateInstance(spins.GetType().GetElementType());
+        var blades = new GameObject("Blades").transform;
+        blades.SetParent(spinner.transform, false);
+        Set(spin, "part", blades);
+        Set(spin, "up", Vector3.up);
+        Set(spin, "speed", 30f);
+        spins.SetValue(spin, 0);
+        Set(spinner, "spins", spins);
+        if (agent != null)
+        {
+            Set(spinner, "agent", agent);
+            Set(spinner, "isVelocity", true);
+        }
+        return spinner;
     }
 
     // An on-screen arrow to a world target.

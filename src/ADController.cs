@@ -17,6 +17,12 @@ public class ADController : MonoBehaviour
         }
     }
 
+    // The ad SDK starts with the game's ads.
+    private void Start()
+    {
+        MaxSdk.InitializeSdk();
+    }
+
     public void ShowInterstitialAd()
     {
         Ads.ShowInterWithCloseAction(null, "interstitial");

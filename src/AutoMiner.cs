@@ -213,6 +213,8 @@ public class AutoMiner : MonoBehaviour
                 brickCountText.text = currentBrickCount + " / 30";
                 ItemController.Instance.DecreaseBrickCount();
                 PlayerPrefs.SetInt(AutoMinerBrickKey, currentBrickCount);
+                if (currentBrickCount == childCount)
+                    EventsController.RaiseAutoMinerFullEvent();
             });
         }
     }

@@ -19,6 +19,8 @@ public class GameManager : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        // A new player's first level is the first round, the one the tutorial runs in.
+        firstRound = PPController.GetItem(PPKeys.LevelNo) == 0;
     }
 
     private void OnEnable()

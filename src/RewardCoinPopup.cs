@@ -160,6 +160,9 @@ public class RewardCoinPopup : IPopup
     public override void OnPopupClose()
     {
         UIManager.Instance.ClosePopup(PopupType.UPGRADE);
+        // The level is over: the rating is asked for when this reward showed it.
+        if (ShowRate)
+            FindObjectsByType<Service.Rate>(FindObjectsSortMode.None)[0].CheckForRating();
         ShowRate = false;
         SoundController.Instance.SetMusicFrom(SoundState.MUSIC);
 

@@ -1180,28 +1180,39 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.FieldType.IsValueType || field.IsInitOnly)
-                        continue;
-                    var value = field.GetValue(c);
-                    if (value is Object o && map.TryGetValue(o, out var mapped))
-                        field.SetValue(c, mapped);
-                    else if (value is Array array && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
-                    {
-                        var copy = (Array)array.Clone();
-                        for (var i = 0; i < copy.Length; i++)
-                            if (copy.GetValue(i) is Object e && map.TryGetValue(e, out var m))
-                                copy.SetValue(m, i);
-                        field.SetValue(c, copy);
-                    }
-                    else if (value is IList list && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
-                    {
-                        var copy = (IList)Activator.CreateInstance(value.GetType());
-                        foreach (var e in list)
-                            copy.Add(e is Object eo && map.TryGetValue(eo, out var m) ? m : e);
-                        field.SetValue(c, copy);
-                    }
+                    if (!field.FieldType.IsValueType && !field.IsInitOnly)
+                        field.SetValue(c, Copy(field.GetValue(c), map));
                 }
             }
+        }
+
+        // As Unity serialises a copy: engine objects inside the copied hierarchy become their copies, and arrays, lists and
+        // the project's [Serializable] classes are copied with their contents.
+        private static object Copy(object value, Dictionary<Object, Object> map)
+        {
+            switch (value)
+            {
+                case Object o:
+                    return map.TryGetValue(o, out var mapped) ? mapped : o;
+                case Array array:
+                    var copy = (Array)array.Clone();
+                    for (var i = 0; i < copy.Length; i++)
+                        copy.SetValue(Copy(copy.GetValue(i), map), i);
+                    return copy;
+                case IList list when value.GetType().IsGenericType:
+                    var items = (IList)Activator.CreateInstance(value.GetType());
+                    foreach (var item in list)
+                        items.Add(Copy(item, map));
+                    return items;
+            }
+            var type = value?.GetType();
+            if (type == null || type.IsValueType || type.Assembly == typeof(object).Assembly || !type.IsDefined(typeof(SerializableAttribute), false))
+                return value;
+            var clone = Activator.CreateInstance(type, true);
+            for (var t = type; t != null; t = t.BaseType)
+                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    field.SetValue(clone, Copy(field.GetValue(value), map));
+            return clone;
         }
     }
 }

@@ -53,6 +53,7 @@ namespace Security.Tests
                 Host.Create<GameManager>("GM").Info.baseUpgradeCount = 2;
                 Set(Host.Create<LevelManager>("Levels"), "levels", new List<LevelData> { new LevelData { currentLevelPoint = 100, maxLevelPointMultiplier = 3 } });
                 Host.Create<Language>("Language");
+                Host.Create<Service.Rate>("Rate");
                 Host.Create<JoyStickUIController>("Joystick");
                 Host.Create<EnemyManager>("Enemies");
                 Host.Create<Resource>("Coins", Host.Create<CoinView>("CoinView", Host.Create<HudPanel>("Hud", ui.transform).transform).transform);

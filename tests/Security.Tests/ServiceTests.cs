@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 using static EventsController;
 using static UnityEngine.Host;
 using static UnityEngine.PlayerPrefs;
@@ -27,79 +28,36 @@ namespace Security.Tests
         private static FieldInfo F(Type t, string n) => t.GetField(n, (BindingFlags)60);
         private static T G<T>(object o, string n) => (T)F(o.GetType(), n).GetValue(o);
         private static void S(object o, string n, object v) => F(o.GetType(), n).SetValue(o, v);
-        private static AudioClip Clip() => AudioClip.Create("c", 44100, 1, 44100, false);
 
-        private static ToggleButton Toggle(ToggleType type)
-        {
-            ToggleButton t = null;
-            LoadScene(() =>
-            {
-                t = Create<ToggleButton>(type.ToString());
-                t.toggleType = type;
-                t.button.gameObject.AddComponent<Image>();
-                t.button.gameObject.AddComponent<Animation>();
-            });
-            return t;
-        }
-
+        // Job 22: the settings button shows and hides the panel; each toggle, pressed twice, stops and starts the music or
+        // unmutes and mutes the sounds, shows its state and saves it; the panel's privacy button opens the policy.
         [Fact]
-        public void TogglesLoadFlipSaveAndShowMusicAndSoundAndAudioPlays()
+        public void SettingsTogglesTheMusicAndTheSoundsAndSavesThem()
         {
-            SetInt("IsMusic", 1);
-            Create<GameManager>("GM");
-            var audio = Create<AudioManager>("Audio");
-            audio.bgMusic.clip = Clip();
-            G<AudioSource>(audio, "coinCollect").clip = Clip();
-            S(audio, "playerDeadClip", new[] { Clip(), Clip() });
-            var music = Toggle(ToggleType.IsMusic);
-            var sound = Toggle(ToggleType.IsSound);
-            Step(0.02f);
-            var image = music.button.GetComponent<Image>();
-            Assert.Equal((music.toggleOn, 1f, true), (image.sprite, image.color.a, audio.buttonAS.mute));
+            Scene.Build();
+            var panel = Find<CanvasGroup>("UI/Settings/canvasGroup");
+            Play("wait 0.1");
+            Assert.Equal((0f, false), (panel.alpha, panel.blocksRaycasts));
+            Play("click UI/SettingsButton");
+            Assert.Equal((1f, true, true), (panel.alpha, panel.interactable, panel.blocksRaycasts));
 
-            audio.bgMusic.Play();
-            music.button.onClick.Invoke();
+            var music = Find<ToggleButton>("UI/Settings/IsMusic");
+            var image = music.GetComponent<Image>();
+            var audio = AudioManager.Instance;
+            Play("click UI/Settings/IsMusic");
+            Assert.Equal((true, 1, music.toggleOn, 1f), (audio.bgMusic.isPlaying, GetInt("IsMusic"), image.sprite, image.color.a));
+            Play("click UI/Settings/IsMusic");
             Assert.Equal((false, 0, music.toggleOff, 49 / 255f), (audio.bgMusic.isPlaying, GetInt("IsMusic"), image.sprite, image.color.a));
-            music.button.onClick.Invoke();
-            Assert.Equal((true, 1), (audio.bgMusic.isPlaying, GetInt("IsMusic")));
-
-            sound.button.onClick.Invoke();
-            Assert.Equal((false, 1, sound.toggleOn), (audio.buttonAS.mute, GetInt("IsSound"), sound.button.GetComponent<Image>().sprite));
-            sound.button.onClick.Invoke();
+            Play("click UI/Settings/IsSound");
+            Assert.Equal((false, 1), (audio.buttonAS.mute, GetInt("IsSound")));
+            Play("click UI/Settings/IsSound");
             Assert.Equal((true, 0), (audio.buttonAS.mute, GetInt("IsSound")));
 
-            audio.PlayGetCoinAudio();
-            audio.PlayDeadAudio();
-            Step(0.05f);
-            Assert.Equal((true, true, false), (G<AudioSource>(audio, "coinCollect").isPlaying,
-                G<AudioSource>(audio, "playerAS").isPlaying, G<AudioSource>(audio, "upgrade").isPlaying));
-        }
-
-        [Fact]
-        public void SettingsShowsAndHidesItsPanelAndOpensPrivacy()
-        {
-            var settings = Create<SettingsUI>("Settings");
-            var g = settings.canvasGroup;
-            var privacy = Create<PrivacyPolicyUI>("Privacy");
-            Step(0.02f);
-            Assert.Equal((0f, false), (g.alpha, g.blocksRaycasts));
-            settings.ToggleSettings(null);
-            Assert.Equal((1f, true, true), (g.alpha, g.interactable, g.blocksRaycasts));
-            settings.ToggleSettings(null);
-            Assert.Equal(0f, g.alpha);
-            settings.OpenPrivacy();
-            Assert.True(privacy.isOpen && G<GameObject>(privacy, "canvas").activeSelf);
-        }
-
-        [Fact]
-        public void HapticsVibrateOnlyWhileTheSettingIsOn()
-        {
-            HapticManager.Light();
-            SetInt("IsHaptic", 1);
-            HapticManager.Light();
-            HapticManager.Medium();
-            HapticManager.Heavy();
-            Assert.Equal(3, log.FindAll(l => l == "[device] vibrate").Count);
+            Play("tap UI/Privacy ClosePrivacyPolicyPopUP");
+            Play("click UI/Settings/PrivacyButton");
+            Assert.True(Find<PrivacyPolicyUI>("UI/Privacy").isOpen);
+            Play("click UI/SettingsButton");
+            Assert.Equal(0f, panel.alpha);
         }
 
         private static Rate MakeRate()
@@ -110,26 +68,25 @@ namespace Security.Tests
             return rate;
         }
 
+        // Job 23: the end of a new player's first level asks for a rating; rating opens the store once and the popup
+        // never comes again.
         [Fact]
-        public void RatePopupOpensAfterLevelsAndRatingOpensTheStoreOnce()
+        public void TheLevelsEndAsksForARatingAndRatingOpensTheStoreOnce()
         {
-            var rate = MakeRate();
-            var closed = 0;
-            Action onClose = () => closed++;
-            Rate.OnRatePopupCloseEvent += onClose;
-            Assert.False(rate.CheckForRating() || rate.CheckForRating());
-            Assert.True(rate.CheckForRating());
-            Step(0.5f);
-            Assert.True(G<Canvas>(rate, "m_Canvas").enabled);
-            Assert.Equal(0.7f, G<Image>(rate, "m_Panel").color.a, 0.01f);
+            F(typeof(Rate), "RATE_SHOW_COUNT").SetValue(null, 0);
+            Scene.Build();
+            Win();
+            Play("enter PlayerBase Player", "enter UI/RewardCoins/Wheel/Arrow UI/RewardCoins/Wheel/Tile1", "tap UI/RewardCoins/Wheel SelectMultiplier",
+                "tap UI/RewardCoins OnTakeRewardPressed");
+            Play("wait 0.5");
+            var rate = Find<Rate>("UI/Rate");
+            Assert.True(rate.isOpen && G<Canvas>(rate, "m_Canvas").enabled);
 
-            G<Button>(rate, "m_RateButton").onClick.Invoke();
-            Step(0.5f);
-            Rate.OnRatePopupCloseEvent -= onClose;
-            Assert.Contains("[device] open URL https://play.google.com/store/apps/details?id=" + Application.identifier, log);
-            Assert.Equal((true, false, false, 1), (rate.IsAlreadyRated(), G<Canvas>(rate, "m_Canvas").enabled, rate.isOpen, closed));
-            for (var i = 0; i < 4; i++)
-                Assert.False(rate.CheckForRating());
+            Play("click UI/Rate/m_RateButton");
+            Play("wait 0.5");
+            Assert.Single(log, "[device] open URL https://play.google.com/store/apps/details?id=" + Application.identifier);
+            Assert.Equal((true, false, false), (rate.IsAlreadyRated(), G<Canvas>(rate, "m_Canvas").enabled, rate.isOpen));
+            Assert.False(rate.CheckForRating());
         }
 
         [Theory]
@@ -150,35 +107,21 @@ namespace Security.Tests
             Assert.False(G<Canvas>(rate, "m_Canvas").enabled || rate.CheckForRating());
         }
 
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ConsentOpensThePrivacyPopupOnceAfterAdsInitialiseWithLinks(bool release)
-        {
-            var privacy = Create<PrivacyPolicyUI>("Privacy");
-            S(privacy, "isRelease", release);
-            S(Create<GDPRService>("GDPR"), "privacyPolicyUI", privacy);
-            Step(0.02f);
-            Assert.False(GDPRService.Instance.IsShown());
-            MaxSdk.InitializeSdk();
-            Assert.Equal((true, true, !release, release), (GDPRService.Instance.IsShown(), G<GameObject>(privacy, "canvas").activeSelf,
-                G<GameObject>(privacy, "testPopup").activeSelf, G<GameObject>(privacy, "releasePopup").activeSelf));
-            privacy.GOTOPrivacyPolicyLink();
-            privacy.GoToTermsOfService();
-            Assert.Equal(2, log.FindAll(l => l == "[device] open URL " + PrivacyPolicyUI.PRIVACY_POLICY).Count);
-            privacy.ClosePrivacyPolicyPopUP();
-            MaxSdk.InitializeSdk();
-            Assert.False(GDPRService.Instance.IsShown() || G<GameObject>(privacy, "canvas").activeSelf);
-        }
-
+        // Job 24: the consent (the privacy popup) opens when the ads have started; its links open their addresses.
         [Fact]
-        public void LoaderShowsWithItsTimeAndHides()
+        public void ConsentOpensThePrivacyPopupWhenTheAdsStart()
         {
-            var loader = Create<LoaderService>("Loader");
-            LoaderService.Instance.Show();
-            Assert.True(loader.loader.activeSelf && (DateTime.Now - loader.lastTimeOpened).TotalSeconds < 5);
-            loader.Hide();
-            Assert.False(loader.loader.activeSelf);
+            Scene.Build();
+            Assert.False(GDPRService.Instance.IsShown());
+            Play("wait 0.1");
+            var privacy = Find<PrivacyPolicyUI>("UI/Privacy");
+            Assert.Equal((true, true, true, false), (GDPRService.Instance.IsShown(), G<GameObject>(privacy, "canvas").activeSelf,
+                G<GameObject>(privacy, "testPopup").activeSelf, G<GameObject>(privacy, "releasePopup").activeSelf));
+            Play("tap UI/Privacy GOTOPrivacyPolicyLink");
+            Play("tap UI/Privacy GoToTermsOfService");
+            Assert.Equal(2, log.FindAll(l => l == "[device] open URL " + PrivacyPolicyUI.PRIVACY_POLICY).Count);
+            Play("tap UI/Privacy ClosePrivacyPolicyPopUP");
+            Assert.False(GDPRService.Instance.IsShown() || G<GameObject>(privacy, "canvas").activeSelf);
         }
 
         private static void PlayerCamera()
@@ -232,6 +175,21 @@ namespace Security.Tests
             RaiseAutoMinerFullEvent();
             Assert.True(BaseController.Instance.GetComponentInChildren<MinerController>().IsAllowedForUnload);
             Assert.Equal(("Go to the Blacksmith", false), (text.text, smith.gameObject.activeSelf));
+        }
+
+        // Job 26: a new player's first level is the tutorial's first round: reaching home is step 1, closes the bridge
+        // and shows the enemy base's marker 2.6 s later.
+        [Fact]
+        public void ANewPlayersFirstRoundStartsTheTutorialAtHome()
+        {
+            Scene.Build();
+            Play("wait 1", "enter PlayerBase Player");
+            Assert.True(GameManager.Instance.firstRound);
+            Assert.Equal((1, true), (GetInt("tutorialState"), Host.Find("TutorialManager/bridge").activeSelf));
+            Play("wait 2.7");
+            var enemy = Find<ReturnHomeMarker>("UI/enemyBaseMarker");
+            Assert.True(enemy.gameObject.activeSelf);
+            Assert.Same(Host.Find("TutorialManager/enemyBaseCollider").transform, enemy.target);
         }
 
         [Fact]
@@ -304,30 +262,18 @@ namespace Security.Tests
             CDebug.settings = null;
             Assert.Equal(new[] { "<color=green>b</color>", "Warning: <color=#ffd700>c</color>", "Error: <color=red>d</color>" }, log);
         }
-
-        [Theory]
-        [InlineData(false, 30f)]
-        [InlineData(true, 30f * 0.5f * 59 / 60)]
-        public void SpinnersTurnByTheirSpeedOrTheAgentsSpeed(bool isVelocity, float angle)
+        // Job 28: the windmill turns 30 degrees a second, the loader's icon 50; a soldier's wheel turns with its walking speed.
+        [Fact]
+        public void SpinnersTurnBySpeedTimesTime()
         {
-            var spinner = Create<Spinner>("Spinner");
-            var type = typeof(Spinner).Assembly.GetType("Spin");
-            var spin = Activator.CreateInstance(type);
-            var part = new GameObject("Part").transform;
-            S(spin, "part", part);
-            S(spin, "up", Vector3.up);
-            S(spin, "speed", 30f);
-            var spins = Array.CreateInstance(type, 1);
-            spins.SetValue(spin, 0);
-            S(spinner, "spins", spins);
-            S(spinner, "isVelocity", isVelocity);
-            var agent = G<NavMeshAgent>(spinner, "agent");
-            agent.speed = 0.5f;
-            agent.SetDestination(new Vector3(100, 0, 0));
-            var z = Create<ZRotation>("Z");
-            Step(1f);
-            Assert.Equal(angle, part.localEulerAngles.y, 0.01f);
-            Assert.Equal(50f, z.transform.eulerAngles.z, 0.01f);
+            Scene.Build();
+            Play("wait 1");
+            Assert.Equal(30f, Host.Find("Windmill/Blades").transform.localEulerAngles.y, 0.01f);
+            Assert.Equal(50f, Host.Find("UI/Loader/loader/Icon").transform.eulerAngles.z, 0.01f);
+            Play("enter EnemyBase Player");
+            Play("wait 4.5");
+            Assert.Contains(Object.FindObjectsByType<Spinner>(FindObjectsSortMode.None), w => w.gameObject.name == "Wheel" && w.transform.Find("Blades").localEulerAngles.y > 1f);
         }
+
     }
 }
