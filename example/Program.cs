@@ -102,7 +102,7 @@ public static class Program
         if (type == typeof(Vector2) || type == typeof(Vector3))
         {
             var n = text.Split(',').Select(Number).Concat(new[] { 0f, 0f }).ToArray();
-            return type == typeof(Vector2) ? new Vector2(n[0], n[1]) : new Vector3(n[0], n[1], n[2]);
+            return type == typeof(Vector2) ? new Vector2(n[0], n[1]) : (object)new Vector3(n[0], n[1], n[2]);
         }
         if (type == typeof(GameObject))
             return Find(text);

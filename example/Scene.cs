@@ -33,6 +33,8 @@ public static class Scene
         var debugSettings = ScriptableObject.CreateInstance<CustomDebugSettings>();
         debugSettings.showLog = true;
         Resources.Register("CustomDebugSettings", debugSettings);
+        // The ad service's settings: its extension logs are on, so AIManager logs its counts through CDebug.
+        Advertisement.showExtensionLogs = true;
         Resources.Register("Sounds/Tower/Pistol/Shot", AudioClip.Create("Shot", 11025, 1, 44100, false));
         Resources.Register("Sounds/Tower/SMG/Shot", AudioClip.Create("Shot", 11025, 1, 44100, false));
 
@@ -85,7 +87,7 @@ public static class Scene
             Host.Create<Resource>("Coins", Host.Create<CoinView>("CoinView", hud.transform).transform);
             var freeUnits = Host.Create<FreeUnitPopupUI>("FreeUnits", ui.transform);
             Set(freeUnits, "buttons", new[] { Host.Create<VisualFeedback>("Button0", freeUnits.transform).gameObject, Host.Create<VisualFeedback>("Button1", freeUnits.transform).gameObject });
-            Set(freeUnits, "icons", Enumerable.Range(0, 15).Select(i => Asset<Sprite>("Icon" + i)).ToArray());
+            Set(freeUnits, "icons", new[] { "Military", "Medic", "Bazooka", "Flame", "Lancer", "Tank", "AntiAir", "Nuke" }.Select(Asset<Sprite>).ToArray());
             Host.Create<freeResources>("FreeResources", ui.transform);
             var upgradeAd = Host.Create<UpgradeAd>("UpgradeAd", ui.transform);
             var reward = Host.Create<RewardCoinPopup>("RewardCoins", ui.transform);
@@ -418,6 +420,18 @@ public static class Scene
                 Set(pellets, "baseDamage", 5f);
                 Set(pellets, "pelletCount", 3);
                 Set(weapon, "fireShotgun", pellets);
+            }
+            // A gun's action fires its bullets at the other side.
+            if (weapon is Pistol)
+            {
+                var shot = ScriptableObject.CreateInstance<Automatic>();
+                Set(shot, "bulletPref", bullet);
+                Set(shot, "speed", 10f);
+                Set(shot, "baseDamage", 5f);
+                Set(weapon, "gunAction", shot);
+                Set(weapon, "bulletLayer", go.layer);
+                Set(weapon, "attackLayer", enemy ? Layer.Player : Layer.Enemy);
+                Set(weapon, "attackTag", enemy ? Tag.Player : Tag.Enemy);
             }
         }
         foreach (var (field, value) in new (string, object)[] { ("damageRadius", 4f), ("maxDamage", 40) })

@@ -301,8 +301,12 @@ public class AIManager : MonoBehaviour
              WaveSystem.Instance.GetTimePass(WaveSystem.Instance.stage - 1, WaveSystem.Instance.wave));
     }
 
+    // The next attack: a wave of the player's soldiers, which the waves watch until it is all dead.
     public void StartAttackIn()
     {
+        foreach (var info in npcSpawnList)
+            AddPlayerSoldiers(info);
+        WaveSystem.Instance.allAlive.AddRange(allNPC);
     }
 
     // The player reaching the enemy's base starts the battle once: both sides' soldiers come out,
@@ -312,8 +316,7 @@ public class AIManager : MonoBehaviour
         if (startAttacking)
             return;
         startAttacking = true;
-        foreach (var info in npcSpawnList)
-            AddPlayerSoldiers(info);
+        StartAttackIn();
         foreach (var info in enemySpawnList)
             AddEnemySoldiers(info);
         WaveSystem.Instance.EnableIdle = false;

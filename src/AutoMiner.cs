@@ -43,6 +43,7 @@ public class AutoMiner : MonoBehaviour
 
     private void OnEnable()
     {
+	    EventsController.OnMinerLevelUpEvent += AutoMinerLevelUP;
 
 	    // Enable and disable apply opposite adjustments to the shared upgrade value and to
 	    // brickCreateRate.
@@ -61,6 +62,7 @@ public class AutoMiner : MonoBehaviour
 
     private void OnDisable()
     {
+	    EventsController.OnMinerLevelUpEvent -= AutoMinerLevelUP;
 	    UpgradeHandler.instance.autoTurret.timeToCompleteTurret += 10;
 	    print(UpgradeHandler.instance.autoTurret.timeToCompleteBrick + "=====> CREATE RATE NOT MODIFIED");
 	    brickCreateRate = brickCreateRate + UpgradeHandler.instance.autoTurret.timeToCompleteTurret;
@@ -76,6 +78,7 @@ public class AutoMiner : MonoBehaviour
     {
 	    UpgradeHandler.instance.autoTurret.timeToCompleteTurret -= 10;
 	    brickCreateRate = brickCreateRate - UpgradeHandler.instance.autoTurret.timeToCompleteTurret;
+	    delay = 1f / brickCreateRate;
     }
 
     // Start is called before the first frame update

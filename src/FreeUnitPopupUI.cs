@@ -61,10 +61,9 @@ public class FreeUnitPopupUI : IPopup
     {
         base.Awake();
 
-        // Offers are all NPCType values except the first and the last four, in declaration order;
-        // icons must line up with them index for index.
-        offers = new List<NPCType>(
-            System.Enum.GetValues(typeof(NPCType)).Cast<NPCType>().Skip(1).SkipLast(4));
+        // Offers are the free units, in the order of PlayerData.SoliderNames; icons must line up
+        // with them index for index.
+        offers = new List<NPCType> { NPCType.Military, NPCType.Medic, NPCType.Bazooka, NPCType.Flame, NPCType.Lancer, NPCType.Tank, NPCType.AntiAir, NPCType.Nuke };
 
         iconInfo = new();
 

@@ -10,10 +10,15 @@ public class GameMgr : MonoBehaviour
 
     public BaseUpgradePopup CurrentUpgradePopup;
 
+    // The chest's states come after a win and leave it standing: the reward at home needs the Win.
     public GameState gameState
     {
         get { return GameManager.currentGameState; }
-        set { GameManager.currentGameState = value; }
+        set
+        {
+            if (GameManager.currentGameState != GameState.Win)
+                GameManager.currentGameState = value;
+        }
     }
 
     private void Awake()

@@ -71,7 +71,7 @@ public class Parachute : MonoBehaviour
         if (pos.y <= groundHeight)
         {
             landed = true;
-            DropParachute();
+            packModel.enabled = false;
             onLanded?.Invoke(npc);
         }
     }

@@ -33,6 +33,7 @@ public class PlayerTower : ALife
         EventsController.OnLevelUp += OnLevelUp;
         EventsController.OnBaseCreateEvent += OnBaseCreate;
         EventsController.OnReachHomeEvent += OnHomeReach;
+        EventsController.OnRebuildAllBaseEvent += ResetInfo;
     }
     
     private void OnLevelUp()
@@ -51,6 +52,7 @@ public class PlayerTower : ALife
         EventsController.OnLevelUp -= OnLevelUp;
         EventsController.OnBaseCreateEvent -= OnBaseCreate;
         EventsController.OnReachHomeEvent -= OnHomeReach;
+        EventsController.OnRebuildAllBaseEvent -= ResetInfo;
     }
 
     /// <summary>

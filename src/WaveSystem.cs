@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Enemy waves grouped in stages (stage counts from 1). While not idle, a new wave begins when
-// nextLevelIn has counted down to zero, and OnLevelChange is raised.
+// The battle's waves grouped in stages (stage counts from 1). While not idle, a new wave begins
+// when the wave's time is over, and OnLevelChange is raised; nextLevelIn holds the wave's seconds
+// for the countdown that AIManager runs on it.
 public class WaveSystem : MonoBehaviour
 {
     public static WaveSystem Instance;
@@ -11,7 +12,7 @@ public class WaveSystem : MonoBehaviour
     public event Action OnLevelChange;
 
     public List<NPCController> allAlive = new List<NPCController>();
-    public bool EnableIdle;
+    public bool EnableIdle = true;
     public int stage = 1;
     public int wave;
     public int nextLevelIn;
@@ -19,6 +20,8 @@ public class WaveSystem : MonoBehaviour
     // Seconds every wave of a stage lasts, one entry per stage; later stages use the last entry.
     [SerializeField] private float[] stageTimes = { 30f };
     [SerializeField] private int wavesPerStage = 3;
+
+    private float timeLeft;
 
     private void Awake()
     {
@@ -28,7 +31,10 @@ public class WaveSystem : MonoBehaviour
     private void Update()
     {
         allAlive.RemoveAll(npc => !npc || npc.health <= 0f);
-        if (EnableIdle || nextLevelIn > 0)
+        if (EnableIdle)
+            return;
+        timeLeft -= Time.deltaTime;
+        if (timeLeft > 0f)
             return;
         NextLevel();
     }
@@ -48,7 +54,8 @@ public class WaveSystem : MonoBehaviour
             stage++;
             wave = 0;
         }
-        nextLevelIn = Mathf.CeilToInt(GetTimePass(stage - 1, wave));
+        timeLeft = GetTimePass(stage - 1, wave);
+        nextLevelIn = Mathf.CeilToInt(timeLeft);
         OnLevelChange?.Invoke();
         EventsController.RaiseWaveStartEvent();
     }

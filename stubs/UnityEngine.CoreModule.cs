@@ -761,10 +761,10 @@ namespace UnityEngine
         }
 
         // Finds an object by its path ("Canvas/Shop", or the end of one: "Shop"), inactive ones too, as a scene
-        // editor sees them; the shallowest match wins.
+        // editor sees them; the shallowest match wins, an active one before an inactive one.
         public static GameObject Find(string path) =>
             objects.Where(g => !g.destroyed && ("/" + PathOf(g.transform)).EndsWith("/" + path))
-                .OrderBy(g => PathOf(g.transform).Count(ch => ch == '/')).FirstOrDefault();
+                .OrderBy(g => PathOf(g.transform).Count(ch => ch == '/')).ThenBy(g => !g.activeInHierarchy).FirstOrDefault();
 
         public static string PathOf(Transform t) => t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name;
 

@@ -210,7 +210,31 @@ namespace Security.Tests
             Assert.DoesNotContain(soldiers[0], Get<List<NPCController>>(AIManager.Instance, "allNPC"));
         }
 
-        // Job 18: a soldier fires every second at what enters its zone, once more when it leaves, then stops.
+        // Jobs 20 and 26: the waves stay idle until the battle starts, then advance one a stage time, each start
+        // reaching the tutorial; a wave of our soldiers all dead brings the next attack's, once.
+        [Fact]
+        public void WavesAdvanceByTheStageTimeAndAClearedWaveBringsTheNextAttack()
+        {
+            Scene.Build();
+            var starts = 0;
+            Action start = () => starts++;
+            EventsController.OnWaveTimerStartEvent += start;
+            Play("wait 3");
+            Assert.Equal((true, 0, 0), (WaveSystem.Instance.EnableIdle, WaveSystem.Instance.wave, starts));
+
+            Play("enter EnemyBase Player", "wait 15");
+            Assert.Equal(20, Units("Soldier(Clone)").Count);
+            Assert.NotEmpty(WaveSystem.Instance.allAlive);
+            Assert.False(Get<ReturnHomeMarker>(Find<TutorialManager>("TutorialManager"), "enemyBaseMarker").gameObject.activeSelf);
+            Play("wait 14");
+            Assert.Equal((1, 1), (WaveSystem.Instance.wave, starts));
+            Play("wait 2");
+            EventsController.OnWaveTimerStartEvent -= start;
+            Assert.Equal((1, 2, 2), (WaveSystem.Instance.stage, WaveSystem.Instance.wave, starts));
+        }
+
+        // Job 18: a soldier fires every second at what enters its zone, once more when it leaves, then stops; its
+        // bullets fly toward the target and hurt what they hit.
         [Theory]
         [InlineData("Sniper", "rifle")]
         [InlineData("Shieldman", "pistol")]
@@ -225,6 +249,9 @@ namespace Security.Tests
             Play("wait 1", $"enter EnemyBase/{unit}/Zone Player", "wait 2.5");
             Assert.Equal((true, 3), (gun.canFire, shots));
             Assert.Equal(3, Find<PlayerLife>("Player").GetComponentsInChildren<StickyParticle>().Length);
+            Assert.True(Vector3.Dot(Find<Rigidbody>("Bullet(Clone)").velocity, -gun.transform.position) > 0);
+            Play("enter Bullet(Clone) Player");
+            Assert.Equal(95, Find<PlayerLife>("Player").health);
 
             Play($"exit EnemyBase/{unit}/Zone Player", "wait 2");
             Assert.Equal((false, 4), (gun.canFire, shots));

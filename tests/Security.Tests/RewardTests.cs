@@ -146,21 +146,27 @@ namespace Security.Tests
             Assert.Equal(showRate, RewardCoinPopup.ShowRate);
         }
 
-        // Jobs 8 and 17: the free-unit popup opens at the battle timer's end; its video drops the offered units by
-        // parachute (each chute drops once) and they walk to their hooks; no thanks closes it and drops none.
+        // Jobs 8 and 17: the free-unit popup opens at the battle timer's end, here once the battle has started; its
+        // video drops the offered free units by parachute, each landing drops its pack and leaves the camera, and they
+        // walk to their hooks; no thanks closes it and drops none.
         [Fact]
         public void FreeUnitsVideoDropsTheOfferedUnitsByParachute()
         {
             Scene.Build();
-            Play("wait 23");
+            Play("wait 3", "enter EnemyBase Player", "wait 20");
             Assert.True(Find<IPopup>("UI/FreeUnits").IsOpen && Host.Find("BottomBanner").activeSelf);
+            var offered = Get<Dictionary<int, int>>(Find<FreeUnitPopupUI>("UI/FreeUnits"), "indices").Values.Select(i => (NPCType)i).ToList();
             Play("tap UI/FreeUnits OnTakeRewardPressed", "wait 6");
             Assert.False(Find<IPopup>("UI/FreeUnits").IsOpen);
-            var chute = Find<Parachute>("Tank(Clone)/Parachute(Clone)");
-            Assert.Equal((1, true), (Get<int>(chute, "i"), Get<bool>(chute, "landed")));
-            Assert.False(Get<MeshRenderer>(chute, "packModel").enabled);
-            Assert.Equal(Host.Find("TankHook").transform.position, Find<NPCController>("Tank(Clone)").agent.destination);
-            Assert.Equal(Host.Find("SoldierHook").transform.position, Find<NPCController>("Lancer(Clone)").agent.destination);
+            var chutes = Object.FindObjectsByType<Parachute>(FindObjectsSortMode.None);
+            Assert.Equal(offered.Count, chutes.Length);
+            Assert.All(chutes, c => Assert.Equal((0, true, false), (Get<int>(c, "i"), Get<bool>(c, "landed"), Get<MeshRenderer>(c, "packModel").enabled)));
+            Assert.Equal(Vector3.zero, Camera.main.transform.position);
+            foreach (var unit in chutes.Select(c => c.transform.parent.GetComponent<NPCController>()))
+            {
+                var tank = unit.npcType == NPCType.Tank || unit.npcType.ToString().StartsWith("Package_");
+                Assert.Equal(Host.Find(tank ? "TankHook" : "SoldierHook").transform.position, unit.agent.destination);
+            }
         }
 
         [Fact]
@@ -218,6 +224,10 @@ namespace Security.Tests
             Assert.False(Host.Find("UI/Rebuild").activeSelf);
             Assert.True(Host.Find("WatchTower/Walls").activeSelf && Host.Find("WatchTower2/Walls").activeSelf);
             Assert.Empty(Object.FindObjectsByType<FallenBaseUI>(FindObjectsSortMode.None));
+            // The rebuilt towers stand again and can fall again.
+            Assert.Equal(100, Find<PlayerTower>("WatchTower2").health);
+            Play("wait 3");
+            Assert.False(Host.Find("WatchTower2/Walls").activeSelf);
         }
 
         [Fact]

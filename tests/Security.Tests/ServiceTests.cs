@@ -262,6 +262,17 @@ namespace Security.Tests
             CDebug.settings = null;
             Assert.Equal(new[] { "<color=green>b</color>", "Warning: <color=#ffd700>c</color>", "Error: <color=red>d</color>" }, log);
         }
+        // Job 27: with the ad service's extension logs on, the battle logs its counts in the scene's debug colour.
+        [Fact]
+        public void TheBattleLogsItsCountsThroughTheDebugLog()
+        {
+            Scene.Build();
+            Program.Play("wait 3");
+            Program.Play("enter EnemyBase Player");
+            Program.Play("wait 3");
+            Assert.Contains("<color=red>allnpc = 10_allenemy = 10</color>", log);
+        }
+
         // Job 28: the windmill turns 30 degrees a second, the loader's icon 50; a soldier's wheel turns with its walking speed.
         [Fact]
         public void SpinnersTurnBySpeedTimesTime()

@@ -161,7 +161,8 @@ namespace Security.Tests
             Assert.Equal(new[] { "Selected", "Select", "VIDEO" }, SkinTexts());
         }
 
-        // Job 12: the chest shown at the win opens when the player reaches it; its animation event credits 100 coins.
+        // Job 12: the chest shown at the win opens when the player reaches it; its animation event credits 100 coins,
+        // and the win stands: reaching home then opens the level's reward.
         [Fact]
         public void TheChestShownAtTheWinOpensWhenReachedAndCreditsOneHundred()
         {
@@ -175,9 +176,11 @@ namespace Security.Tests
             Assert.True(Get<Animator>(chest, "animator").GetBool("Open"));
             Assert.False(Host.Find("UI/chestMarker").activeSelf);
             Play("anim EnemyBase/Chest/Model ChestOpenEvent", "wait 0.5");
-            Assert.Equal((0, GameState.MainMenu), (Coins, GameManager.currentGameState));
+            Assert.Equal((0, GameState.Win), (Coins, GameManager.currentGameState));
             Play("wait 1.5");
             Assert.Equal(WinChest.CoinEarned, Coins);
+            Play("enter PlayerBase Player");
+            Assert.Equal("+1000", Text("UI/RewardCoins/earned"));
         }
     }
 }

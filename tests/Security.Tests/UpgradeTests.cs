@@ -144,6 +144,8 @@ namespace Security.Tests
             Assert.Equal((50, 1), (Coins, PPController.GetItem(PPKeys.AutoMineLevel)));
             Assert.Equal(1, GameManager.Instance.Info.baseUpgradeCount);
             Assert.Equal("200 Lvl 2", Text("UI/AutoMiner/priceText") + " " + Text("UI/AutoMiner/levelText"));
+            // The paid upgrade raised the miner's rate; the one refused for want of coins left it.
+            Assert.Equal((15, "900"), (Find<AutoMiner>("AutoMiner").brickCreateRate, Text("UI/AutoMiner/perMinText")));
         }
 
         // Jobs 5 and 16: a space the player brings a rock to is built: the rock leaves the count and the back, the
