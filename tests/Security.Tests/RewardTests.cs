@@ -155,11 +155,11 @@ namespace Security.Tests
             Scene.Build();
             Play("wait 3", "enter EnemyBase Player", "wait 20");
             Assert.True(Find<IPopup>("UI/FreeUnits").IsOpen && Host.Find("BottomBanner").activeSelf);
-            var offered = Get<Dictionary<int, int>>(Find<FreeUnitPopupUI>("UI/FreeUnits"), "indices").Values.Select(i => (NPCType)i).ToList();
+            var offered = Get<Dictionary<int, int>>(Find<FreeUnitPopupUI>("UI/FreeUnits"), "indices").Count;
             Play("tap UI/FreeUnits OnTakeRewardPressed", "wait 6");
             Assert.False(Find<IPopup>("UI/FreeUnits").IsOpen);
             var chutes = Object.FindObjectsByType<Parachute>(FindObjectsSortMode.None);
-            Assert.Equal(offered.Count, chutes.Length);
+            Assert.Equal(offered, chutes.Length);
             Assert.All(chutes, c => Assert.Equal((0, true, false), (Get<int>(c, "i"), Get<bool>(c, "landed"), Get<MeshRenderer>(c, "packModel").enabled)));
             Assert.Equal(Vector3.zero, Camera.main.transform.position);
             foreach (var unit in chutes.Select(c => c.transform.parent.GetComponent<NPCController>()))

@@ -267,9 +267,7 @@ namespace Security.Tests
         public void TheBattleLogsItsCountsThroughTheDebugLog()
         {
             Scene.Build();
-            Program.Play("wait 3");
-            Program.Play("enter EnemyBase Player");
-            Program.Play("wait 3");
+            Play("wait 3", "enter EnemyBase Player", "wait 3");
             Assert.Contains("<color=red>allnpc = 10_allenemy = 10</color>", log);
         }
 
