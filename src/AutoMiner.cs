@@ -63,9 +63,9 @@ public class AutoMiner : MonoBehaviour
     private void OnDisable()
     {
 	    EventsController.OnMinerLevelUpEvent -= AutoMinerLevelUP;
-	    UpgradeHandler.instance.autoTurret.timeToCompleteTurret += 10;
 	    print(UpgradeHandler.instance.autoTurret.timeToCompleteBrick + "=====> CREATE RATE NOT MODIFIED");
 	    brickCreateRate = brickCreateRate + UpgradeHandler.instance.autoTurret.timeToCompleteTurret;
+	    UpgradeHandler.instance.autoTurret.timeToCompleteTurret += 10;
 	    print(brickCreateRate + "=====> REVERTED");
 	    
 	    delay = 1f / brickCreateRate;

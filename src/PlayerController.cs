@@ -21,7 +21,7 @@ public class PlayerController : MonoBehaviour
 	
 	private ALife life;
 	
-	private bool disabled;
+	private bool disabled = true;
 	
 	private ALife hitTarget;
 
@@ -184,7 +184,7 @@ public class PlayerController : MonoBehaviour
 		}
 		
 		//JackHammer will be turn off if player is in run mode
-		if ((x != 0 && z!=0) && ((PlayerPrefs.GetInt("JackHammerPurchased") == 1) || (PlayerPrefs.GetInt("firstTimeTutorial") == 0 && SceneManager.Instance.GetActiveSceneName().Equals("World02"))))
+		if ((x != 0 || z!=0) && ((PlayerPrefs.GetInt("JackHammerPurchased") == 1) || (PlayerPrefs.GetInt("firstTimeTutorial") == 0 && SceneManager.Instance.GetActiveSceneName().Equals("World02"))))
 		{
 			animator.SetBool("isHammering", false);
 		}
@@ -283,7 +283,8 @@ public class PlayerController : MonoBehaviour
 	
 	private void OnDisable()
 	{
-		if (enabled)
+		// enabled already reads false when the component itself is switched off.
+		if (!disabled)
 		{
 			if (GameLoopControllerScript.instance != null) {
 				if (GameLoopControllerScript.instance.IsAttackState)

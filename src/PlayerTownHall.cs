@@ -88,9 +88,9 @@ public class PlayerTownHall : ALife
                 Collapse();
                 EventsController.HasTownFallen();
                 
-                // On a fall the currency count is set to this run's earnings and then announced
+                // On a fall this run's earnings are added to the currency count and then announced
                 // through CurrencyCreate.
-                PlayerPrefConstant.IronGoldCount = PlayerPrefConstant.IgPerRun;
+                PlayerPrefConstant.IronGoldCount += PlayerPrefConstant.IgPerRun;
                 EventsController.CurrencyCreate();
             }
         }

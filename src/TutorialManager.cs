@@ -52,10 +52,10 @@ public partial class TutorialManager : MonoBehaviour
     {
         baseList.Add(baseController);
 
-        // List.Sort is not stable, so sorting by index first does not reliably keep index order
+        // List.Sort is not stable, so the level sort compares the index too, keeping index order
         // among bases of equal level.
         baseList.Sort((x, y) => x.BaseIndex.CompareTo(y.BaseIndex));
-        baseList.Sort((x, y) => x.BaseLevel.CompareTo(y.BaseLevel));
+        baseList.Sort((x, y) => x.BaseLevel != y.BaseLevel ? x.BaseLevel.CompareTo(y.BaseLevel) : x.BaseIndex.CompareTo(y.BaseIndex));
     }
 
     public void AddToEnemyBaseList(BaseController baseController)
@@ -63,7 +63,7 @@ public partial class TutorialManager : MonoBehaviour
         enemyBaseList.Add(baseController);
 
         enemyBaseList.Sort((x, y) => x.BaseIndex.CompareTo(y.BaseIndex));
-        enemyBaseList.Sort((x, y) => x.BaseLevel.CompareTo(y.BaseLevel));
+        enemyBaseList.Sort((x, y) => x.BaseLevel != y.BaseLevel ? x.BaseLevel.CompareTo(y.BaseLevel) : x.BaseIndex.CompareTo(y.BaseIndex));
     }
 
     public ALife[] GetDestructibleBaseList()
@@ -367,9 +367,8 @@ public partial class TutorialManager : MonoBehaviour
         switch (tutorialState)
         {
             case 0:
-                // This passes a new lambda, so it does not match the listener added earlier and
-                // removes nothing.
-                tutorialMarker.onTargetStateChanged.RemoveListener(state => SetAllMarker(state));
+                // A new lambda would match no listener added earlier, so they are all removed.
+                tutorialMarker.onTargetStateChanged.RemoveAllListeners();
 
                 // Offsets of 1000, 20 and 15 move iMark to marker keys not used before.
                 iMark += 1000;
@@ -476,9 +475,7 @@ public partial class TutorialManager : MonoBehaviour
         }
         void BackToHomeByArrow_2()
         {
-            // This re-enters SetTutorialState, so step 12's actions run before the rest of step
-            // 11's setup, including the marker removal.
-            SetTutorialState(12);
+            QuestProgression.SetTutorialState(11);
             RemoveMarker(iMark);
 
             BaseController.Instance.GetComponentInChildren<MinerController>().SetFillOutside(1);

@@ -326,11 +326,13 @@ namespace Security.Tests
         }
 
         // Job 21: the town hall hit by an enemy collapses once: its health bar goes, its pieces fly, the player's side
-        // falls and this run's earnings are counted. (Its growth at a level's end is in the reward test.)
+        // falls and this run's earnings are added to the saved count. (Its growth at a level's end is in the reward
+        // test.)
         [Fact]
         public void TownHallHitByAnEnemyCollapsesOnce()
         {
             Scene.Build();
+            PlayerPrefConstant.IronGoldCount = 5;
             var falls = 0;
             Action fall = () => falls++;
             EventsController.OnPlayerTowerFallEvent += fall;
@@ -341,7 +343,7 @@ namespace Security.Tests
             Assert.False(hall.healthBar.transform.GetChild(0).gameObject.activeSelf);
             Assert.True(Host.Find("TownHall/brokenParts").activeSelf && Playing(hall, "fallParticle"));
             Assert.NotEqual(Vector3.zero, Find<Rigidbody>("TownHall/brokenParts/Piece").velocity);
-            Assert.Equal(PlayerPrefConstant.IgPerRun, PlayerPrefConstant.IronGoldCount);
+            Assert.Equal(5 + PlayerPrefConstant.IgPerRun, PlayerPrefConstant.IronGoldCount);
         }
 
         [Theory]

@@ -174,7 +174,7 @@ namespace Security.Tests
 
             RaiseAutoMinerFullEvent();
             Assert.True(BaseController.Instance.GetComponentInChildren<MinerController>().IsAllowedForUnload);
-            Assert.Equal(("Go to the Blacksmith", false), (text.text, smith.gameObject.activeSelf));
+            Assert.Equal((11, "Go to the Blacksmith", false), (GetInt("tutorialState"), text.text, smith.gameObject.activeSelf));
         }
 
         // Job 26: a new player's first level is the tutorial's first round: reaching home is step 1, closes the bridge

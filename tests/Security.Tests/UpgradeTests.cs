@@ -146,6 +146,11 @@ namespace Security.Tests
             Assert.Equal("200 Lvl 2", Text("UI/AutoMiner/priceText") + " " + Text("UI/AutoMiner/levelText"));
             // The paid upgrade raised the miner's rate; the one refused for want of coins left it.
             Assert.Equal((15, "900"), (Find<AutoMiner>("AutoMiner").brickCreateRate, Text("UI/AutoMiner/perMinText")));
+            // Switching the miner off and on again leaves its rate.
+            var miner = Find<AutoMiner>("AutoMiner");
+            miner.enabled = false;
+            miner.enabled = true;
+            Assert.Equal(15, miner.brickCreateRate);
         }
 
         // Jobs 5 and 16: a space the player brings a rock to is built: the rock leaves the count and the back, the
