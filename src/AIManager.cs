@@ -133,7 +133,7 @@ public class AIManager : MonoBehaviour
 
         // The duration is fixed at 20 s after a 1 s delay, so the completion fires about 21 s
         // later whether timer starts at 20 or 5.
-        DOTween.To(
+        attackTimerTween = DOTween.To(
             () => timer,
             x => timer = x,
             0,
@@ -194,6 +194,11 @@ public class AIManager : MonoBehaviour
         PlayerHero.Instance.OnRevive -= PlayerRevive;
         PlayerHero.Instance.OnTownHallAttack -= PlayerAttackTownhall;
         PlayerHero.Instance.OnTownhallFall -= PlayerTownhallFall;
+    }
+
+    // Start subscribes these once, so they are released when the manager goes with its scene.
+    void OnDestroy()
+    {
         EventsController.OnEnemyTowerFallEvent -= OnEnemyTowerFall;
         EventsController.OnPlayerTowerFallEvent -= OnPlayerTowerFall;
         EventsController.OnReachHomeEvent -= OnHomeReach;
@@ -222,6 +227,9 @@ public class AIManager : MonoBehaviour
 
     void PlayerTownhallFall()
     {
+        // Without a GameManager there are no enemy bases to call their bosses from.
+        if (GameManager.Instance == null)
+            return;
 
         foreach (var item in GameManager.Instance.enemyBases)
         {
@@ -249,14 +257,16 @@ public class AIManager : MonoBehaviour
     {
         GameManager.currentGameState = GameState.Win;
         PlayerHero.Instance._animator.SetTrigger("Cheer");
-        // Stops Tick and Start on this component before the end-of-battle sequence runs.
+        // Stops Tick, Start and the battle timer before the end-of-battle sequence runs.
         StopAllCoroutines();
+        attackTimerTween.Kill();
         BaseManager.Instance.graphicsFaderHud.FadeOut();
 
         OnHomeReach();
     }
     void OnPlayerTowerFall()
     {
+        attackTimerTween.Kill();
         BaseManager.Instance.graphicsFaderHud.FadeOut();
 
         OnHomeReach();
@@ -494,13 +504,19 @@ public class AIManager : MonoBehaviour
             foreach (var a in allEnemy.ToList())
             {
                 if (a.health <= 0)
+                {
                     allEnemy.Remove(a);
+                    continue;
+                }
 
-                // The break means each enemy damages only the first ally in the list on each tick.
+                // The break means each enemy damages only the first living ally in the list on each tick.
                 foreach (var ally in allNPC.ToList())
                 {
                     if (ally.health <= 0)
+                    {
                         allNPC.Remove(ally);
+                        continue;
+                    }
 
                     ally.TakeDamage(a.transform);
                     break;

@@ -19,8 +19,8 @@ public class Automatic : IGunAction
         // A damage of -1 means "use this asset's baseDamage".
         projectile.baseDamage = damage == -1f ? baseDamage : damage;
         
-        // LookAt aims at a world point near the origin, not at the projectile's position plus dir.
-        projectile.transform.LookAt(dir.normalized * 2f);
+        // Faces along dir, from where the projectile spawns.
+        projectile.transform.LookAt(spawnPos + dir.normalized * 2f);
         // One impulse sets the flight speed, so speed together with the Rigidbody mass decides the
         // velocity.
         projectile.GetComponent<Rigidbody>().AddForce(dir.normalized * speed, ForceMode.Impulse);

@@ -157,14 +157,16 @@ public class MammothTankAttack : IAttack
 					{
 					}
 					gameObject.SetActive(false);
-					Vector3 position = this.tankCanon.transform.position + this.tankCanon.transform.right * 1.5f;
+					Vector3 position = gameObject.transform.position;
 					int num;
 					this.gm.aoeDamage(particle, position, this.damageRadius, out num, false, null, this.visual.gameObject, 0f, true, false, 0, true, EnumType.ThreeTiersMapTarget.None);
-					if (particle.gameObject == particle2)
+					UnityEngine.Object.Destroy(gameObject);
+					// The effects go once they have played.
+					if (particle.gameObject != particle2.gameObject)
 					{
-						UnityEngine.Object.DestroyImmediate(particle);
+						UnityEngine.Object.Destroy(particle.gameObject, particle.main.duration);
 					}
-					UnityEngine.Object.DestroyImmediate(particle2, true);
+					UnityEngine.Object.Destroy(particle2.gameObject, particle2.main.duration);
 				});
 			}
 		}

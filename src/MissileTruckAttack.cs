@@ -159,9 +159,9 @@ public class MissileTruckAttack : IAttack
 		ParticleSystem destroyAoePs = this.explosion;
 		bool flag = false;
 		bool flag2 = false;
-		Vector3 pos2 = default(Vector3);
+		Vector3 pos2 = p;
 		int num;
-		this.gm.aoeDamage(destroyAoePs, pos2, 90f, out num, flag, null, base.gameObject, 0f, false, flag2, 4, true, EnumType.ThreeTiersMapTarget.None);
+		this.gm.aoeDamage(destroyAoePs, pos2, 90f, out num, flag, null, base.gameObject, 0f, true, flag2, 4, true, EnumType.ThreeTiersMapTarget.None);
 		UnityEngine.Object.Destroy(launchBomb);
 		yield break;
 	}

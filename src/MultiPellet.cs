@@ -34,7 +34,7 @@ public class MultiPellet : IGunAction
             
             projectile.baseDamage = baseD;
 
-            projectile.transform.LookAt(newDir.normalized * 5f);
+            projectile.transform.LookAt(spawnPos + newDir.normalized * 5f);
             projectile.GetComponent<Rigidbody>().AddForce(newDir.normalized * speed, ForceMode.Impulse);
         }
     }

@@ -123,15 +123,19 @@ namespace Security.Tests
             MammothTankAttack attack = null;
             Host.LoadScene(() => attack = Add<MammothTankAttack>(new GameObject("Mammoth").AddComponent<MammothTank>()));
             attack.GetComponent<ALife>().Attributes.AttackPower = 25;
-            Set(attack, "damageRadius", 10f);
-            var enemy = Unit("Enemy", 0, 7, true);
+            Set(attack, "damageRadius", 2f);
+            var enemy = Unit("Enemy", 0, 7.5f, true);
             Host.Step(0.02f);
 
             Seed(1, 4, shells => shells == 3);
             attack.DoAttack(enemy.transform.position);
             Assert.True(Playing(attack, "shootCanon1") && Playing(attack, "shootCanon2"));
+            // The blasts are where the shells land, 6.5 to 8.5 ahead; the shells go, and their effects once played.
             Host.Step(1.1f);
             Assert.Equal(50, enemy.health);
+            Assert.Null(Host.Find("arrowPrefab(Clone)"));
+            Host.Step(5f);
+            Assert.Null(Host.Find("explosion1(Clone)") ?? Host.Find("explosion2(Clone)"));
         }
 
         [Fact]
@@ -151,6 +155,7 @@ namespace Security.Tests
             Assert.Equal(100, enemy.health);
             Host.Step(0.5f);
             Assert.Equal((70f, false, true), (enemy.health, points[0].activeSelf, points[1].activeSelf));
+            Assert.Equal(enemy.transform.position, Get<ParticleSystem>(attack, "explosion").transform.position);
             attack.DoAttack(enemy.transform.position);
             Host.Step(1.6f);
             Assert.Equal((40f, false), (enemy.health, points[1].activeSelf));
@@ -208,6 +213,19 @@ namespace Security.Tests
             Assert.False(soldiers[0].GetComponentInChildren<Ragdoll>().GetComponent<Animator>().enabled || soldiers[0].GetComponentInChildren<Rigidbody>().isKinematic);
             Play("wait 1");
             Assert.DoesNotContain(soldiers[0], Get<List<NPCController>>(AIManager.Instance, "allNPC"));
+        }
+
+        // Job 20: a battle loaded again after its scene went ends once: the manager that went hears no more events.
+        [Fact]
+        public void ABattleLoadedAgainEndsOnce()
+        {
+            Scene.Build();
+            Play("wait 2");
+            Host.Reset();
+            Scene.Build();
+            Win();
+            Play("wait 5");
+            Assert.InRange(ATime.Instance.oneClickTimeLeft, 15f, 20f);
         }
 
         // Jobs 20 and 26: the waves stay idle until the battle starts, then advance one a stage time, each start

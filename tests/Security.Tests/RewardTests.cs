@@ -86,6 +86,9 @@ namespace Security.Tests
             Scene.Build();
             Win();
             Assert.Equal(GameState.Win, GameManager.currentGameState);
+            // The battle timer ended with the win: its end opens no free-unit popup.
+            Play("wait 25");
+            Assert.False(Find<IPopup>("UI/FreeUnits").IsOpen);
             Play("enter PlayerBase Player");
             Assert.Equal("+1000 5000", Text("UI/RewardCoins/earned") + " " + Text("UI/RewardCoins/toEarn"));
             Assert.Equal(new[] { "x5", "x4", "x3", "x2" }, Enumerable.Range(0, 4).Select(i => Text($"UI/RewardCoins/Wheel/Tile{i}/multiplierText")));
