@@ -81,8 +81,8 @@ public class FreeUnitPopupUI : IPopup
         switch (upgradeType)
         {
             case 0: //Normal call
-                // In this mode button 0 is hidden and never gets an indices entry; GiftSoldiers
-                // still reads indices[0], so the key is missing there.
+                // In this mode button 0 is hidden and gets no indices entry, so GiftSoldiers skips
+                // it.
                 if (GLOBALS.IsBoogie)
                 {
                     buttons[0].SetActive(false);
@@ -152,6 +152,10 @@ public class FreeUnitPopupUI : IPopup
 
                 for (int i = 0; i < buttons.Length; i++)
                 {
+                    // The button hidden in this mode stays hidden and gets no unit.
+                    if (GLOBALS.IsBoogie && i == 2)
+                        continue;
+
                     // The drawn slot number goes into chosen so the other buttons skip it.
                     var rnd = Random.Range(0, PlayerData.Save.solidierIcons.Count);
                     var a = PlayerData.Save.solidierIcons[rnd];
@@ -168,9 +172,9 @@ public class FreeUnitPopupUI : IPopup
                     }
                     else
                     {
-                        // Rejection sampling until an unused slot turns up; it never ends if
-                        // solidierIcons has fewer entries than there are buttons.
-                        while (chosen.Contains(rnd))
+                        // Rejection sampling until an unused slot turns up; once every slot is
+                        // used, a slot may repeat.
+                        while (chosen.Contains(rnd) && chosen.Distinct().Count() < PlayerData.Save.solidierIcons.Count)
                         {
                             rnd = Random.Range(0, PlayerData.Save.solidierIcons.Count);
                             a = PlayerData.Save.solidierIcons[rnd];
@@ -178,9 +182,9 @@ public class FreeUnitPopupUI : IPopup
 
                         chosen.Add(rnd);
 
-                        // In this mode indices holds a slot number of solidierIcons, not an
-                        // NPCType value; CallReinforcement reads it that way.
-                        indices[i] = rnd;
+                        // In this mode indices holds the saved icon id shown, not an NPCType
+                        // value; CallReinforcement reads it that way.
+                        indices[i] = a;
 
                         // Saved icon ids start at 1 while icons starts at 0, hence the minus one;
                         // id 3, for example, shows icons[2].
@@ -421,9 +425,14 @@ public class FreeUnitPopupUI : IPopup
         foreach (var obj in buttons)
             obj.SetActive(false);
 
+        // The shared spawn Transform is moved for each drop and put back after the last.
+        var spawnStart = spawnPoint.position;
+
         for (int i = 0; i < buttons.Length; i++)
         {
-            var index = indices[i];
+            // A button hidden in boogie mode has no offer.
+            if (!indices.TryGetValue(i, out var index))
+                continue;
 
             // Skips the upgrade-slot marker.
             if (index == 10)
@@ -436,7 +445,7 @@ public class FreeUnitPopupUI : IPopup
             go.transform.localScale = Vector3.one * 0.5f;
 
             // This is the shared spawn Transform itself, not a copy, so each drop moves the spawn
-            // point for every later drop.
+            // point for the later drops of this gift.
             var spawnPos = spawnPoint;
             // X is a new random value each time, while Z moves 2 back per unit; three drops end 6
             // units back from where they started.
@@ -686,6 +695,8 @@ public class FreeUnitPopupUI : IPopup
             go.SetActive(true);
         }
 
+        spawnPoint.position = spawnStart;
+
         TrackingController.Instance().Track_Give_Soldiers(GLOBALS.Stage, GLOBALS.Wave, chosen);
         // Reported as the NoAD item even though it is a rewarded gift.
         TrackingController.Instance().Track_IAP(IAPItem.NoAD);
@@ -705,17 +716,20 @@ public class FreeUnitPopupUI : IPopup
         // The saved pistolit index chooses which unit the special slot number 2 becomes; it goes
         // up by one after each call.
         var pType = PlayerData.Save.pistolitIndex;
+        var spawnStart = spawnPoint.position;
 
         for (int i = 0; i < buttons.Length; i++)
         {
-            var index = indices[i];
+            // A button hidden in boogie mode has no unit.
+            if (!indices.TryGetValue(i, out var index))
+                continue;
 
             var pistolit = false;
 
             var rndGiftType = NPCType.Military;
 
-            // Indices here are the solidierIcons slot numbers saved in OnEnable, case 1, and not
-            // NPCType values.
+            // Indices here are the saved icon ids stored in OnEnable, case 1, and not NPCType
+            // values.
             switch (index)
             {
                 case 1:
@@ -805,8 +819,8 @@ public class FreeUnitPopupUI : IPopup
                     }
                     break;
                 // The upgrade slot rerolls among owned units until it finds a type absent from
-                // this wave's soldier prefabs; if every owned type is already there, the loop
-                // never ends.
+                // this wave's soldier prefabs; if every owned type is already there, it stops
+                // once each has been drawn.
                 case 10:
                     {
                         var gmCtrl = GameController.Instance();
@@ -814,9 +828,11 @@ public class FreeUnitPopupUI : IPopup
                         var spawner = gmCtrl.SoldierSpawnManager;
 
                         var soldiers = spawner.SoldierPrefabs[GLOBALS.WaveIndex];
+                        var drawn = new HashSet<NPCType>();
 
                         while (soldiers.Select(x => x.npcType)
-                            .Intersect(new HashSet<NPCType> { rndGiftType }).Any())
+                            .Intersect(new HashSet<NPCType> { rndGiftType }).Any()
+                            && drawn.Count < PlayerData.Save.solidierIcons.Distinct().Count())
                         {
                             var rndIndex = Random.Range(0, PlayerData.Save.solidierIcons.Count);
                             var a = (PlayerData.SoliderNames)PlayerData.Save.solidierIcons[rndIndex];
@@ -865,6 +881,7 @@ public class FreeUnitPopupUI : IPopup
                                     break;
                             }
 
+                            drawn.Add(rndGiftType);
                             Debug.Log($"{soldiers.Count}, {rndGiftType}");
                         }
                     }
@@ -877,7 +894,8 @@ public class FreeUnitPopupUI : IPopup
 
             go.transform.localScale = Vector3.one * 0.5f;
 
-            // Same shared spawn point as in GiftSoldiers: each drop moves it 2 further back.
+            // Same shared spawn point as in GiftSoldiers: each drop moves it 2 further back, until
+            // it is put back after the last.
             var spawnPos = spawnPoint;
             spawnPos.position = new Vector3(Random.Range(-1.75f, 2.0f),
                                             spawnPoint.position.y,
@@ -1081,6 +1099,8 @@ public class FreeUnitPopupUI : IPopup
             if (pistolit)
                 break;
         }
+
+        spawnPoint.position = spawnStart;
 
         TrackingController.Instance().Track_IAP(IAPItem.ReinforcementCall);
 

@@ -23,7 +23,6 @@ public class ReturnHomeMarker : MonoBehaviour
     
     private void Awake()
     {
-        Ioc.BindToInstance(this);
         home = homeIcon.GetComponent<Image>();
         arrow.gameObject.SetActive(false);
         homeIcon.gameObject.SetActive(false);
@@ -34,6 +33,12 @@ public class ReturnHomeMarker : MonoBehaviour
         home.sprite = sprite;
     }
     
+    // Bound while active, so it is bound again each time the marker is shown.
+    private void OnEnable()
+    {
+        Ioc.BindToInstance(this);
+    }
+
     private void OnDisable()
     {
         // Unbinding on disable means SetMarkerTo(true) cannot be reached through the container

@@ -235,9 +235,8 @@ public class RewardCoinPopup : IPopup
         
         var levelData = LevelManager.Instance.GetCurrentLevelData();
 
-        // Doubled before the video plays; if the video fails, the doubled value stays in the
-        // field.
-        moneyEarnedInLevel = moneyEarnedInLevel * 2;
+        // Doubled for the video; the reward itself stays as it was if the video fails.
+        var doubled = moneyEarnedInLevel * 2;
 
         Ads.ShowVideo(() =>
         {
@@ -253,7 +252,7 @@ public class RewardCoinPopup : IPopup
             ui.getCoinView().AnimationCoin(ui.getCoinView().GetResourceByName().countText, coinPosition, 10, 0);
             // Coins are granted only in the success callback; the failure callback only marks the
             // level.
-            ResourceController.Instance().APlusOne(moneyEarnedInLevel);
+            ResourceController.Instance().APlusOne(doubled);
         }, () =>
         {
             LevelMarkService.MarkLevelAsFinal();
@@ -271,6 +270,7 @@ public class RewardCoinPopup : IPopup
         var coins = PlayerPrefs.GetInt(Constant.PlayerPrefsKeys.PP_COIN);
         var enemiesKilled = Ioc.Resolve<EnemyManager>().NumberOfEnemyKilledInThisLevel;
         var luckCoin = levelData.currentLevelPoint * (levelData.minLevelPointMultiplier + (((float) levelData.maxLevelPointMultiplier - levelData.minLevelPointMultiplier) / 5) * GameManager.Instance.Info.baseUpgradeCount) * (int) (Constant.Gameplay.Numbers.POINT_TO_COIN_FORMULA);
+        moneyEarnedInLevel = (int) luckCoin * CoinMultiplier;
 
         var multipliers = new List<int>(IpConfig.FetchLuckyReward());
         multipliers.Add(5);

@@ -120,6 +120,24 @@ namespace Security.Tests
             popup.DoUpgrade(0);
             Assert.Equal(coins, Coins);
             Assert.Equal(!adReady, popup.gameObject.activeSelf);
+            // A video that failed leaves the reward as it was for the next one.
+            AdManager.IsRewardedReady = true;
+            if (!adReady)
+                popup.DoUpgrade(0);
+            Assert.Equal(9000 * 2, Coins);
+        }
+
+        // The bonus button runs the wheel on the level's reward, also when the popup opened without working it out.
+        [Fact]
+        public void BonusButtonRunsTheWheelOnTheLevelsReward()
+        {
+            BuildReward();
+            RewardCoinPopup.HasShownReward = RewardCoinPopup.ShowRate = true;
+            UIManager.Instance.ShowPopup(PopupType.REWARD_COIN);
+            popup.OnGetBonusButtonClicked();
+            arrow.gameObject.AddComponent<BoxCollider>();
+            Play("enter RewardCoin/Wheel/Arrow RewardCoin/Wheel/Tile1", "tap RewardCoin/Wheel SelectMultiplier");
+            Assert.Equal(1800 * 4, Coins);
         }
 
         [Fact]
@@ -163,6 +181,8 @@ namespace Security.Tests
             Assert.False(Find<IPopup>("UI/FreeUnits").IsOpen);
             var chutes = Object.FindObjectsByType<Parachute>(FindObjectsSortMode.None);
             Assert.Equal(offered, chutes.Length);
+            // The drops' spawn point is back where it was for the next gift.
+            Assert.Equal(new Vector3(0, 20, 15), Host.Find("UI/FreeUnits/spawnPoint").transform.position);
             Assert.All(chutes, c => Assert.Equal((0, true, false), (Get<int>(c, "i"), Get<bool>(c, "landed"), Get<MeshRenderer>(c, "packModel").enabled)));
             Assert.Equal(Vector3.zero, Camera.main.transform.position);
             foreach (var unit in chutes.Select(c => c.transform.parent.GetComponent<NPCController>()))
