@@ -509,7 +509,8 @@ public class AIManager : MonoBehaviour
                     continue;
                 }
 
-                // The break means each enemy damages only the first living ally in the list on each tick.
+                // The break means each enemy damages only the first living ally in the list on each
+                // tick.
                 foreach (var ally in allNPC.ToList())
                 {
                     if (ally.health <= 0)
