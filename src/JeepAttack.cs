@@ -78,7 +78,7 @@ public class JeepAttack : IAttack
 		{
 			return;
 		}
-		this.offsiveSfx = AA.GetAA().RE<AudioSource>("Jeep1Close", "Sfx");
+		this.offsiveSfx = AudioAssets.GetAudioAssets().CreateSource<AudioSource>("Jeep1Close", "Sfx");
 		this.StartCoroutine(this.DoJeepAttack(position));
 	}
 

@@ -38,7 +38,7 @@ public class MissileTruckAttack : IAttack
 			return;
 		}
 		this.alife.PlaySoundWhenFiring();
-		this.offsiveSfx = AA.GetAA().RE<AudioSource>("MissileLaunch_Loop", "Sfx");
+		this.offsiveSfx = AudioAssets.GetAudioAssets().CreateSource<AudioSource>("MissileLaunch_Loop", "Sfx");
 	}
 
 	private void OnDisable()
