@@ -103,8 +103,7 @@ public class FighterAttack : IAttack
 
 	private void OnExplode(Vector3 pos, GameObject go, ParticleSystem particle)
 	{
-		int num;
-		this.gm.aoeDamage(particle, pos, this.damageRadius, out num, false, null, base.gameObject, (float)this.maxDamage, true, false, 0, true, EnumType.ThreeTiersMapTarget.None);
+		this.gm.aoeDamage(particle, pos, this.damageRadius, out _, false, null, base.gameObject, this.maxDamage, true, false, 0, true, EnumType.ThreeTiersMapTarget.None);
 		UnityEngine.Object.Destroy(go);
 	}
 

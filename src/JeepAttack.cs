@@ -49,10 +49,9 @@ public class JeepAttack : IAttack
 			this.gatlingGun.DisableGatling();
 			if (this.CheckOffensiveSoundEnable())
 			{
-				float num2 = position.y - base.transform.position.y;
 				// The firing sound plays only when the target is within 0.5 units of the jeep's
 				// height.
-				if (Mathf.Abs(num2) < 0.5f)
+				if (Mathf.Abs(position.y - base.transform.position.y) < 0.5f)
 				{
 					this.alife.PlaySoundWhenFiring();
 				}

@@ -89,17 +89,17 @@ public class MammothTankAttack : IAttack
 		base.transform.LookAt(new Vector3(pos.x, base.transform.position.y, pos.z));
 		// Range(1, 4) returns 1 to 3 and the loop starts at 1, so 0 to 2 shells are fired per
 		// attack. A roll of 1 fires nothing.
-		int num2 = UnityEngine.Random.Range(1, 4);
-		for (int i = 1; i < num2; i++)
+		int roll = UnityEngine.Random.Range(1, 4);
+		for (int i = 1; i < roll; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.arrowPrefab, this.tankCanon.transform.position, base.transform.rotation);
-			gameObject.SetActive(true);
-			float y = base.transform.eulerAngles.y;
-			ParticleSystem particle = UnityEngine.Object.Instantiate<ParticleSystem>(this.explosion1, Vector3.zero, Quaternion.Euler(new Vector3(0f, this.tankCanon.eulerAngles.y, 0f)), this.gm.projectileFolder.transform);
-			particle.Stop();
-			particle.gameObject.SetActive(false);
-			ParticleSystem particle2 = UnityEngine.Object.Instantiate<ParticleSystem>(this.explosion2, this.shootCanon1.transform.position, Quaternion.Euler(new Vector3(0f, this.tankCanon.eulerAngles.y, 0f)), this.gm.projectileFolder.transform);
-			particle2.Stop();
+			GameObject shell = UnityEngine.Object.Instantiate<GameObject>(this.arrowPrefab, this.tankCanon.transform.position, base.transform.rotation);
+			shell.SetActive(true);
+			float yaw = base.transform.eulerAngles.y;
+			ParticleSystem impact = UnityEngine.Object.Instantiate<ParticleSystem>(this.explosion1, Vector3.zero, Quaternion.Euler(new Vector3(0f, this.tankCanon.eulerAngles.y, 0f)), this.gm.projectileFolder.transform);
+			impact.Stop();
+			impact.gameObject.SetActive(false);
+			ParticleSystem muzzleFlash = UnityEngine.Object.Instantiate<ParticleSystem>(this.explosion2, this.shootCanon1.transform.position, Quaternion.Euler(new Vector3(0f, this.tankCanon.eulerAngles.y, 0f)), this.gm.projectileFolder.transform);
+			muzzleFlash.Stop();
 			// Each shell is set up only if the 0.2 s delay passes without the attack being
 			// stopped.
 			if (!this.PassDelayAndBreak(0.2f))
@@ -113,60 +113,58 @@ public class MammothTankAttack : IAttack
 				{
 					this.alife.PlaySoundWhenFiring();
 				}
-				Transform transform;
+				Transform barrel;
 				// Even shots use shootCanon1 and odd shots use shootCanon2, so two shells
 				// alternate barrels.
 				if (i % 2 == 0)
 				{
-					particle2.transform.position = this.shootCanon1.transform.position;
-					particle2.gameObject.SetActive(true);
+					muzzleFlash.transform.position = this.shootCanon1.transform.position;
+					muzzleFlash.gameObject.SetActive(true);
 					// The muzzle effect gets a random yaw jitter of ±1.5° around the hull heading.
-					particle2.transform.eulerAngles = new Vector3(0f, y + UnityEngine.Random.Range(-1.5f, 1.5f), 0f);
+					muzzleFlash.transform.eulerAngles = new Vector3(0f, yaw + UnityEngine.Random.Range(-1.5f, 1.5f), 0f);
 					this.shootCanon1.Play();
-					transform = this.shootCanon1.transform;
+					barrel = this.shootCanon1.transform;
 				}
 				else
 				{
-					particle2.transform.position = this.shootCanon2.transform.position;
-					particle2.gameObject.SetActive(true);
-					particle2.transform.eulerAngles = new Vector3(0f, y + UnityEngine.Random.Range(-1.5f, 1.5f), 0f);
+					muzzleFlash.transform.position = this.shootCanon2.transform.position;
+					muzzleFlash.gameObject.SetActive(true);
+					muzzleFlash.transform.eulerAngles = new Vector3(0f, yaw + UnityEngine.Random.Range(-1.5f, 1.5f), 0f);
 					this.shootCanon2.Play();
-					transform = this.shootCanon2.transform;
+					barrel = this.shootCanon2.transform;
 				}
 				// The shell flies straight ahead to a point 6.5 to 12.5 units out: 1.5 units of
 				// offset plus Range(5, 8), which gives 5 to 7 as an integer.
-				Vector3 p = this.tankCanon.transform.position + this.tankCanon.transform.forward * 1.5f + this.tankCanon.transform.forward * UnityEngine.Random.Range(5, 8);
+				Vector3 target = this.tankCanon.transform.position + this.tankCanon.transform.forward * 1.5f + this.tankCanon.transform.forward * UnityEngine.Random.Range(5, 8);
 				// The linear 1 s move ends in the callback, which sets the explosion, sound and
 				// area damage at the impact point.
-				gameObject.transform.DOMove(p, 1f, false).SetEase(Ease.Linear).OnComplete(delegate
+				shell.transform.DOMove(target, 1f, false).SetEase(Ease.Linear).OnComplete(delegate
 				{
-					particle.transform.position = gameObject.transform.position;
-					particle.gameObject.SetActive(true);
-					particle2.transform.eulerAngles = new Vector3(0f, y + UnityEngine.Random.Range(-1.5f, 1.5f), 0f);
-					particle2.transform.position = transform.transform.position;
-					particle.gameObject.SetActive(true);
-					particle2.gameObject.SetActive(true);
-					particle.Play();
-					particle2.Play();
+					impact.transform.position = shell.transform.position;
+					impact.gameObject.SetActive(true);
+					muzzleFlash.transform.eulerAngles = new Vector3(0f, yaw + UnityEngine.Random.Range(-1.5f, 1.5f), 0f);
+					muzzleFlash.transform.position = barrel.transform.position;
+					impact.gameObject.SetActive(true);
+					muzzleFlash.gameObject.SetActive(true);
+					impact.Play();
+					muzzleFlash.Play();
 					try
 					{
 						// Range(3, 4) on integers always returns 3.
-						SimpleSfx.GenerateNew(particle.gameObject, "PanzerExplo3" + UnityEngine.Random.Range(3, 4), 0f, 0f);
+						SimpleSfx.GenerateNew(impact.gameObject, "PanzerExplo3" + UnityEngine.Random.Range(3, 4), 0f, 0f);
 					}
 					catch
 					{
 					}
-					gameObject.SetActive(false);
-					Vector3 position = gameObject.transform.position;
-					int num;
-					this.gm.aoeDamage(particle, position, this.damageRadius, out num, false, null, this.visual.gameObject, 0f, true, false, 0, true, EnumType.ThreeTiersMapTarget.None);
-					UnityEngine.Object.Destroy(gameObject);
+					shell.SetActive(false);
+					this.gm.aoeDamage(impact, shell.transform.position, this.damageRadius, out _, false, null, this.visual.gameObject, 0f, true, false, 0, true, EnumType.ThreeTiersMapTarget.None);
+					UnityEngine.Object.Destroy(shell);
 					// The effects go once they have played.
-					if (particle.gameObject != particle2.gameObject)
+					if (impact.gameObject != muzzleFlash.gameObject)
 					{
-						UnityEngine.Object.Destroy(particle.gameObject, particle.main.duration);
+						UnityEngine.Object.Destroy(impact.gameObject, impact.main.duration);
 					}
-					UnityEngine.Object.Destroy(particle2.gameObject, particle2.main.duration);
+					UnityEngine.Object.Destroy(muzzleFlash.gameObject, muzzleFlash.main.duration);
 				});
 			}
 		}

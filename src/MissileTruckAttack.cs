@@ -146,22 +146,16 @@ public class MissileTruckAttack : IAttack
 			go = this.launchPoint2.gameObject;
 		}
 		GameObject launchBomb = UnityEngine.Object.Instantiate<GameObject>(this.bombPrefab, go.transform.position, go.transform.rotation, this.gm.projectileFolder.transform);
-		Vector3 p = pos;
 		Quaternion rotation = Quaternion.Euler(45f, go.transform.rotation.eulerAngles.y, 0f);
 		// The rocket arcs to the target with a jump height of 60 over 1 s, while shrinking to 0.2
 		// scale and pitching to 45°. The wait of 1 s below matches that flight time.
-		launchBomb.transform.DOJump(p, 60f, 1, 1f, false);
+		launchBomb.transform.DOJump(pos, 60f, 1, 1f, false);
 		launchBomb.transform.DORotateQuaternion(rotation, 1f);
 		launchBomb.transform.DOScale(new Vector3(0.2f, 0.2f, 0.2f), 1f);
 		yield return new WaitForSeconds(1f);
 		// The used launch point stays hidden until OnDisable reactivates it.
 		go.SetActive(false);
-		ParticleSystem destroyAoePs = this.explosion;
-		bool flag = false;
-		bool flag2 = false;
-		Vector3 pos2 = p;
-		int num;
-		this.gm.aoeDamage(destroyAoePs, pos2, 90f, out num, flag, null, base.gameObject, 0f, true, flag2, 4, true, EnumType.ThreeTiersMapTarget.None);
+		this.gm.aoeDamage(this.explosion, pos, 90f, out _, false, null, base.gameObject, 0f, true, false, 4, true, EnumType.ThreeTiersMapTarget.None);
 		UnityEngine.Object.Destroy(launchBomb);
 		yield break;
 	}
