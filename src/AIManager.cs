@@ -399,20 +399,18 @@ public class AIManager : MonoBehaviour
 
             if (path)
             {
-                List<Transform> pathPointList = path.pathPoints;
-
-                bool flag = false;
-                int flag2 = 0;
+                bool containsMovePos = false;
+                int nullsAfterMovePos = 0;
 
                 // A path qualifies when it contains movePos and no null point follows it.
-                foreach (var p in pathPointList)
+                foreach (var p in path.pathPoints)
                 {
                     if (movePos == p)
-                        flag = true;
+                        containsMovePos = true;
 
-                    if (flag == true && p == null)
+                    if (containsMovePos == true && p == null)
                     {
-                        flag2++;
+                        nullsAfterMovePos++;
                         break;
                     }
                 }
@@ -420,7 +418,7 @@ public class AIManager : MonoBehaviour
                 // Fires a trigger on one random soldier, so soldierList must not be empty.
                 if (
                     movePos == item ||
-                    flag == true && flag2 <= 0)
+                    containsMovePos == true && nullsAfterMovePos <= 0)
                     soldierList[UnityEngine.Random.Range(0, soldierList.Count)].UnitTriggers(aiInfo.UpperHand, movePos);
             }
         }

@@ -198,15 +198,15 @@ public class AutoMiner : MonoBehaviour
             if (currentBrickCount >= childCount)
                 return;
 
-            var _transform = storeBricksRoot.GetChild(currentBrickCount);
-            var _brick = PoolManager.Instance.GetPooledObject(ItemType.MiniBrick);
-            _brick.transform.position = brick.transform.position;
+            var storeSlot = storeBricksRoot.GetChild(currentBrickCount);
+            var miniBrick = PoolManager.Instance.GetPooledObject(ItemType.MiniBrick);
+            miniBrick.transform.position = brick.transform.position;
 
-            _brick.transform.DOLocalJump(_transform.position, 2, 1, .5f).SetEase(Ease.Flash).OnComplete(() =>
+            miniBrick.transform.DOLocalJump(storeSlot.position, 2, 1, .5f).SetEase(Ease.Flash).OnComplete(() =>
             {
-                _brick.transform.localPosition = _transform.localPosition;
-                _transform.gameObject.SetActive(true);
-                _brick.SetActive(false);
+                miniBrick.transform.localPosition = storeSlot.localPosition;
+                storeSlot.gameObject.SetActive(true);
+                miniBrick.SetActive(false);
 
                 AudioManager.Instance.PlayGetCoinAudio();
 

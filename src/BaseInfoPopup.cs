@@ -15,16 +15,16 @@ public class BaseInfoPopup : IPopup
     private void OnEnable()
     {
         GLOBALS.AddCallback(Const.BASE_CREATE_CALLBACK, BaseCreateCallback);
-        GLOBALS.TutorialBase.AddTutorialAction(PlayerTowerFall);
+        GLOBALS.TutorialBase.AddTutorialAction(ShowMainBaseInfo);
     }
 
     private void OnDisable()
     {
         GLOBALS.RemoveCallback(Const.BASE_CREATE_CALLBACK, BaseCreateCallback);
-        GLOBALS.TutorialBase.RemoveTutorialAction(PlayerTowerFall);
+        GLOBALS.TutorialBase.RemoveTutorialAction(ShowMainBaseInfo);
     }
 
-    private void PlayerTowerFall()
+    private void ShowMainBaseInfo()
     {
         SetText("MAIN BASE", GLOBALS.TutorialBasePopupText);
     }

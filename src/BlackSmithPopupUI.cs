@@ -92,9 +92,9 @@ public class BlackSmithPopupUI : IPopup
 
     public void OnArmorLevelUpPressed()
     {
-        var levelDamage = PlayerData.Save.towerArmorLevel;
+        var levelArmor = PlayerData.Save.towerArmorLevel;
 
-        if (levelDamage == Const.MAX_TOWER_ARMOR)
+        if (levelArmor == Const.MAX_TOWER_ARMOR)
             return;
 
         SendMessageWithType(MsgType.NOTICE_UPGRADE_ARMOR, SendMsgType.SEND_MSG_COMMON);

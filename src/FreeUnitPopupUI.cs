@@ -158,7 +158,7 @@ public class FreeUnitPopupUI : IPopup
 
                     // The drawn slot number goes into chosen so the other buttons skip it.
                     var rnd = Random.Range(0, PlayerData.Save.solidierIcons.Count);
-                    var a = PlayerData.Save.solidierIcons[rnd];
+                    var iconId = PlayerData.Save.solidierIcons[rnd];
 
                     if (i == rand)
                     {
@@ -177,18 +177,18 @@ public class FreeUnitPopupUI : IPopup
                         while (chosen.Contains(rnd) && chosen.Distinct().Count() < PlayerData.Save.solidierIcons.Count)
                         {
                             rnd = Random.Range(0, PlayerData.Save.solidierIcons.Count);
-                            a = PlayerData.Save.solidierIcons[rnd];
+                            iconId = PlayerData.Save.solidierIcons[rnd];
                         }
 
                         chosen.Add(rnd);
 
                         // In this mode indices holds the saved icon id shown, not an NPCType
                         // value; CallReinforcement reads it that way.
-                        indices[i] = a;
+                        indices[i] = iconId;
 
                         // Saved icon ids start at 1 while icons starts at 0, hence the minus one;
                         // id 3, for example, shows icons[2].
-                        buttons[i].GetComponent<VisualFeedback>().SetInfo(icons[a - 1]);
+                        buttons[i].GetComponent<VisualFeedback>().SetInfo(icons[iconId - 1]);
                         buttons[i].SetActive(true);
                     }
                 }
@@ -203,10 +203,10 @@ public class FreeUnitPopupUI : IPopup
         GLOBALS.AddMessageListionCallback(SendMsgType.SEND_MSG_FREE_OFFER, MsgSendCallback);
     }
 
-    private void MsgSendCallback(string arg1, SendMsgType msgType)
+    private void MsgSendCallback(string answer, SendMsgType msgType)
     {
         // Only the reply "Y" is taken as consent; any other reply does nothing.
-        var isOk = arg1 == "Y";
+        var isOk = answer == "Y";
 
         if (isOk)
         {
@@ -269,17 +269,17 @@ public class FreeUnitPopupUI : IPopup
         }
     }
 
-    private void RemoveFighter(NPCController nPC)
+    private void RemoveFighter(NPCController npc)
     {
-        soldiers.Remove(nPC);
+        soldiers.Remove(npc);
 
         // Before the dead soldier's rocket or flame is dropped, every other fighter is told to
         // destroy it.
-        switch (nPC.npcType)
+        switch (npc.npcType)
         {
             case NPCType.Bazooka:
                 {
-                    if (nPC is FighterController fC)
+                    if (npc is FighterController fC)
                         foreach (var soldier in soldiers)
                         {
                             if (soldier is FighterController f)
@@ -289,7 +289,7 @@ public class FreeUnitPopupUI : IPopup
                 break;
             case NPCType.Flame:
                 {
-                    if (nPC is FighterController fC)
+                    if (npc is FighterController fC)
                         foreach (var soldier in soldiers)
                         {
                             if (soldier is FighterController f)
@@ -306,19 +306,19 @@ public class FreeUnitPopupUI : IPopup
     /// Parachute death handler for infantry: plays the death sound and clears the fighter's shared
     /// effects from the others.
     /// </summary>
-    private void RemoveSoldiers(NPCController nPC)
+    private void RemoveSoldiers(NPCController npc)
     {
-        soldiers.Remove(nPC);
+        soldiers.Remove(npc);
 
         var mGameScene = GameController.Instance();
 
         mGameScene.TheSFXController.PlayingCharacterDeath();
 
-        switch (nPC.npcType)
+        switch (npc.npcType)
         {
             case NPCType.Bazooka:
                 {
-                    if (nPC is FighterController fC)
+                    if (npc is FighterController fC)
                         foreach (var soldier in soldiers)
                         {
                             if (soldier is FighterController f)
@@ -328,7 +328,7 @@ public class FreeUnitPopupUI : IPopup
                 break;
             case NPCType.Flame:
                 {
-                    if (nPC is FighterController fC)
+                    if (npc is FighterController fC)
                         foreach (var soldier in soldiers)
                         {
                             if (soldier is FighterController f)
@@ -344,9 +344,9 @@ public class FreeUnitPopupUI : IPopup
     /// <summary>
     /// Parachute death handler for vehicles, which have no rocket or flame to clean up.
     /// </summary>
-    private void RemoveTanks(NPCController nPC)
+    private void RemoveTanks(NPCController npc)
     {
-        soldiers.Remove(nPC);
+        soldiers.Remove(npc);
 
         var mGameScene = GameController.Instance();
 
@@ -438,7 +438,7 @@ public class FreeUnitPopupUI : IPopup
             if (index == 10)
                 continue;
 
-            var rndGiftType = (NPCType)index;
+            var giftType = (NPCType)index;
 
             var go = Instantiate(parachutePref, null);
 
@@ -456,11 +456,11 @@ public class FreeUnitPopupUI : IPopup
             NPCController npc;
             Parachute chute;
 
-            switch (rndGiftType)
+            switch (giftType)
             {
                 case NPCType.Military:
                     {
-                        npc = GameController.Instance().SpawnOneSolder(rndGiftType, spawnPoint.position);
+                        npc = GameController.Instance().SpawnOneSolder(giftType, spawnPoint.position);
 
                         chute = go.GetComponent<Parachute>();
 
@@ -492,7 +492,7 @@ public class FreeUnitPopupUI : IPopup
                     break;
                 case NPCType.Medic:
                     {
-                        npc = GameController.Instance().SpawnOneSolder(rndGiftType, spawnPoint.position);
+                        npc = GameController.Instance().SpawnOneSolder(giftType, spawnPoint.position);
 
                         chute = go.GetComponent<Parachute>();
 
@@ -576,7 +576,7 @@ public class FreeUnitPopupUI : IPopup
                     break;
                 case NPCType.Lancer:
                     {
-                        npc = GameController.Instance().SpawnOneSolder(rndGiftType, spawnPoint.position);
+                        npc = GameController.Instance().SpawnOneSolder(giftType, spawnPoint.position);
 
                         chute = go.GetComponent<Parachute>();
 
@@ -726,7 +726,7 @@ public class FreeUnitPopupUI : IPopup
 
             var pistolit = false;
 
-            var rndGiftType = NPCType.Military;
+            var giftType = NPCType.Military;
 
             // Indices here are the saved icon ids stored in OnEnable, case 1, and not NPCType
             // values.
@@ -734,7 +734,7 @@ public class FreeUnitPopupUI : IPopup
             {
                 case 1:
                     {
-                        rndGiftType = NPCType.Medic;
+                        giftType = NPCType.Medic;
                     }
                     break;
                 case 2:
@@ -743,7 +743,7 @@ public class FreeUnitPopupUI : IPopup
                         {
                             case 0:
                                 {
-                                    rndGiftType = NPCType.Medic;
+                                    giftType = NPCType.Medic;
                                     // A pistolit drop ends the loop once it has spawned, so the
                                     // remaining buttons give nothing.
                                     pistolit = true;
@@ -751,37 +751,37 @@ public class FreeUnitPopupUI : IPopup
                                 break;
                             case 1:
                                 {
-                                    rndGiftType = NPCType.Bazooka;
+                                    giftType = NPCType.Bazooka;
                                     pistolit = true;
                                 }
                                 break;
                             case 2:
                                 {
-                                    rndGiftType = NPCType.Flame;
+                                    giftType = NPCType.Flame;
                                     pistolit = true;
                                 }
                                 break;
                             case 3:
                                 {
-                                    rndGiftType = NPCType.Lancer;
+                                    giftType = NPCType.Lancer;
                                     pistolit = true;
                                 }
                                 break;
                             case 4:
                                 {
-                                    rndGiftType = NPCType.Tank;
+                                    giftType = NPCType.Tank;
                                     pistolit = true;
                                 }
                                 break;
                             case 5:
                                 {
-                                    rndGiftType = NPCType.AntiAir;
+                                    giftType = NPCType.AntiAir;
                                     pistolit = true;
                                 }
                                 break;
                             case 6:
                                 {
-                                    rndGiftType = NPCType.Nuke;
+                                    giftType = NPCType.Nuke;
                                     pistolit = true;
                                 }
                                 break;
@@ -790,32 +790,32 @@ public class FreeUnitPopupUI : IPopup
                     break;
                 case 3:
                     {
-                        rndGiftType = NPCType.Bazooka;
+                        giftType = NPCType.Bazooka;
                     }
                     break;
                 case 4:
                     {
-                        rndGiftType = NPCType.Flame;
+                        giftType = NPCType.Flame;
                     }
                     break;
                 case 5:
                     {
-                        rndGiftType = NPCType.Lancer;
+                        giftType = NPCType.Lancer;
                     }
                     break;
                 case 6:
                     {
-                        rndGiftType = NPCType.Tank;
+                        giftType = NPCType.Tank;
                     }
                     break;
                 case 7:
                     {
-                        rndGiftType = NPCType.AntiAir;
+                        giftType = NPCType.AntiAir;
                     }
                     break;
                 case 8:
                     {
-                        rndGiftType = NPCType.Nuke;
+                        giftType = NPCType.Nuke;
                     }
                     break;
                 // The upgrade slot rerolls among owned units until it finds a type absent from
@@ -831,58 +831,58 @@ public class FreeUnitPopupUI : IPopup
                         var drawn = new HashSet<NPCType>();
 
                         while (soldiers.Select(x => x.npcType)
-                            .Intersect(new HashSet<NPCType> { rndGiftType }).Any()
+                            .Intersect(new HashSet<NPCType> { giftType }).Any()
                             && drawn.Count < PlayerData.Save.solidierIcons.Distinct().Count())
                         {
                             var rndIndex = Random.Range(0, PlayerData.Save.solidierIcons.Count);
-                            var a = (PlayerData.SoliderNames)PlayerData.Save.solidierIcons[rndIndex];
+                            var soldierName = (PlayerData.SoliderNames)PlayerData.Save.solidierIcons[rndIndex];
 
-                            switch (a)
+                            switch (soldierName)
                             {
                                 case PlayerData.SoliderNames.Soldier:
                                     {
-                                        rndGiftType = NPCType.Military;
+                                        giftType = NPCType.Military;
                                     }
                                     break;
                                 case PlayerData.SoliderNames.Medic:
                                     {
-                                        rndGiftType = NPCType.Medic;
+                                        giftType = NPCType.Medic;
                                     }
                                     break;
                                 case PlayerData.SoliderNames.Bazooka:
                                     {
-                                        rndGiftType = NPCType.Bazooka;
+                                        giftType = NPCType.Bazooka;
                                     }
                                     break;
                                 case PlayerData.SoliderNames.FlameTower:
                                     {
-                                        rndGiftType = NPCType.Flame;
+                                        giftType = NPCType.Flame;
                                     }
                                     break;
                                 case PlayerData.SoliderNames.Lancer:
                                     {
-                                        rndGiftType = NPCType.Lancer;
+                                        giftType = NPCType.Lancer;
                                     }
                                     break;
                                 case PlayerData.SoliderNames.Tank:
                                     {
-                                        rndGiftType = NPCType.Tank;
+                                        giftType = NPCType.Tank;
                                     }
                                     break;
                                 case PlayerData.SoliderNames.T_AA:
                                     {
-                                        rndGiftType = NPCType.AntiAir;
+                                        giftType = NPCType.AntiAir;
                                     }
                                     break;
                                 case PlayerData.SoliderNames.T_Nuke:
                                     {
-                                        rndGiftType = NPCType.Nuke; ;
+                                        giftType = NPCType.Nuke; ;
                                     }
                                     break;
                             }
 
-                            drawn.Add(rndGiftType);
-                            Debug.Log($"{soldiers.Count}, {rndGiftType}");
+                            drawn.Add(giftType);
+                            Debug.Log($"{soldiers.Count}, {giftType}");
                         }
                     }
                     break;
@@ -904,7 +904,7 @@ public class FreeUnitPopupUI : IPopup
             NPCController npc;
             Parachute chute;
 
-            switch (rndGiftType)
+            switch (giftType)
             {
                 case NPCType.Bazooka:
                     {
@@ -1052,7 +1052,7 @@ public class FreeUnitPopupUI : IPopup
                 // Military and Medic both come here; only the hook controller differs.
                 default:
                     {
-                        npc = GameController.Instance().SpawnOneSolder(rndGiftType, spawnPoint.position);
+                        npc = GameController.Instance().SpawnOneSolder(giftType, spawnPoint.position);
 
                         chute = go.GetComponent<Parachute>();
 
@@ -1060,7 +1060,7 @@ public class FreeUnitPopupUI : IPopup
 
                         chute.Init(npc, npc.transform.position);
 
-                        if (rndGiftType == NPCType.Medic)
+                        if (giftType == NPCType.Medic)
                         {
                             chute.AddCallback(soldierHook.transform,
                             (npc) =>

@@ -77,9 +77,9 @@ public class HospitalPopupUI : IPopup
     {
         var levelUp = PlayerData.Save.hospitalLevel;
 
-        var adMax = levelUp == Const.MAX_HOSPITAL;
+        var isMaxLevel = levelUp == Const.MAX_HOSPITAL;
 
-        if (adMax == false)
+        if (isMaxLevel == false)
         {
             var nextBPrice = GLOBALS.GetHospitalPriceByLevel(levelUp);
 
@@ -95,14 +95,14 @@ public class HospitalPopupUI : IPopup
             levelUpText.text = $"LEVEL UP TO {levelUp} LVL";
         }
 
-        levelUpHolder.alpha = adMax ? 0.5f : 1f;
-        levelUpHolder.blocksRaycasts = !adMax;
+        levelUpHolder.alpha = isMaxLevel ? 0.5f : 1f;
+        levelUpHolder.blocksRaycasts = !isMaxLevel;
 
         // The heal option is always shown faded and cannot be pressed.
         healHolder.alpha = 0.5f;
         healHolder.blocksRaycasts = false;
 
-        adUpgrade.SetActive(!adMax);
+        adUpgrade.SetActive(!isMaxLevel);
     }
 
     public void OnLevelUpPressed()

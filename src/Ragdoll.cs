@@ -51,24 +51,24 @@ public class Ragdoll : MonoBehaviour
             // Only the x part of dir is scaled by a random factor in -0.5..0.5, which spreads the
             // limbs sideways.
             var rndScale = new Vector3(Random.Range(-.5f, .5f), 1f, 1f);
-            var muty = Vector3.Scale(rndScale, dir);
+            var scaledDir = Vector3.Scale(rndScale, dir);
 
             if (gameObject.layer == 9)
             {
-                body.AddForce(muty * Random.Range(1f, 2f), ForceMode.Impulse);
+                body.AddForce(scaledDir * Random.Range(1f, 2f), ForceMode.Impulse);
             }
             else if (gameObject.layer == 10)
             {
-                body.AddForce(muty * Random.Range(4f, 8f), ForceMode.Impulse);
+                body.AddForce(scaledDir * Random.Range(4f, 8f), ForceMode.Impulse);
             }
             else if (gameObject.layer == 11)
             {
-                body.AddForce(muty * Random.Range(20f, 30f), ForceMode.Impulse);
+                body.AddForce(scaledDir * Random.Range(20f, 30f), ForceMode.Impulse);
             }
 
             // Every layer also gets this extra 0..3 impulse, added on top of any layer-specific
             // one.
-            body.AddForce(muty * Random.Range(0f, 3f), ForceMode.Impulse);
+            body.AddForce(scaledDir * Random.Range(0f, 3f), ForceMode.Impulse);
         }
     }
     #endregion

@@ -38,7 +38,7 @@ public class WinChest : MonoBehaviour
         WayPointMgr.Instance.TryRemovePlayerMarker(chestMarker);
     }
 
-    private void EnemyTowerFall()
+    private void SpawnRewardCoin()
     {
         
         Sequence celebrationSequence = DOTween.Sequence();
@@ -72,7 +72,7 @@ public class WinChest : MonoBehaviour
     {
         chestOpenParticle.Play();
         chestSparkleParticle.Play();
-        EnemyTowerFall();
+        SpawnRewardCoin();
     }
 
     private void ChestOpenCallback()
