@@ -15,8 +15,7 @@ public abstract class IDamage
         
         protected set
         {
-            var localBase = value;
-            baseDamage = localBase;
+            baseDamage = value;
         }
     }
 }

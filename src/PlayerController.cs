@@ -131,8 +131,7 @@ public class PlayerController : MonoBehaviour
 		
 		if (GameLoopControllerScript.instance.IsAttackState && hitTarget != null)
 		{
-			var gunPoint = enemyTarget;
-			if(gunPoint != null)
+			if(enemyTarget != null)
 			{
 				var distance = Vector3.Distance(hitTarget.transform.position, transform.position);
 				if(distance > 3f)

@@ -39,7 +39,7 @@ public class PlayerRockDepositor : MonoBehaviour
         EnableBricks(3);
         EventsController.OnBulkDepositRockEvent += BulkDepositRockCallback;
         EventsController.OnUseRockEvent += UseRockCallback;
-        EventsController.OnBulkUseRockEvent += BulkUseRockEvent;
+        EventsController.OnBulkUseRockEvent += BulkUseRockCallback;
         delay = 0.3f;
     }
 
@@ -47,18 +47,18 @@ public class PlayerRockDepositor : MonoBehaviour
     {
         EventsController.OnBulkDepositRockEvent -= BulkDepositRockCallback;
         EventsController.OnUseRockEvent -= UseRockCallback;
-        EventsController.OnBulkUseRockEvent -= BulkUseRockEvent;
+        EventsController.OnBulkUseRockEvent -= BulkUseRockCallback;
     }
 
     private void OnEnable()
     {
         // The object is tagged Player only while enabled.
-        tag = "Player";
+        tag = BattleLand.Tag.Player;
     }
 
     private void OnDisable()
     {
-        tag = "Untagged";
+        tag = BattleLand.Tag.Untagged;
         // Deactivation stops the transfer coroutines, so input is handed back here.
         if (runningTransfers > 0)
         {
@@ -148,7 +148,7 @@ public class PlayerRockDepositor : MonoBehaviour
         StartCoroutine(DepositRock());
     }
 
-    private void BulkUseRockEvent(int amount)
+    private void BulkUseRockCallback(int amount)
     {
         _counter = amount;
         StartCoroutine(UseRock());
@@ -156,7 +156,7 @@ public class PlayerRockDepositor : MonoBehaviour
 
     private void UseRockCallback()
     {
-        BulkUseRockEvent(1);
+        BulkUseRockCallback(1);
         OnUseRock?.Invoke();
     }
 
@@ -182,7 +182,7 @@ public class PlayerRockDepositor : MonoBehaviour
             index++;
 
             // Waits 0.3 seconds on row 0 and 0.2 on row 1; from row 3 on the wait is zero or less.
-            yield return new WaitForSecondsRealtime(0.3f - (float)row * 0.1f);
+            yield return new WaitForSecondsRealtime(0.3f - row * 0.1f);
 
         }
         EndTransfer();

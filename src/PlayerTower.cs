@@ -5,12 +5,12 @@ using UnityEngine.AI;
 [SelectionBase]
 public class PlayerTower : ALife
 {
-    private NPCController nPCController;
+    private NPCController npcController;
 
     [SerializeField] private ParticleSystem fallParticle;
     private NavMeshObstacle navMeshObstacle;
     private BaseController baseController;
-    private UIHealth uIHealth;
+    private UIHealth uiHealth;
 
     #region Base Methods
     private void Awake()
@@ -19,10 +19,7 @@ public class PlayerTower : ALife
         baseController = GetComponent<BaseController>();
 
         
-        if (TryGetComponent(out UIHealth uiHealth))
-        {
-            uIHealth = uiHealth;
-        }
+        TryGetComponent(out uiHealth);
     }
 
     private void OnEnable()
@@ -42,8 +39,7 @@ public class PlayerTower : ALife
         maxHealth += igPerLevel;
         
         // This changes the shared TownHealth value, the same as the main hall's level-up does.
-        var newHealth = PlayerPrefConstant.TownHealth + igPerLevel;
-        PlayerPrefConstant.TownHealth = newHealth;
+        PlayerPrefConstant.TownHealth += igPerLevel;
         ResetHealth();
     }
     
@@ -69,25 +65,25 @@ public class PlayerTower : ALife
     {
         ResetHealth();
 
-        if (uIHealth != null)
+        if (uiHealth != null)
         {
-            uIHealth.ResetInfo();
+            uiHealth.ResetInfo();
         }
     }
     
     private void OnHomeReach()
     {
-        if (nPCController != null)
+        if (npcController != null)
         {
-            nPCController.IsRunning = false;
+            npcController.IsRunning = false;
         }
     }
     
     private void Start()
     {
-        // nPCController is null on towers that have no NPCController; the home-reach handler
+        // npcController is null on towers that have no NPCController; the home-reach handler
         // depends on this.
-        TryGetComponent(out nPCController);
+        TryGetComponent(out npcController);
     }
     
     public override void OnHealthChange()
@@ -103,13 +99,12 @@ public class PlayerTower : ALife
     {
         // A tower with an NPC dies as a character: the collider is turned off and the death
         // animation plays. A plain tower plays particles and drops its obstacles.
-        if (TryGetComponent(out nPCController))
+        if (TryGetComponent(out npcController))
         {
             EventsController.TownTowerFallen();
             IsDead = true;
 
-            var collider = GetComponent<Collider>();
-            collider.enabled = false;
+            GetComponent<Collider>().enabled = false;
             GetComponent<NPCController>().ExecuteAnim(PlayerAnimation.Dead);
         }
         

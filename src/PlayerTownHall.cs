@@ -63,8 +63,7 @@ public class PlayerTownHall : ALife
         // Max health and the stored TownHealth both grow by IgPerLevel before ResetHealth, so the
         // refill uses the new maximum.
         maxHealth += igPerLevel;
-        var newHealth = PlayerPrefConstant.TownHealth + igPerLevel;
-        PlayerPrefConstant.TownHealth = newHealth;
+        PlayerPrefConstant.TownHealth += igPerLevel;
         ResetHealth();
 
         for (var i = 0; i < baseController.BaseInfos.Length; i++)

@@ -10,7 +10,7 @@ public class ResourceController
         return instance;
     }
 
-    public void APlusOne(int amount)
+    public void AddCoins(int amount)
     {
         PPController.AddCoin(amount);
     }

@@ -55,8 +55,7 @@ public class RewardCoinPopup : IPopup
         EventsController.OnReachHomeEvent += HomeReach;
         var levelData = LevelManager.Instance.GetCurrentLevelData();
         
-        var luckyCoin = IpConfig.FetchLuckyReward();
-        var multipliers = new List<int>(luckyCoin);
+        var multipliers = new List<int>(IpConfig.FetchLuckyReward());
         multipliers.Add(5);
         // Sorted descending with 5 always present, so the first entry is the largest option and at
         // least 5.
@@ -153,7 +152,7 @@ public class RewardCoinPopup : IPopup
         }
         
         // Coins are granted here for the wheel path, using the amount already multiplied.
-        ResourceController.Instance().APlusOne(moneyEarnedInLevel);
+        ResourceController.Instance().AddCoins(moneyEarnedInLevel);
         gameObject.SetActive(true);
     }
 
@@ -177,7 +176,7 @@ public class RewardCoinPopup : IPopup
         var enemiesKilled = Ioc.Resolve<EnemyManager>().NumberOfEnemyKilledInThisLevel;
         // Reward = points x (min + (max - min) / 5 x upgrades) x coin rate; e.g. 100 x (1 + (3 -
         // 1) / 5 x 2) x 10 = 1800.
-        var luckCoin = levelData.currentLevelPoint * (levelData.minLevelPointMultiplier + (((float) levelData.maxLevelPointMultiplier - levelData.minLevelPointMultiplier) / 5) * GameManager.Instance.Info.baseUpgradeCount) * (int) (Constant.Gameplay.Numbers.POINT_TO_COIN_FORMULA);
+        var luckCoin = levelData.currentLevelPoint * (levelData.minLevelPointMultiplier + ((levelData.maxLevelPointMultiplier - levelData.minLevelPointMultiplier) / 5) * GameManager.Instance.Info.baseUpgradeCount) * (int) (Constant.Gameplay.Numbers.POINT_TO_COIN_FORMULA);
 
         // Built for the analytics event only; the wheel takes its own equal list below.
         var multipliers = new List<int>(IpConfig.FetchLuckyReward());
@@ -196,7 +195,7 @@ public class RewardCoinPopup : IPopup
         moneyEarnedInLevel = moneyEarnedInLevel * CoinMultiplier;
         toEarn.SetText(moneyEarnedInLevel.ToString());
         
-        NativeController.LogFirebaseEvent($"reward_bonus_options", $"{{\"{AnalyticNames.reward_bonus_options}\": \"{string.Join("\", \"", multipliers)}\"}}");
+        NativeController.LogFirebaseEvent(AnalyticNames.reward_bonus_options, $"{{\"{AnalyticNames.reward_bonus_options}\": \"{string.Join("\", \"", multipliers)}\"}}");
     }
  
     public void OnTakeRewardPressed()
@@ -252,7 +251,7 @@ public class RewardCoinPopup : IPopup
             ui.getCoinView().AnimationCoin(ui.getCoinView().GetResourceByName().countText, coinPosition, 10, 0);
             // Coins are granted only in the success callback; the failure callback only marks the
             // level.
-            ResourceController.Instance().APlusOne(doubled);
+            ResourceController.Instance().AddCoins(doubled);
         }, () =>
         {
             LevelMarkService.MarkLevelAsFinal();
@@ -269,7 +268,7 @@ public class RewardCoinPopup : IPopup
 
         var coins = PlayerPrefs.GetInt(Constant.PlayerPrefsKeys.PP_COIN);
         var enemiesKilled = Ioc.Resolve<EnemyManager>().NumberOfEnemyKilledInThisLevel;
-        var luckCoin = levelData.currentLevelPoint * (levelData.minLevelPointMultiplier + (((float) levelData.maxLevelPointMultiplier - levelData.minLevelPointMultiplier) / 5) * GameManager.Instance.Info.baseUpgradeCount) * (int) (Constant.Gameplay.Numbers.POINT_TO_COIN_FORMULA);
+        var luckCoin = levelData.currentLevelPoint * (levelData.minLevelPointMultiplier + ((levelData.maxLevelPointMultiplier - levelData.minLevelPointMultiplier) / 5) * GameManager.Instance.Info.baseUpgradeCount) * (int) (Constant.Gameplay.Numbers.POINT_TO_COIN_FORMULA);
         moneyEarnedInLevel = (int) luckCoin * CoinMultiplier;
 
         var multipliers = new List<int>(IpConfig.FetchLuckyReward());

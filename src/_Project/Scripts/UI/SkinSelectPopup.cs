@@ -74,38 +74,38 @@ namespace _Project.Scripts.UI {
 
 
 			GameObject selectedSkin = GameObject.Find (name);
-			GameObject playerSkin1 = GameObject.Find ("Player_Skin");
+			GameObject playerSkin = GameObject.Find ("Player_Skin");
 
 
 
-			if (selectedSkin != null && playerSkin1 != null) 
+			if (selectedSkin != null && playerSkin != null) 
 			{
 
 				Renderer skinRenderer = selectedSkin.GetComponent<Renderer>();
-				Renderer playerSkinRenderer = playerSkin1.GetComponent<Renderer> ();
+				Renderer playerSkinRenderer = playerSkin.GetComponent<Renderer> ();
 
 				playerSkinRenderer.material = skinRenderer.material;
 				// The id is written to the same "HeroSkin" key that OnPopupOpen and OnPopupClose
 				// read.
-				PlayerPrefs.SetInt ("HeroSkin", id);
+				PlayerPrefs.SetInt(HeroSkin, id);
 
 
 
 
 			}
 
-			string name3 = "Small_" + id.ToString();
-			GameObject selectSmalSkin = GameObject.Find(name3);
+			string smallSkinName = "Small_" + id.ToString();
+			GameObject selectSmalSkin = GameObject.Find(smallSkinName);
 			// This write runs whether or not the skin is owned, so an unowned pick still becomes
 			// the saved skin.
-			PlayerPrefs.SetInt("HeroSkin", id);
-			GameObject miniSkin2 = GameObject.FindWithTag("miniSkin2");
-			if (selectSmalSkin != null && miniSkin2 != null)
+			PlayerPrefs.SetInt(HeroSkin, id);
+			GameObject miniSkin = GameObject.FindWithTag("miniSkin2");
+			if (selectSmalSkin != null && miniSkin != null)
 			{
 				
-				Renderer skinRenderer1 = selectSmalSkin.GetComponent<Renderer>();
-				Renderer playerSkinRenderer1 = miniSkin2.GetComponent<Renderer>();
-				playerSkinRenderer1.material = skinRenderer1.material;
+				Renderer smallSkinRenderer = selectSmalSkin.GetComponent<Renderer>();
+				Renderer miniSkinRenderer = miniSkin.GetComponent<Renderer>();
+				miniSkinRenderer.material = smallSkinRenderer.material;
 			
 
 			}
@@ -125,11 +125,10 @@ namespace _Project.Scripts.UI {
                 SoundSystem.Instance().PlayWakeUpSound(0.5f);
                 // The purchase prompt waits 1.5 seconds so the sound cue can play first, and
                 // passes the stored skin id, which is the id just picked.
-                IEnumerator method = base.WaitThenExexuteFunc(() =>
+                base.StartCoroutine(base.WaitThenExexuteFunc(() =>
                  {
                      Popup_Manager.instance.ShowPopup("PurchaseConfirmation", objectParams: PlayerPrefs.GetInt(HeroSkin, 0));
-                 }, 1.5f);
-                base.StartCoroutine(method);
+                 }, 1.5f));
             }
         }
 		
