@@ -194,7 +194,7 @@ namespace Security.Tests
         private static List<NPCController> Units(string name) =>
             Object.FindObjectsByType<NPCController>(FindObjectsSortMode.None).Where(n => n.gameObject.name == name).ToList();
 
-        // Job 20: the player entering the enemy's base starts the battle once: ten soldiers a side, the attack state,
+        // The player entering the enemy's base starts the battle once: ten soldiers a side, the attack state,
         // the waves; every tick our soldiers head for the enemy base and each enemy hits our first soldier, whose
         // ragdoll is pushed when it dies and who leaves the battle's list.
         [Fact]
@@ -215,7 +215,7 @@ namespace Security.Tests
             Assert.DoesNotContain(soldiers[0], Get<List<NPCController>>(AIManager.Instance, "allNPC"));
         }
 
-        // Job 20: a battle loaded again after its scene went ends once: the manager that went hears no more events.
+        // A battle loaded again after its scene went ends once: the manager that went hears no more events.
         [Fact]
         public void ABattleLoadedAgainEndsOnce()
         {
@@ -228,7 +228,7 @@ namespace Security.Tests
             Assert.InRange(ATime.Instance.oneClickTimeLeft, 15f, 20f);
         }
 
-        // Jobs 20 and 26: the waves stay idle until the battle starts, then advance one a stage time, each start
+        // The waves stay idle until the battle starts, then advance one a stage time, each start
         // reaching the tutorial; a wave of our soldiers all dead brings the next attack's, once.
         [Fact]
         public void WavesAdvanceByTheStageTimeAndAClearedWaveBringsTheNextAttack()
@@ -251,7 +251,7 @@ namespace Security.Tests
             Assert.Equal((1, 2, 2), (WaveSystem.Instance.stage, WaveSystem.Instance.wave, starts));
         }
 
-        // Job 18: a soldier fires every second at what enters its zone, once more when it leaves, then stops; its
+        // A soldier fires every second at what enters its zone, once more when it leaves, then stops; its
         // bullets fly toward the target and hurt what they hit.
         [Theory]
         [InlineData("Sniper", "rifle")]
@@ -275,7 +275,7 @@ namespace Security.Tests
             Assert.Equal((false, 4), (gun.canFire, shots));
         }
 
-        // Job 19: a vehicle fires every second at what enters its zone, and its blast lowers the health around it.
+        // A vehicle fires every second at what enters its zone, and its blast lowers the health around it.
         [Theory]
         [InlineData("Tank", 60f, 20f)]
         [InlineData("MissileTruck", 90f, 80f)]
@@ -343,7 +343,7 @@ namespace Security.Tests
             Assert.Equal((at, true), (rider.transform.position, rider.animator.GetBool("Dead")));
         }
 
-        // Job 21: the town hall hit by an enemy collapses once: its health bar goes, its pieces fly, the player's side
+        // The town hall hit by an enemy collapses once: its health bar goes, its pieces fly, the player's side
         // falls and this run's earnings are added to the saved count. (Its growth at a level's end is in the reward
         // test.)
         [Fact]

@@ -90,7 +90,7 @@ namespace Security.Tests
             Assert.False(animator.GetBool("isWalk") || walk.main.loop);
         }
 
-        // Job 13: once the battle has started the player walks up to the enemy in front and gets ready to attack it.
+        // Once the battle has started the player walks up to the enemy in front and gets ready to attack it.
         [Fact]
         public void AttackStateWalksToTheTargetThenAttacks()
         {
@@ -103,7 +103,7 @@ namespace Security.Tests
             Assert.True(player.animator.GetBool("ReadyForAttack"));
         }
 
-        // Job 14: moving the stick stops the fire and letting it go fires; the fire event shoots the nearest enemy in
+        // Moving the stick stops the fire and letting it go fires; the fire event shoots the nearest enemy in
         // front and hits all in the front zone; with none there it hides the hammer and fires nothing.
         [Fact]
         public void TheStickFiresAndTheFireEventShootsTheEnemiesInFront()

@@ -77,7 +77,7 @@ namespace Security.Tests
             Host.Step(0.1f);
         }
 
-        // Job 7: after the win the player reaching its base opens the reward; the wheel stops on the tile the arrow
+        // After the win the player reaching its base opens the reward; the wheel stops on the tile the arrow
         // last touched, that multiple of the level's reward is granted once, and taking it ends the level: the next
         // level is played and the town hall grows.
         [Fact]
@@ -167,7 +167,7 @@ namespace Security.Tests
             Assert.Equal(showRate, RewardCoinPopup.ShowRate);
         }
 
-        // Jobs 8 and 17: the free-unit popup opens at the battle timer's end, here once the battle has started; its
+        // The free-unit popup opens at the battle timer's end, here once the battle has started; its
         // video drops the offered free units by parachute, each landing drops its pack and leaves the camera, and they
         // walk to their hooks; no thanks closes it and drops none.
         [Fact]
@@ -201,7 +201,7 @@ namespace Security.Tests
             Assert.Null(Host.Find("Parachute(Clone)"));
         }
 
-        // Job 9: rebuilding fallen bases.
+        // Rebuilding fallen bases.
         private RebuildBasePopup rebuild;
         private UpgradeAd upgradeAd;
         private GameObject[] bases;
@@ -230,7 +230,7 @@ namespace Security.Tests
             EventsController.RaisePlayerBaseFallEvent();
         }
 
-        // Job 9: a watch tower shot down drops its walls; when every counted base has fallen the rebuild popup opens,
+        // A watch tower shot down drops its walls; when every counted base has fallen the rebuild popup opens,
         // and its video puts the walls back and removes the markers.
         [Fact]
         public void RebuildPopupOpensWhenEveryFallenBaseFellAndTheVideoRebuildsThem()

@@ -29,7 +29,7 @@ namespace Security.Tests
         private static T G<T>(object o, string n) => (T)F(o.GetType(), n).GetValue(o);
         private static void S(object o, string n, object v) => F(o.GetType(), n).SetValue(o, v);
 
-        // Job 22: the settings button shows and hides the panel; each toggle, pressed twice, stops and starts the music or
+        // The settings button shows and hides the panel; each toggle, pressed twice, stops and starts the music or
         // unmutes and mutes the sounds, shows its state and saves it; the panel's privacy button opens the policy.
         [Fact]
         public void SettingsTogglesTheMusicAndTheSoundsAndSavesThem()
@@ -68,7 +68,7 @@ namespace Security.Tests
             return rate;
         }
 
-        // Job 23: the end of a new player's first level asks for a rating; rating opens the store once and the popup
+        // The end of a new player's first level asks for a rating; rating opens the store once and the popup
         // never comes again.
         [Fact]
         public void TheLevelsEndAsksForARatingAndRatingOpensTheStoreOnce()
@@ -107,7 +107,7 @@ namespace Security.Tests
             Assert.False(G<Canvas>(rate, "m_Canvas").enabled || rate.CheckForRating());
         }
 
-        // Job 24: the consent (the privacy popup) opens when the ads have started; its links open their addresses.
+        // The consent (the privacy popup) opens when the ads have started; its links open their addresses.
         [Fact]
         public void ConsentOpensThePrivacyPopupWhenTheAdsStart()
         {
@@ -177,7 +177,7 @@ namespace Security.Tests
             Assert.Equal((11, "Go to the Blacksmith", false), (GetInt("tutorialState"), text.text, smith.gameObject.activeSelf));
         }
 
-        // Job 26: a new player's first level is the tutorial's first round: reaching home is step 1, closes the bridge
+        // A new player's first level is the tutorial's first round: reaching home is step 1, closes the bridge
         // and shows the enemy base's marker 2.6 s later.
         [Fact]
         public void ANewPlayersFirstRoundStartsTheTutorialAtHome()
@@ -262,7 +262,7 @@ namespace Security.Tests
             CDebug.settings = null;
             Assert.Equal(new[] { "<color=green>b</color>", "Warning: <color=#ffd700>c</color>", "Error: <color=red>d</color>" }, log);
         }
-        // Job 27: with the ad service's extension logs on, the battle logs its counts in the scene's debug colour.
+        // With the ad service's extension logs on, the battle logs its counts in the scene's debug colour.
         [Fact]
         public void TheBattleLogsItsCountsThroughTheDebugLog()
         {
@@ -271,7 +271,7 @@ namespace Security.Tests
             Assert.Contains("<color=red>allnpc = 10_allenemy = 10</color>", log);
         }
 
-        // Job 28: the windmill turns 30 degrees a second, the loader's icon 50; a soldier's wheel turns with its walking speed.
+        // The windmill turns 30 degrees a second, the loader's icon 50; a soldier's wheel turns with its walking speed.
         [Fact]
         public void SpinnersTurnBySpeedTimesTime()
         {

@@ -24,7 +24,7 @@ namespace Security.Tests
             typeof(Store).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
-        // Job 10: shop and store.
+        // Shop and store.
         private ShopUI shop;
         private Store store;
         private Image[] frames;
@@ -109,7 +109,7 @@ namespace Security.Tests
             Assert.NotNull(Store.GetProductMetaData("pack"));
         }
 
-        // Job 11: skins.
+        // Skins.
         private static string[] SkinTexts() => Enumerable.Range(0, 3).Select(i => Find<Text>($"UI/Skins/Skin{i}/Price").text).ToArray();
 
         [Fact]
@@ -161,7 +161,7 @@ namespace Security.Tests
             Assert.Equal(new[] { "Selected", "Select", "VIDEO" }, SkinTexts());
         }
 
-        // Job 12: the chest shown at the win opens when the player reaches it; its animation event credits 100 coins,
+        // The chest shown at the win opens when the player reaches it; its animation event credits 100 coins,
         // and the win stands: reaching home then opens the level's reward.
         [Fact]
         public void TheChestShownAtTheWinOpensWhenReachedAndCreditsOneHundred()

@@ -153,7 +153,7 @@ namespace Security.Tests
             Assert.Equal(15, miner.brickCreateRate);
         }
 
-        // Jobs 5 and 16: a space the player brings a rock to is built: the rock leaves the count and the back, the
+        // A space the player brings a rock to is built: the rock leaves the count and the back, the
         // base's info popup names it, and closing it finishes the base (the main base gets its cannon); without a
         // rock nothing is built.
         [Fact]
